@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty, so attaching this component changes nothing.
+/// </summary>
+public class IRedPoint : MonoBehaviour
+{
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+
+    }
+}

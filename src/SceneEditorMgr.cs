@@ -1,0 +1,9 @@
+using UnityEngine;
+using GS2;
+using System;
+
+public class SceneEditorMgr : SingletonBehaviour<SceneEditorMgr> {
+    public void CreateUnit(UnitConfigData unitCD, Action<GameObject> callBack) {
+        
+    }
+}
