@@ -10,7 +10,7 @@ public static class IgnoreTimeScaleAnimation
 	/// Coroutine: the caller must start it with StartCoroutine. When ignoreTimeScale is true, it
 	/// advances the clip by real time, so it keeps playing while Time.timeScale is zero.
 	/// </summary>
-	public static IEnumerator Play(this Animation animation, string clipName, bool ignoreTimeScale, Action onComplete)
+	public static IEnumerator Play(this Animation animation, string clipName, bool ignoreTimeScale = true, Action onComplete = null)
 	{
 		if (ignoreTimeScale)
 		{

@@ -1,0 +1,30 @@
+// The start: does Unity's part. It registers the root objects of the game's scenes, loads the
+// first one and runs the frame loop for the simulated seconds given on the command line.
+using System;
+using System.Globalization;
+using UnityEngine;
+
+public static class Player
+{
+    /// <summary>Registers the root objects of each scene, as the scene files would hold them.</summary>
+    public static void RegisterScenes()
+    {
+        EngineLoop.RegisterScene("Boot", () => new GameObject("Boot").AddComponent<AssetBundleFramework.Boot>());
+        EngineLoop.RegisterScene("Game", () =>
+        {
+            GameObject client = new GameObject("Client");
+            client.AddComponent<HUDFPS>();
+        });
+    }
+
+    public static int Main(string[] args)
+    {
+        float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 5;
+        string scene = args.Length > 1 ? args[1] : "Boot";
+        RegisterScenes();
+        EngineLoop.LoadFirstScene(scene);
+        EngineLoop.Run(seconds);
+        Console.WriteLine("Stopped after " + seconds + " s in scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        return 0;
+    }
+}

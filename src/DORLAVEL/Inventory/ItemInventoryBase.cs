@@ -1,0 +1,9 @@
+namespace DORLAVEL.Inventory
+{
+    /// <summary>
+    /// An item held in an inventory cell.
+    /// </summary>
+    public class ItemInventoryBase
+    {
+    }
+}
