@@ -133,3 +133,13 @@ namespace UnityEngine
 }
 
 namespace UnityEngine.Networking { internal static class NamespaceMarker { } }
+
+namespace TMPro
+{
+    /// <summary>Stand-in for TextMeshPro's UI text.</summary>
+    public partial class TextMeshProUGUI : UnityEngine.UI.MaskableGraphic
+    {
+        public virtual string text { get; set; } = "";
+        public float fontSize { get; set; } = 36;
+    }
+}

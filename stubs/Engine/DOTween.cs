@@ -135,7 +135,7 @@ namespace DG.Tweening
         }
     }
 
-    public static class DOTween
+    public static partial class DOTween
     {
         static readonly List<Tween> running = new List<Tween>();
         static DOTween()
@@ -173,7 +173,7 @@ namespace DG.Tweening
         public static void Init() { }
     }
 
-    public static class TweenSettingsExtensions
+    public static partial class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
@@ -190,7 +190,7 @@ namespace DG.Tweening
         public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
     }
 
-    public static class TweenExtensions
+    public static partial class TweenExtensions
     {
         public static T Play<T>(this T t) where T : Tween { t.playing = true; return t; }
         public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
@@ -219,7 +219,7 @@ namespace DG.Tweening
         public static bool IsActive(this Tween t) => t != null && !t.killed;
     }
 
-    public static class ShortcutExtensions
+    public static partial class ShortcutExtensions
     {
         static Tweener On(Tweener t, object target) { t.target = target; return t; }
         public static Tweener DOMove(this Transform tr, Vector3 endValue, float duration, bool snapping = false)
