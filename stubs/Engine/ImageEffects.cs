@@ -1,0 +1,11 @@
+// Stand-ins for the camera image effects and for plug-in namespaces that the scripts only import.
+namespace UnityStandardAssets.ImageEffects
+{
+    public class DepthOfFieldDeprecated : UnityEngine.MonoBehaviour { }
+}
+
+/// <summary>Stand-in for the mobile bloom image effect.</summary>
+public class FastMobileBloom : UnityEngine.MonoBehaviour { }
+
+namespace DarkTonic.MasterAudio { internal static class NamespaceMarker { } }
+namespace UnityEngine.UI.Extensions { internal static class NamespaceMarker { } }
