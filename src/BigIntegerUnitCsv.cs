@@ -192,9 +192,9 @@ public class BigIntegerUnitCsv : ManagerCsv, IEnumerable<BigIntegerUnitCsvData>
         {
             System.Numerics.BigInteger nnn = big % dataList[index].num;
             // Two fraction digits: the remainder divided by one hundredth of num. A remainder of
-            // 2500 with num 10000 gives 25. Leading zeros are not padded.
+            // 2500 with num 10000 gives 25, 500 gives 05.
             nnn = nnn / (dataList[index].num / 100);
-            return next + "." + nnn + " " + dataList[index - 1].unitName;
+            return next + "." + nnn.ToString("D2") + " " + dataList[index - 1].unitName;
         }
     }
 
