@@ -20,7 +20,7 @@ namespace Tables
             }
         }
 
-        public static readonly string[] tableNames = { "rate", "Upgrade", "PartDetail", "SlotItem", "LevelLine" };
+        private static readonly string[] tableNames = { "rate", "Upgrade", "PartDetail", "SlotItem", "LevelLine" };
 
         private TableFileConfig config = new TableFileConfig();
         private Dictionary<string, Dictionary<int, BaseModel>> tables = new Dictionary<string, Dictionary<int, BaseModel>>();
