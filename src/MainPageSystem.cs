@@ -22,11 +22,9 @@ public class MainPageSystem : IWinSystem
 
     public void ShowUI()
     {
-        // The first call only requests the window; win stays null until OnFindAssets runs, so more
-        // calls before that request it again.
         if (win == null)
         {
-            WinVHHelp.CreateWindVH(WinName);
+            WinVHHelp.CreateWindVH(WinName, OnFindAssets);
         }
         else
         {

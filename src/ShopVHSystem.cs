@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class ShopVHSystem : IWinSystem
 {
+    public WinVHBase win;
     public WinVHName WinName => WinVHName.ShopUI;
 
     public void Destroy()
@@ -15,15 +16,22 @@ public class ShopVHSystem : IWinSystem
 
     public void HideUI()
     {
-        
+        if (win != null)
+        {
+            win.HideWin();
+        }
     }
 
-    /// <summary>
-    /// No reference to the created window is kept here, so each call goes through window creation.
-    /// </summary>
     public void ShowUI()
     {
-        WinVHHelp.CreateWindVH(WinName);
+        if (win == null)
+        {
+            WinVHHelp.CreateWindVH(WinName, go => win = go.GetComponent<WinVHBase>());
+        }
+        else
+        {
+            win.ShowWin();
+        }
     }
 
     public void Start()
