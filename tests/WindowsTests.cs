@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class WindowsTests : WorldTest
+{
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject c = EngineLoop.CreatePrefab(name);
+        c.transform.SetParent(parent.transform, false);
+        return c;
+    }
+
+    static GameObject RegisterUI2D()
+    {
+        GameObject ui = EngineLoop.CreatePrefab("UI2D");
+        ui.AddComponent<Canvas>();
+        UI2D ui2d = ui.AddComponent<UI2D>();
+        ui2d.pageRoot = Child(ui, "page").transform;
+        ui2d.tipRoot = Child(ui, "tip").transform;
+        EngineLoop.RegisterAsset("UI2D", ui);
+        return ui;
+    }
+
+    static UI2D StartUI() => Object.Instantiate(RegisterUI2D()).GetComponent<UI2D>();
+
+    /// <summary>A new process: the manager is built again on its next access, and no UI is up.</summary>
+    static void RestartClient()
+    {
+        typeof(ClientSysMgr).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        UI2D.Instance = null;
+    }
+
+    [Fact]
+    public void ClientSysMgrStartsEverySystemAndBuildsTheUI()
+    {
+        RegisterUI2D();
+        RestartClient();
+        EngineLoop.LoadFirstScene("Boot");
+        EngineLoop.Run(1);
+
+        ClientSysMgr.instance.Init();
+
+        var systems = (List<ISystem>)typeof(ClientSysMgr).GetField("sysList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ClientSysMgr.instance);
+        Assert.Same(systems.OfType<WinVHSysMgr>().Single(), WinVHSysMgr.Instance);
+        Assert.Same(systems.OfType<FlyCoinSystem>().Single(), FlyCoinSystem.Instance);
+        Assert.Same(systems.OfType<TipCCSystem>().Single(), TipCCSystem.Instance);
+        Assert.Single(systems.OfType<PropertyBarSystem>());
+        Assert.NotNull(UI2D.Instance);
+        Assert.Same(UI2D.Instance, ClientSysMgr.instance.ui2D);
+        Assert.NotEmpty(WinVHPrefabPathHelp.GetWinVHPrefabPath(WinVHName.MainUI));
+    }
+
+    static TipCCWindow RegisterTipWindow()
+    {
+        GameObject win = EngineLoop.CreatePrefab("TipClashRoyale");
+        TipCCWindow w = win.AddComponent<TipCCWindow>();
+        GameObject item = Child(win, "item");
+        item.AddComponent<CanvasGroup>();
+        w.demoItem = item.AddComponent<TipCCItem>();
+        w.demoItem.content = item.AddComponent<Text>();
+        EngineLoop.RegisterAsset("UICommon/TipClashRoyale", win);
+        return w;
+    }
+
+    [Fact]
+    public void TipRisesInItsWindowThenFadesOut()
+    {
+        UI2D ui = StartUI();
+        RegisterTipWindow();
+        var tips = new TipCCSystem();
+
+        tips.AddMsg(new Vector3(100, 100, 0), "hello");
+        Assert.Same(ui.tipRoot, tips.ui.transform.parent);
+        TipCCItem tip = tips.ui.items["hello"];
+        Assert.Equal("hello", tip.content.text);
+
+        EngineLoop.Run(1);
+        Assert.True(tip.gameObject.activeSelf);
+        Assert.Equal(130, tip.transform.localPosition.y, 2);
+        Assert.Equal(1, tip.transform.localScale.x, 2);
+
+        EngineLoop.Run(1.5f);
+        Assert.False(tip.gameObject.activeSelf);
+        Assert.Equal(0, tip.GetComponent<CanvasGroup>().alpha, 2);
+    }
+
+    [Fact]
+    public void SameTipTextReusesItsItemAndRestartsIt()
+    {
+        StartUI();
+        RegisterTipWindow();
+        var tips = new TipCCSystem();
+
+        tips.AddMsg(Vector3.zero, "a");
+        TipCCItem a = tips.ui.items["a"];
+        EngineLoop.Run(1.5f);
+        tips.AddMsg(Vector3.zero, "a");
+        Assert.Same(a, tips.ui.items["a"]);
+        Assert.Equal(0, a.transform.localPosition.y, 2);
+        EngineLoop.Run(1.5f);
+        Assert.True(a.gameObject.activeSelf);
+        EngineLoop.Run(1);
+        Assert.False(a.gameObject.activeSelf);
+
+        tips.AddMsg(Vector3.zero, "b");
+        Assert.Equal(2, tips.ui.items.Count);
+        Assert.Equal(0, tips.ui.items["b"].transform.GetSiblingIndex());
+    }
+
+    [Fact]
+    public void CoinsBurstThenFlyToTheirEndAndArePooled()
+    {
+        UI2D ui = StartUI();
+        GameObject win = EngineLoop.CreatePrefab("FlyCoinWin");
+        FlyCoinWin fw = win.AddComponent<FlyCoinWin>();
+        GameObject gold = Child(win, "gold");
+        fw.goldFly = gold.AddComponent<FlyCoin>();
+        fw.goldFly.coinDemo = Child(gold, "coin");
+        fw.goldFly.coinDemo.AddComponent<FlyCoinItem>();
+        fw.goldEndPos = Child(win, "goldEnd").transform;
+        fw.goldEndPos.localPosition = new Vector3(300, 500, 0);
+        EngineLoop.RegisterAsset("FlyCoinWin", win);
+        var coins = new FlyCoinSystem();
+        ((ISystem)coins).Start();
+
+        FlyCoinSystem.Instance.Fly(0, new Vector3(10, 20, 0), 3);
+        FlyCoin fly = ui.tipRoot.GetComponentInChildren<FlyCoinWin>().goldFly;
+        FlyCoinItem[] flying = fly.GetComponentsInChildren<FlyCoinItem>(true).Where(c => c.gameObject != fly.coinDemo).ToArray();
+        Assert.Equal(3, flying.Length);
+        Assert.All(flying, c => Assert.Equal(new Vector3(10, 20, 0), c.startPos));
+
+        EngineLoop.Run(0.3f);
+        Assert.All(flying, c => Assert.True(c.gameObject.activeSelf));
+        EngineLoop.Run(1.2f);
+        Assert.All(flying, c => Assert.False(c.gameObject.activeSelf));
+        Assert.All(flying, c => Assert.True((c.transform.localPosition - new Vector3(300, 500, 0)).magnitude < 0.01f, c.transform.localPosition.ToString()));
+
+        FlyCoinSystem.Instance.Fly(0, Vector3.zero, 2);
+        Assert.Equal(4, fly.GetComponentsInChildren<FlyCoinItem>(true).Length);
+        Assert.Equal(2, flying.Count(c => c.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void LocalConfigKeepsTheLastValueOfEachKeyInItsFile()
+    {
+        LocalConfigXML.Instance.Write("coin", "5");
+        LocalConfigXML.Instance.Write("money", "123456789012345678901234567890");
+        LocalConfigXML.Instance.Write("coin", "7");
+
+        var restarted = new LocalConfigXML();
+        Assert.True(restarted.Read("coin", out string coin));
+        Assert.Equal("7", coin);
+        Assert.True(restarted.HasKey("money"));
+        Assert.False(restarted.HasKey("kill"));
+    }
+}
