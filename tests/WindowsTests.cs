@@ -1,9 +1,12 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Numerics;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Vector3 = UnityEngine.Vector3;
 
 public class WindowsTests : WorldTest
 {
@@ -157,4 +160,109 @@ public class WindowsTests : WorldTest
         Assert.True(restarted.HasKey("money"));
         Assert.False(restarted.HasKey("kill"));
     }
+
+    // The tests below need files that wait for other issues; each block is turned on (its #if and
+    // #endif lines dropped) when those files come into the build.
+
+#if WITH_GS2RUNNER // WinVHHelp, MainPageSystem, ShopVHSystem, UIBattleSystem: GS2Runner (issue 3)
+    [Fact]
+    public void ShowWinOpensEachWindowByItsShippedPathAndHideWinClosesIt()
+    {
+        UI2D ui = StartUI();
+        new WinVHSysMgr().Start();
+        foreach (WinVHName name in new[] { WinVHName.MainUI, WinVHName.ShopUI, WinVHName.BattleUI })
+        {
+            string path = WinVHPrefabPathHelp.GetWinVHPrefabPath(name);
+            GameObject prefab = EngineLoop.CreatePrefab(path);
+            prefab.AddComponent<DoozyWinVH>().winVHName = name;
+            EngineLoop.RegisterAsset("AssetLib/" + path + "/" + path, prefab);
+
+            WinVHSysMgr.Instance.ShowWin(name);
+            DoozyWinVH win = ui.pageRoot.GetComponentsInChildren<DoozyWinVH>().Single(w => w.winVHName == name);
+            WinVHSysMgr.Instance.HideWin(name);
+            Assert.False(win.gameObject.activeSelf);
+            WinVHSysMgr.Instance.ShowWin(name);
+            Assert.True(win.gameObject.activeSelf);
+            Assert.Single(ui.pageRoot.GetComponentsInChildren<DoozyWinVH>(true), w => w.winVHName == name);
+        }
+    }
+#endif
+
+#if WITH_PROPERTY_CSV // PropertySystem, FloatProperty, BigIntegerProperty: CsvConfigDataManager, PropertyCsvMgr, PropertyConfigCsv (issue 4)
+    static PropertyConfigCsv Row(string name, string numType, string current)
+        => new PropertyConfigCsv(new[] { "1", name, "", numType, current, "false", "false", "0", "0" }, 0);
+
+    [Fact]
+    public void ChangedPropertyRaisesOnChangeAndReadsBackAfterARestart()
+    {
+        EngineLoop.LoadFirstScene("Boot");
+        EngineLoop.Run(1);
+        new PropertySystem().Start();
+        IProperty coin = PropertySystem.Instance.GetProperty(PropertyNameEnum.coin);
+        object before = coin.Current;
+        object raised = null;
+        coin.OnChange += (change, current) => raised = current;
+
+        PropertySystem.Instance.ChangeProperty(PropertyNameEnum.coin, before is float ? (object)2f : new BigInteger(2));
+        Assert.Equal(coin.Current, raised);
+        Assert.NotEqual(before, raised);
+
+        new PropertySystem().Start();
+        Assert.Equal(raised, PropertySystem.Instance.GetProperty(PropertyNameEnum.coin).Current);
+    }
+
+    [Fact]
+    public void FloatAndBigIntegerPropertiesAreSavedAndReadBack()
+    {
+        new FloatProperty(Row("power", "float", "1.5")).Change(2f);
+        new BigIntegerProperty(Row("money", "BigInteger", "100000000000000000000")).Change(BigInteger.One);
+
+        Assert.Equal(3.5f, ((IProperty)new FloatProperty(Row("power", "float", "0"))).Current);
+        Assert.Equal(BigInteger.Parse("100000000000000000001"), ((IProperty)new BigIntegerProperty(Row("money", "BigInteger", "0"))).Current);
+    }
+
+    [Fact]
+    public void PropertyOfAnUnknownNumTypeIsLeftOut()
+    {
+        EngineLoop.LoadFirstScene("Boot");
+        EngineLoop.Run(1);
+        string csv = Path.Combine(Persistent, PropertySystem.csvName + ".csv");
+        string[] lines = File.ReadAllLines(csv);
+        for (int i = 0; i < lines.Length; i++)
+        {
+            string[] cells = lines[i].Split(',');
+            if (cells.Length > 3 && cells[1] == "kill") { cells[3] = "double"; lines[i] = string.Join(",", cells); }
+        }
+        File.WriteAllLines(csv, lines);
+
+        new PropertySystem().Start();
+        Assert.False(PropertySystem.Instance.ContainKey(PropertyNameEnum.kill));
+        Assert.True(PropertySystem.Instance.ContainKey(PropertyNameEnum.coin));
+    }
+#endif
+
+#if WITH_GAMEPLAYERINFO // the sound helpers: GamePlayerInfo (issue 5)
+    [Fact]
+    public void SoundHelpersPlayOnlyWithTheSoundSwitchOn()
+    {
+        GamePlayerInfo.Instance.SoundSwitch = 0;
+        var button = new GameObject("button", typeof(AudioSource), typeof(Button), typeof(ButtonSoundHelp));
+        var toggle = new GameObject("toggle", typeof(AudioSource), typeof(Toggle), typeof(ToggleSoundHelp));
+        var music = new GameObject("music", typeof(AudioSource), typeof(SoundBgMusicHelp));
+        EngineLoop.Frames(1);
+        button.GetComponent<Button>().onClick.Invoke();
+        toggle.GetComponent<Toggle>().isOn = true;
+        Assert.False(button.GetComponent<AudioSource>().isPlaying);
+        Assert.False(toggle.GetComponent<AudioSource>().isPlaying);
+        Assert.Equal(0, music.GetComponent<AudioSource>().volume);
+
+        GamePlayerInfo.Instance.SoundSwitch = 1;
+        button.GetComponent<Button>().onClick.Invoke();
+        toggle.GetComponent<Toggle>().isOn = false;
+        music.GetComponent<SoundBgMusicHelp>().PlaySound();
+        Assert.True(button.GetComponent<AudioSource>().isPlaying);
+        Assert.False(toggle.GetComponent<AudioSource>().isPlaying);
+        Assert.Equal(1, music.GetComponent<AudioSource>().volume);
+    }
+#endif
 }
