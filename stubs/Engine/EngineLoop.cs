@@ -36,6 +36,11 @@ namespace UnityEngine
         /// <summary>Starts a fresh world: no objects, no coroutines, time at zero. Tests call it first.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in world)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             world = new List<GameObject>();
             coroutines = new List<Coroutine>();
             invokes = new List<InvokeEntry>();
