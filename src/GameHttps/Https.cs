@@ -17,7 +17,7 @@ namespace GameHttps
         /// <summary>
         /// All request classes post here, and they differ only in their cmd value.
         /// </summary>
-        private const string severURL = "https://203.0.113.10/app/client";
+        private static string severURL => Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://203.0.113.10/app/client";
 
         #region post传输方式（表单）
 

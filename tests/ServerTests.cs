@@ -1,0 +1,170 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using GameHttps;
+using GameServerStub;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The game's server client against the stand-in server, started in-process on a free port.</summary>
+public class ServerTests : WorldTest
+{
+    protected readonly GameServer Server;
+    protected readonly List<(string text, LogType type)> Logs = new List<(string, LogType)>();
+
+    public ServerTests()
+    {
+        Server = new GameServer(FreePort());
+        Server.Start();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url + "app/client");
+        Application.logMessageReceived += OnLog;
+        SetGlobal("token", null);
+        SetGlobal("nickName", null);
+        GameGlobal.isUpName = false;
+    }
+
+    public override void Dispose()
+    {
+        Application.logMessageReceived -= OnLog;
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+        Environment.SetEnvironmentVariable("UNITY_DEVICE_ID", null);
+        Server.Stop();
+        base.Dispose();
+    }
+
+    void OnLog(string text, string stack, LogType type) => Logs.Add((text, type));
+
+    protected static int FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    protected static object Global(string name) => typeof(GameGlobal).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+    protected static void SetGlobal(string name, object value) => typeof(GameGlobal).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+
+    /// <summary>Logs in by device id through GameLogin and lets the reply arrive.</summary>
+    protected static void Login(string device)
+    {
+        Environment.SetEnvironmentVariable("UNITY_DEVICE_ID", device);
+        new GameLogin().Login();
+        EngineLoop.Frames(2);
+    }
+
+    /// <summary>Posts a request through Https and returns the reply text.</summary>
+    protected static T Post<T>(object request)
+    {
+        string reply = null;
+        Https.Instance.HttpsPost(request, r => reply = r);
+        EngineLoop.Frames(2);
+        Assert.NotNull(reply);
+        return JsonConvert.DeserializeObject<T>(reply);
+    }
+
+    [Fact]
+    public void LoginByDeviceIdThenRenameShowsAtNextLogin()
+    {
+        Login("device-a");
+        string token = (string)Global("token");
+        Assert.False(string.IsNullOrEmpty(token));
+        Assert.StartsWith("player_", (string)Global("nickName"));
+        Assert.True((long)Global("accId") > 0);
+        Assert.False(GameGlobal.isUpName);
+
+        var rename = new UpUserNameData { token = token };
+        rename.message.Add("nickName", "Ada");
+        var back = Post<UpUserNameData>(rename);
+        Assert.Equal(0, back.errCode);
+        Assert.Equal("Ada", Convert.ToString(back.message["nickName"]));
+
+        Login("device-a");
+        Assert.Equal(token, Global("token"));
+        Assert.Equal("Ada", Global("nickName"));
+        Assert.True(GameGlobal.isUpName);
+    }
+
+    [Fact]
+    public void TwoAccountsTimesGiveFullAndNearRankLists()
+    {
+        Login("device-a");
+        string a = (string)Global("token");
+        Login("device-b");
+        string b = (string)Global("token");
+        foreach (var (token, time) in new[] { (a, 30.5), (b, 20.25), (a, 40.0) })
+        {
+            var up = new UpRankData { token = token };
+            up.message.Add("levelId", 3);
+            up.message.Add("time", time);
+            up.message.Add("star", 2);
+            Assert.Equal(0, Post<LoginData>(up).errCode);
+        }
+
+        var full = new ListFrameData { token = a };
+        full.message.Add("levelId", 3);
+        var back = Post<ListFrameData>(full);
+        var ranks = JsonConvert.DeserializeObject<List<ListFrameRankData>>(Convert.ToString(back.message["ranks"]));
+        Assert.Equal(2, Convert.ToInt32(back.message["myRank"]));
+        Assert.Equal(new[] { 20.25, 30.5 }, ranks.Select(r => r.time));
+        Assert.Equal(new[] { 1, 2 }, ranks.Select(r => r.rank));
+
+        var near = new ListFrameData { token = b };
+        near.message.Add("levelId", 4);
+        near.message.Add("near", 1);
+        back = Post<ListFrameData>(near);
+        Assert.Equal(-1, Convert.ToInt32(back.message["myRank"]));
+        Assert.Empty(JsonConvert.DeserializeObject<List<ListFrameRankData>>(Convert.ToString(back.message["ranks"])));
+    }
+
+    [Fact]
+    public void SavedGoldComesBackFromTheServer()
+    {
+        Login("device-a");
+        HttpMsgController.Instance.UpdateGold("12345");
+        HttpMsgController.Instance.UpdatePacks(new List<int> { 1, 2 });
+        EngineLoop.Frames(2);
+        Logs.Clear();
+
+        HttpMsgController.Instance.GetGold();
+        EngineLoop.Frames(2);
+
+        Assert.Equal("12345", Logs.First(l => l.type == LogType.Error).text);
+        Assert.DoesNotContain(Logs, l => l.type == LogType.Exception);
+    }
+
+    [Fact]
+    public void AnUnknownTokenGetsANegativeErrCode()
+    {
+        var save = new SaveDataMsg { token = "nobody", message = new Hashtable { ["money"] = "1" } };
+        var back = Post<SaveDataMsg>(save);
+        Assert.True(back.errCode < 0);
+        Assert.Equal(GameServer.NoSessionErr, back.err);
+    }
+
+    [Fact]
+    public void ATimedOutLoginLeavesTheSessionAlone()
+    {
+        // A server that takes the connection and never answers.
+        var silent = new TcpListener(IPAddress.Loopback, 0);
+        silent.Start();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/");
+        try
+        {
+            Login("device-a");
+            Assert.Contains(Logs, l => l.text.EndsWith("Request timeout"));
+            Assert.Null(Global("token"));
+            Assert.DoesNotContain(Logs, l => l.type == LogType.Exception);
+        }
+        finally
+        {
+            silent.Stop();
+        }
+    }
+}
