@@ -260,7 +260,7 @@ public class ListFrame : MonoBehaviour
                     {
                         var t = new GameHttps.ListFrameRankData();
                         t.rank = 3;
-                        t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].RankedTime);
+                        t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID == 0 ? 1 : GameGlobal.CurrentLevelID].RankedTime);
                         t.nickName = "player_" + UnityEngine.Random.Range(1000, 9999);
                         listFrameRankDatas.Add(t);
                     }
@@ -303,7 +303,7 @@ public class ListFrame : MonoBehaviour
     /// </summary>
     public void PlayEffect(int level, int myRank)
     {
-        if (myRank < GamePlayerInfo.Instance.GetLevelLastRank(level))
+        if (myRank != -1 && myRank < GamePlayerInfo.Instance.GetLevelLastRank(level))
         {
             GamePlayerInfo.Instance.SetLevelLastRank(level, myRank);
             // Turning the effect off and on again restarts it even while it is still active.
