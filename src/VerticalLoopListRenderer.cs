@@ -98,13 +98,13 @@ public class VerticalLoopListRenderer : MonoBehaviour
             if (freeItems.Count > 0)
             {
                 item = freeItems.Pop();
-                item.gameObject.SetActive(true);
             }
             else
             {
                 item = Instantiate(itemPrefab, content).GetComponent<VerticalLoopListItem>();
                 item.InitItem(onSelect, onRenderer);
             }
+            item.gameObject.SetActive(true);
             item.transform.localPosition = new Vector3(0, -rect.Index * (itemHeight + spacing) - itemHeight / 2, 0);
             showItems.Add(rect.Index, item);
             item.Renderer(rect.Index, dataProvider[rect.Index]);

@@ -11,13 +11,13 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The game's server client against the stand-in server, started in-process on a free port.</summary>
-public class ServerTests : WorldTest
+/// <summary>A world with the stand-in server started in-process on a free port, and the log kept.</summary>
+public abstract class ServerTest : WorldTest
 {
     protected readonly GameServer Server;
     protected readonly List<(string text, LogType type)> Logs = new List<(string, LogType)>();
 
-    public ServerTests()
+    protected ServerTest()
     {
         Server = new GameServer(FreePort());
         Server.Start();
@@ -26,6 +26,7 @@ public class ServerTests : WorldTest
         SetGlobal("token", null);
         SetGlobal("nickName", null);
         GameGlobal.isUpName = false;
+        GameGlobal.CurrentLevelID = 0;
     }
 
     public override void Dispose()
@@ -69,6 +70,22 @@ public class ServerTests : WorldTest
         return JsonConvert.DeserializeObject<T>(reply);
     }
 
+    /// <summary>Logs the device in and posts its time for a level, as SuccessUI does.</summary>
+    protected static void PostTime(string device, int level, double time)
+    {
+        Login(device);
+        var up = new UpRankData { token = (string)Global("token") };
+        up.message.Add("levelId", level);
+        up.message.Add("time", time);
+        up.message.Add("star", 2);
+        Assert.Equal(0, Post<LoginData>(up).errCode);
+    }
+}
+
+/// <summary>The game's server client against the stand-in server.</summary>
+public class ServerTests : ServerTest
+{
+
     [Fact]
     public void LoginByDeviceIdThenRenameShowsAtNextLogin()
     {
@@ -94,18 +111,11 @@ public class ServerTests : WorldTest
     [Fact]
     public void TwoAccountsTimesGiveFullAndNearRankLists()
     {
-        Login("device-a");
+        PostTime("device-a", 3, 30.5);
         string a = (string)Global("token");
-        Login("device-b");
+        PostTime("device-b", 3, 20.25);
         string b = (string)Global("token");
-        foreach (var (token, time) in new[] { (a, 30.5), (b, 20.25), (a, 40.0) })
-        {
-            var up = new UpRankData { token = token };
-            up.message.Add("levelId", 3);
-            up.message.Add("time", time);
-            up.message.Add("star", 2);
-            Assert.Equal(0, Post<LoginData>(up).errCode);
-        }
+        PostTime("device-a", 3, 40.0);
 
         var full = new ListFrameData { token = a };
         full.message.Add("levelId", 3);
