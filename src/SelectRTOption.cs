@@ -32,6 +32,7 @@ public class SelectRTOptionWindow : MonoBehaviour, IPointerEnterHandler, IPointe
         if (wp == null) {
             Debug.Log(
                 "传递来的 选项格式为null，正确格式应该为：SelectRTOptionWindowParam ,可能是没有实现  供给函数：GetFieldOption_cds >");
+            return;
         }
 
         // Builds the window from the given source and wires the callback, then rebuilds the item

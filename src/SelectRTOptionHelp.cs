@@ -119,9 +119,7 @@ public class SelectRTOptionHelp
   }
   static object GetCDValue(Type type)
   {
-    // CreateInstance looks up the simple name and returns null when not found; such types are
-    // logged and skipped.
-    var obj = Assembly.GetExecutingAssembly().CreateInstance(type.Name);
+    var obj = Assembly.GetExecutingAssembly().CreateInstance(type.FullName);
     if (type == typeof(ShooterCommonAffectCD))
     {
       GetDemoShooter(obj as ShooterCommonAffectCD);

@@ -420,9 +420,7 @@ namespace Battlehub.RTEditor
         private void OnValueChanged(int index)
         {
      
-            // CreateInstance looks up the short type name, so the result is null for any type
-            // declared inside a namespace, and null is then added to the list.
-            BaseConfigData tmpEle = System.Reflection.Assembly.GetExecutingAssembly().CreateInstance(AllCDTypes[index].Name) as BaseConfigData;
+            BaseConfigData tmpEle = System.Reflection.Assembly.GetExecutingAssembly().CreateInstance(AllCDTypes[index].FullName) as BaseConfigData;
             AddEle(tmpEle);
             // AddEle already calls EndEdit, so this call ends the edit a second time.
             EndEdit();

@@ -6,7 +6,7 @@ using UnityEngine.Battlehub.SL2;
 namespace Battlehub.RTEditor
 {
 
-    namespace Battlehub.SL2
+    namespace SL2
     {
         /// <summary>
         /// Save-format model for GameViewCamera; the protobuf field numbers 258 and 259 must stay
