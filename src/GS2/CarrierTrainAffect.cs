@@ -49,7 +49,7 @@ namespace GS2
 
             target.UpdateAction += Play;
             owner = target;
-            newUnitID = msg.level;
+            newUnitID = (int)msg.level;
             isInitial = true;
             startTrainTime = Time.time;
 

@@ -61,7 +61,7 @@ namespace GS2 {
             // 隔离思想
             foreach (var type in collect.Keys)
             {
-                if (tempType.IsAssignableFrom(type))
+                if (type.IsAssignableFrom(tempType))
                 {
                     collect[type].Add(aff);
                 }
@@ -74,7 +74,7 @@ namespace GS2 {
             Type tempType = aff.GetType(); 
             foreach (var type in collect.Keys)
             {
-                if (tempType.IsAssignableFrom(type))
+                if (type.IsAssignableFrom(tempType))
                 {
                     if (collect[type].Remove(aff) ==false)
                     {
@@ -86,7 +86,7 @@ namespace GS2 {
 
         }
     }
-    public class CollectAffectCD : BaseConfigData
+    public class CollectAffectCD : AffectConfigData
     {
         public CollectAffectCD()
         {

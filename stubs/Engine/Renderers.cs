@@ -1,0 +1,33 @@
+// Stand-in for Unity's renderers, the material properties the game sets, and the Animator. Nothing
+// is drawn; they hold their state.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public partial class Material : Object
+    {
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        public void SetFloat(string name, float value) => floats[name] = value;
+        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
+    }
+
+    public partial class Renderer : Component
+    {
+        [SerializeField] bool rendererEnabled = true;
+        [SerializeField] Material rendererMaterial;
+        public bool enabled { get { return rendererEnabled; } set { rendererEnabled = value; } }
+        /// <summary>The renderer's own material, made on first use.</summary>
+        public Material material { get { return rendererMaterial ?? (rendererMaterial = new Material()); } set { rendererMaterial = value; } }
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+    }
+
+    public partial class MeshRenderer : Renderer { }
+    public partial class SkinnedMeshRenderer : Renderer { }
+
+    /// <summary>Records the state it was told to play; animation clips are art and are not shipped.</summary>
+    public partial class Animator : Behaviour
+    {
+        internal string playing;
+        public void Play(string stateName) { playing = stateName; }
+    }
+}
