@@ -69,6 +69,8 @@ namespace UnityEngine
 
     public abstract partial class Collider : Component
     {
+        /// <summary>A collider starts the contact pass of the frame loop.</summary>
+        protected Collider() { Physics.Start(); }
         [SerializeField] bool colliderEnabled = true;
         [SerializeField] bool trigger;
         public bool enabled { get { return colliderEnabled; } set { colliderEnabled = value; } }
@@ -153,6 +155,8 @@ namespace UnityEngine
             EngineLoop.OnReset += () => touching = new HashSet<(Collider, Collider)>();
         }
 
+        internal static void Start() { }
+
         static List<Collider> Live() => Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
@@ -205,9 +209,12 @@ namespace UnityEngine
 
         static Collision Describe(Collider self, Collider other)
         {
-            Vector3 p = other.ClosestPoint(self.WorldCenter);
-            Vector3 n = (self.WorldCenter - p).normalized;
-            if (n == Vector3.zero) n = (self.WorldCenter - other.WorldCenter).normalized;
+            // The contact is the point of the box (or of either sphere) nearest the other's centre.
+            Collider box = other is SphereCollider ? self : other, round = box == self ? other : self;
+            Vector3 p = box.ClosestPoint(round.WorldCenter);
+            Vector3 n = self == round ? round.WorldCenter - p : p - round.WorldCenter;
+            if (n.sqrMagnitude < 1e-10f) n = self.WorldCenter - other.WorldCenter;
+            n = n.normalized;
             return new Collision { collider = other, contacts = new[] { new ContactPoint { point = p, normal = n, thisCollider = self, otherCollider = other } } };
         }
 
