@@ -14,11 +14,16 @@ namespace UnityEngine
     public partial class Renderer : Component
     {
         [SerializeField] bool rendererEnabled = true;
-        [SerializeField] Material rendererMaterial;
+        [SerializeField] Material rendererSharedMaterial;
+        Material rendererMaterial;
         public bool enabled { get { return rendererEnabled; } set { rendererEnabled = value; } }
-        /// <summary>The renderer's own material, made on first use.</summary>
-        public Material material { get { return rendererMaterial ?? (rendererMaterial = new Material()); } set { rendererMaterial = value; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
+        /// <summary>The renderer's own copy of its shared material, made on first use.</summary>
+        public Material material
+        {
+            get { return rendererMaterial ?? (rendererMaterial = rendererSharedMaterial != null ? Instantiate(rendererSharedMaterial) : new Material()); }
+            set { rendererMaterial = value; }
+        }
+        public Material sharedMaterial { get { return rendererSharedMaterial; } set { rendererSharedMaterial = value; } }
     }
 
     public partial class MeshRenderer : Renderer { }
