@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Utils;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
 using GS2;
@@ -12,13 +11,11 @@ using System;
 using System.Collections.Generic;
 using BigInteger = System.Numerics.BigInteger;
 using DarkTonic.MasterAudio;
-using Utils;
 using DG.Tweening;
 using UnityEngine.Playables;
 using UnityEngine.UI.Extensions;
 using UnityEngine.Advertisements;
 using Tables;
-using Utils;
 
 /// <summary>
 /// Overlay for one level run. Only one instance lives at a time, reachable through Instance; a

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using GS2;
-using GS2Born;
 
 public class LevelResManager
 {

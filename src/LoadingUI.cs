@@ -1,5 +1,4 @@
 using GS2;
-using GS2Born;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -161,10 +161,7 @@ public class WindowsTests : WorldTest
         Assert.False(restarted.HasKey("kill"));
     }
 
-    // The tests below need files that wait for other issues; each block is turned on (its #if and
-    // #endif lines dropped) when those files come into the build.
 
-#if WITH_GS2RUNNER // WinVHHelp, MainPageSystem, ShopVHSystem, UIBattleSystem: GS2Runner (issue 3)
     [Fact]
     public void ShowWinOpensEachWindowByItsShippedPathAndHideWinClosesIt()
     {
@@ -186,9 +183,7 @@ public class WindowsTests : WorldTest
             Assert.Single(ui.pageRoot.GetComponentsInChildren<DoozyWinVH>(true), w => w.winVHName == name);
         }
     }
-#endif
 
-#if WITH_PROPERTY_CSV // PropertySystem, FloatProperty, BigIntegerProperty: CsvConfigDataManager, PropertyCsvMgr, PropertyConfigCsv (issue 4)
     static PropertyConfigCsv Row(string name, string numType, string current)
         => new PropertyConfigCsv(new[] { "1", name, "", numType, current, "false", "false", "0", "0" }, 0);
 
@@ -239,9 +234,7 @@ public class WindowsTests : WorldTest
         Assert.False(PropertySystem.Instance.ContainKey(PropertyNameEnum.kill));
         Assert.True(PropertySystem.Instance.ContainKey(PropertyNameEnum.coin));
     }
-#endif
 
-#if WITH_GAMEPLAYERINFO // the sound helpers: GamePlayerInfo (issue 5)
     [Fact]
     public void SoundHelpersPlayOnlyWithTheSoundSwitchOn()
     {
@@ -264,5 +257,4 @@ public class WindowsTests : WorldTest
         Assert.False(toggle.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(1, music.GetComponent<AudioSource>().volume);
     }
-#endif
 }

@@ -1,4 +1,4 @@
-// Stand-ins for the camera image effects and for plug-in namespaces that the scripts only import.
+// Stand-ins for the camera image effects and for engine and plug-in namespaces that the scripts only import.
 namespace UnityStandardAssets.ImageEffects
 {
     public class DepthOfFieldDeprecated : UnityEngine.MonoBehaviour { }
@@ -9,3 +9,4 @@ public class FastMobileBloom : UnityEngine.MonoBehaviour { }
 
 namespace DarkTonic.MasterAudio { internal static class NamespaceMarker { } }
 namespace UnityEngine.UI.Extensions { internal static class NamespaceMarker { } }
+namespace UnityEngine.Playables { internal static class NamespaceMarker { } }

@@ -24,6 +24,7 @@ namespace UnityEngine
             set { rendererMaterial = value; }
         }
         public Material sharedMaterial { get { return rendererSharedMaterial; } set { rendererSharedMaterial = value; } }
+        public int sortingOrder { get; set; }
     }
 
     public partial class MeshRenderer : Renderer { }
