@@ -161,7 +161,6 @@ public class WindowsTests : WorldTest
         Assert.False(restarted.HasKey("kill"));
     }
 
-
     [Fact]
     public void ShowWinOpensEachWindowByItsShippedPathAndHideWinClosesIt()
     {
