@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using DORLAVEL;
 using GS2;
 using UnityEngine;
@@ -11,13 +10,6 @@ public class GS2Tests : WorldTest
 
     public GS2Tests()
     {
-        // Singletons of an earlier world went with it.
-        foreach (var t in new[] { typeof(FieldManager), typeof(AffectManager), typeof(Updater), typeof(GS2Runner) })
-        {
-            var old = typeof(SingletonBehaviour<>).MakeGenericType(t).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) as Component;
-            if (old != null) Object.DestroyImmediate(old.gameObject);
-        }
-        ItemPoolManager.Instance = null;
         // The prefabs that are not shipped: the pool manager, the unit and the player's model.
         GameObject poolDemo = EngineLoop.CreatePrefab("Pool");
         poolDemo.AddComponent<vhPool>();
@@ -230,5 +222,25 @@ public class GS2Tests : WorldTest
         Assert.Equal(i + 1, OnlyIDSystem.Instance.GetMaxPlayerIndex());
         OnlyIDSystem.Instance.SetmaxPlayerIndex(i + 5);
         Assert.Equal(i + 6, OnlyIDSystem.Instance.GetMaxPlayerIndex());
+    }
+
+    [Fact]
+    public void AStickLetGoLaunchesThePlayerAlongTheLastHeldDirection()
+    {
+        Unit unit = Create(ConfigDataManager.Instance.GetUnitData(PlayerPName));
+        VariableJoystick stick = InputTests.Stick<VariableJoystick>();
+        InputVH.InputMgr.SetMap(InputVH.JoyKeyNames.HorizontalJoy, new InputVH.JoystickHorizontalAdapter(stick, InputVH.JoyKeyNames.HorizontalJoy));
+        InputVH.InputMgr.SetMap(InputVH.JoyKeyNames.VerticalJoy, new InputVH.JoystickVerticalAdapter(stick, InputVH.JoyKeyNames.VerticalJoy));
+        IMover mover = (IMover)unit.GetAffet(typeof(IMover));
+
+        stick.OnPointerDown(InputTests.At(-30, 30));
+        EngineLoop.Frames(2);
+        stick.OnDrag(InputTests.At(0, 40));
+        EngineLoop.Frames(2);
+        Assert.Equal(Vector3.zero, mover.speedMover);
+
+        stick.OnPointerUp(InputTests.At(0, 0));
+        EngineLoop.Frames(2);
+        Assert.Equal(new Vector3(0, 0, 40), mover.speedMover);
     }
 }

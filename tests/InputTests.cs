@@ -9,7 +9,7 @@ public class InputTests : WorldTest
     public InputTests() { InputMgr.Clear(); }
 
     /// <summary>A stick of the given kind inside a canvas, its background (radius 50) at the origin, started.</summary>
-    static T Stick<T>() where T : Joystick
+    internal static T Stick<T>() where T : Joystick
     {
         var canvas = new GameObject("Canvas", typeof(Canvas));
         var go = new GameObject("Stick");
@@ -23,7 +23,7 @@ public class InputTests : WorldTest
         return stick;
     }
 
-    static PointerEventData At(float x, float y) => new PointerEventData(null) { position = new Vector2(x, y) };
+    internal static PointerEventData At(float x, float y) => new PointerEventData(null) { position = new Vector2(x, y) };
 
     [Fact]
     public void HoldingAndReleasingWIsReadThroughTheInputMap()
