@@ -227,10 +227,10 @@ public class GS2Tests : WorldTest
     [Fact]
     public void AStickLetGoLaunchesThePlayerAlongTheLastHeldDirection()
     {
-        Unit unit = Create(ConfigDataManager.Instance.GetUnitData(PlayerPName));
         VariableJoystick stick = InputTests.Stick<VariableJoystick>();
         InputVH.InputMgr.SetMap(InputVH.JoyKeyNames.HorizontalJoy, new InputVH.JoystickHorizontalAdapter(stick, InputVH.JoyKeyNames.HorizontalJoy));
         InputVH.InputMgr.SetMap(InputVH.JoyKeyNames.VerticalJoy, new InputVH.JoystickVerticalAdapter(stick, InputVH.JoyKeyNames.VerticalJoy));
+        Unit unit = Create(ConfigDataManager.Instance.GetUnitData(PlayerPName));
         IMover mover = (IMover)unit.GetAffet(typeof(IMover));
 
         stick.OnPointerDown(InputTests.At(-30, 30));

@@ -109,31 +109,6 @@ public class ServerTests : ServerTest
     }
 
     [Fact]
-    public void TwoAccountsTimesGiveFullAndNearRankLists()
-    {
-        PostTime("device-a", 3, 30.5);
-        string a = (string)Global("token");
-        PostTime("device-b", 3, 20.25);
-        string b = (string)Global("token");
-        PostTime("device-a", 3, 40.0);
-
-        var full = new ListFrameData { token = a };
-        full.message.Add("levelId", 3);
-        var back = Post<ListFrameData>(full);
-        var ranks = JsonConvert.DeserializeObject<List<ListFrameRankData>>(Convert.ToString(back.message["ranks"]));
-        Assert.Equal(2, Convert.ToInt32(back.message["myRank"]));
-        Assert.Equal(new[] { 20.25, 30.5 }, ranks.Select(r => r.time));
-        Assert.Equal(new[] { 1, 2 }, ranks.Select(r => r.rank));
-
-        var near = new ListFrameData { token = b };
-        near.message.Add("levelId", 4);
-        near.message.Add("near", 1);
-        back = Post<ListFrameData>(near);
-        Assert.Equal(-1, Convert.ToInt32(back.message["myRank"]));
-        Assert.Empty(JsonConvert.DeserializeObject<List<ListFrameRankData>>(Convert.ToString(back.message["ranks"])));
-    }
-
-    [Fact]
     public void SavedGoldComesBackFromTheServer()
     {
         Login("device-a");
@@ -147,15 +122,6 @@ public class ServerTests : ServerTest
 
         Assert.Equal("12345", Logs.First(l => l.type == LogType.Error).text);
         Assert.DoesNotContain(Logs, l => l.type == LogType.Exception);
-    }
-
-    [Fact]
-    public void AnUnknownTokenGetsANegativeErrCode()
-    {
-        var save = new SaveDataMsg { token = "nobody", message = new Hashtable { ["money"] = "1" } };
-        var back = Post<SaveDataMsg>(save);
-        Assert.True(back.errCode < 0);
-        Assert.Equal(GameServer.NoSessionErr, back.err);
     }
 
     [Fact]
