@@ -15,6 +15,7 @@ public static class Player
             GameObject client = new GameObject("Client");
             client.AddComponent<HUDFPS>();
         });
+        EngineLoop.RegisterScene("Editor", () => new GameObject("StartGS2Editor").AddComponent<StartGS2Editor>());
     }
 
     public static int Main(string[] args)

@@ -1,3 +1,4 @@
+using GS2;
 using UnityEngine;
 
 public class StartGS2Editor : MonoBehaviour {

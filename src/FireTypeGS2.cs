@@ -1,0 +1,7 @@
+/// <summary>
+/// When a shooter fires: Allways keeps firing for as long as it is on.
+/// </summary>
+public enum FireTypeGS2
+{
+    Allways,
+}
