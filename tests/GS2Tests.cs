@@ -7,9 +7,11 @@ using Xunit;
 
 public class GS2Tests : WorldTest
 {
-    const string PlayerPName = "39ceca75-8f40-4511-80c4-f79047d26e4e";
+    internal const string PlayerPName = "39ceca75-8f40-4511-80c4-f79047d26e4e";
 
-    public GS2Tests()
+    public GS2Tests() { StartGS2(); }
+
+    internal static void StartGS2()
     {
         // Singletons of an earlier world went with it.
         foreach (var t in new[] { typeof(FieldManager), typeof(AffectManager), typeof(Updater), typeof(GS2Runner) })
