@@ -6,9 +6,11 @@ using Xunit;
 
 public class GS2Tests : WorldTest
 {
-    const string PlayerPName = "39ceca75-8f40-4511-80c4-f79047d26e4e";
+    internal const string PlayerPName = "39ceca75-8f40-4511-80c4-f79047d26e4e";
 
-    public GS2Tests()
+    public GS2Tests() { StartGS2(); }
+
+    internal static void StartGS2()
     {
         // The prefabs that are not shipped: the pool manager, the unit and the player's model.
         GameObject poolDemo = EngineLoop.CreatePrefab("Pool");
