@@ -404,11 +404,13 @@ public class SlotDataMgr : MonoBehaviour
         SaveCurrentItemPosIndex();
 
         //2.根据当前点击的 某条线 + 1 从配置表获取格子数，构建新格子数
+        foreach (Transform child in PlaceTrans)
+        {
+            Destroy(child.gameObject);
+        }
         PlaceList.Clear();
         string strPosList = MergeSlotDataManagerCsv.instance.GetPosListByNum(slotNum);
         string[] PositionArray = strPosList.Split('#');
-        // PlaceList is cleared but the old slot objects are not destroyed here, so they stay under
-        // PlaceTrans.
         foreach (string s in PositionArray)
         {
             string[] strPosArray = s.Split(',');
@@ -677,8 +679,6 @@ public class SlotDataMgr : MonoBehaviour
     //通过位置添加某个球
     public void AddItemByPosAndLevel(Vector3 v3, int level = 1, int type = 1, bool isNeedAnimation = false)
     {
-        // v3 is kept only as the original position. transform.position stays as the prefab gives
-        // it unless the drop animation runs.
         GS2Runner.LoadPrefab("PingpongItem", (obj) =>
         {
             tempV3 = v3;
@@ -690,6 +690,7 @@ public class SlotDataMgr : MonoBehaviour
             ItemList.Add(temp.transform);
             temp.GetComponent<Item>().SetOriginalPos(tempV3);
             temp.transform.SetParent(ItemTrans, false);
+            temp.transform.position = tempV3;
             if (isNeedAnimation)
             {
                 vp_Timer.In(0.05f, DoAnimation);
