@@ -13,6 +13,7 @@ public static class Player
         EngineLoop.RegisterScene("Game", () =>
         {
             GameObject client = new GameObject("Client");
+            client.AddComponent<GS2GameLauncher>();
             client.AddComponent<HUDFPS>();
         });
     }

@@ -207,7 +207,7 @@ public class SuccessUI : MonoBehaviour
 
     private void ActiveWallHp()
     {
-        TALLETEC.Unit unit = new TALLETEC.Unit();
+        GS2.Unit unit = new GS2.Unit();
         foreach (var item in SingletonBehaviour<FieldManager>.Instance.units)
         {
             if (item.unitPName == "3255bde4-b2f4-4113-b5dd-01bf50dc1587")
