@@ -674,8 +674,9 @@ public class GamingUI : MonoBehaviour
     #region 完美
     public void PlayPerfectShow()
     {
-        BigInteger value = BigIntegerUnitCsv.instance.Str2Big(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].GoldVaue);
-        GoldBuff.text = "+" + LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].GoldVaue;
+        int levelID = GameGlobal.CurrentLevelID == 0 ? 1 : GameGlobal.CurrentLevelID;
+        BigInteger value = BigIntegerUnitCsv.instance.Str2Big(LevelDataManagerCsv.instance.GetLevelDataList()[levelID].GoldVaue);
+        GoldBuff.text = "+" + LevelDataManagerCsv.instance.GetLevelDataList()[levelID].GoldVaue;
         GameGlobal.LevelGoldReward += value;
         ComboNum.gameObject.SetActive(false);
         ComboNum_Glow.gameObject.SetActive(false);
@@ -687,8 +688,9 @@ public class GamingUI : MonoBehaviour
     {
         // The rate is turned into thousandths so the BigInteger gold can be scaled with integer
         // math, e.g. rate 1.25 gives 1250, so 800 gold becomes 1000.
-        int compose = (int)(ModelManager.Instance.getModel<rateModel>("rate", GameGlobal.CurrentLevelID).rate * 1000);
-        BigInteger value = BigIntegerUnitCsv.instance.Str2Big(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].GoldVaue) * compose / 1000;
+        int levelID = GameGlobal.CurrentLevelID == 0 ? 1 : GameGlobal.CurrentLevelID;
+        int compose = (int)(ModelManager.Instance.getModel<rateModel>("rate", levelID).rate * 1000);
+        BigInteger value = BigIntegerUnitCsv.instance.Str2Big(LevelDataManagerCsv.instance.GetLevelDataList()[levelID].GoldVaue) * compose / 1000;
         GoldBuff.text = "+" + BigIntegerUnitCsv.instance.Big2Str(value);
         GameGlobal.LevelGoldReward += value;
         ComboNum.text = (GameGlobal.PlayerPerfectNum + 1).ToString();

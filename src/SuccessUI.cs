@@ -333,7 +333,7 @@ public class SuccessUI : MonoBehaviour
             //记录这一关的最佳时间
             if (GameGlobal.CurrentLevelID == 0)
             {
-                GamePlayerInfo.Instance.SetLastTimeToLevel(0, timeSpend);
+                GamePlayerInfo.Instance.SetLastTimeToLevel(1, timeSpend);
             }
             else
             {
@@ -517,17 +517,15 @@ public class SuccessUI : MonoBehaviour
             addint = 1;
         }
 
-        // The loop stops one below the end value, so the final shown value can be short of the
-        // target. For example, 0 to 100 in steps of 2 ends at 100, but 0 to 1 never runs.
-        while (startInt < endInt - 1)
+        while (startInt < endInt)
         {
             timer += 0.02f;
             startInt += addint;
-            resultGold = BigIntegerUnitCsv.instance.Big2Str(startInt);
             if (startInt >= endInt)
             {
                 startInt = endInt;
             }
+            resultGold = BigIntegerUnitCsv.instance.Big2Str(startInt);
 
             RewardNumText.text = resultGold;
 
@@ -600,11 +598,11 @@ public class SuccessUI : MonoBehaviour
         {
             timer += 0.02f;
             startInt += addint;
-            resultGold = BigIntegerUnitCsv.instance.Big2Str(startInt);
             if (startInt >= endInt)
             {
                 startInt = endInt;
             }
+            resultGold = BigIntegerUnitCsv.instance.Big2Str(startInt);
 
             RewardNumText.text = resultGold;
 
