@@ -73,6 +73,8 @@ public class GS2Tests : WorldTest
     public void AnAffectMessageLandsOnItsOwnerIsAnnouncedAndMovesItThroughItsMover()
     {
         Unit unit = Create(ConfigDataManager.Instance.GetUnitData(PlayerPName));
+        // The player's control first places it at the level's start.
+        EngineLoop.Run(0.1f);
         var raised = new List<AffectBase>();
         BattleEventCenter.OnNewOrUpdateAffectEvent = raised.Add;
         try
