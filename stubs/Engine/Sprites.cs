@@ -1,4 +1,4 @@
-// Stand-in for Unity's Sprite.Create: a sprite over a rectangle of a texture.
+// Stand-in for Unity's Sprite.Create: a sprite over a rectangle of a texture. Nothing is drawn.
 namespace UnityEngine
 {
     public partial class Sprite
@@ -8,7 +8,7 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            return new Sprite { texture = texture, rect = rect };
+            return new Sprite { texture = texture, rect = rect, name = texture ? texture.name : "" };
         }
     }
 }
