@@ -12,7 +12,15 @@ public class GS2Tests : WorldTest
 
     internal static void StartGS2()
     {
-        // The prefabs that are not shipped: the pool manager, the unit and the player's model.
+        RegisterPoolAndUnit();
+        RegisterModel("Player");
+        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+        GS2System.Initial();
+    }
+
+    /// <summary>The prefabs that are not shipped: the pool manager and the unit.</summary>
+    internal static void RegisterPoolAndUnit()
+    {
         GameObject poolDemo = EngineLoop.CreatePrefab("Pool");
         poolDemo.AddComponent<vhPool>();
         GameObject manager = EngineLoop.CreatePrefab("ItemPoolManager");
@@ -24,11 +32,15 @@ public class GS2Tests : WorldTest
         unit.AddComponent<Unit>();
         unit.AddComponent<UnitEditor>().actorPivot = pivot.transform;
         EngineLoop.RegisterAsset("AssetLib/Unit/Unit", unit);
-        GameObject model = EngineLoop.CreatePrefab("Player");
+    }
+
+    /// <summary>A unit model prefab, as GS2Runner.LoadPrefab finds it by name.</summary>
+    internal static GameObject RegisterModel(string name)
+    {
+        GameObject model = EngineLoop.CreatePrefab(name);
         model.AddComponent<CommonActor>();
-        EngineLoop.RegisterAsset("AssetLib/Player/Player", model);
-        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-        GS2System.Initial();
+        EngineLoop.RegisterAsset("AssetLib/" + name + "/" + name, model);
+        return model;
     }
 
     static Unit Create(BaseConfigData cd, int team = 0)

@@ -22,24 +22,10 @@ public class LevelTests : ServerTest
         Advertisement.Ready = true;
         Advertisement.Result = ShowResult.Finished;
         // The prefabs that are not shipped: the pool manager, the unit and the models of the map.
-        GameObject poolDemo = EngineLoop.CreatePrefab("Pool");
-        poolDemo.AddComponent<vhPool>();
-        GameObject manager = EngineLoop.CreatePrefab("ItemPoolManager");
-        manager.AddComponent<ItemPoolManager>().poolDemo = poolDemo;
-        EngineLoop.RegisterAsset("ItemPoolManager", manager);
-        GameObject unit = EngineLoop.CreatePrefab("Unit");
-        Node(unit, "ActorPivot", true);
-        unit.AddComponent<Unit>();
-        unit.AddComponent<UnitEditor>().actorPivot = unit.transform.GetChild(0);
-        EngineLoop.RegisterAsset("AssetLib/Unit/Unit", unit);
-        foreach (string model in new[] { "Level1", "Level2", "Spring", "VariableJoystickAss", "Player" })
-        {
-            GameObject actor = EngineLoop.CreatePrefab(model);
-            actor.AddComponent<CommonActor>();
-            EngineLoop.RegisterAsset("AssetLib/" + model + "/" + model, actor);
-        }
+        GS2Tests.RegisterPoolAndUnit();
+        foreach (string model in new[] { "Level1", "Level2", "Spring", "VariableJoystickAss" }) GS2Tests.RegisterModel(model);
         // The player's model: five parts, each shown by a mesh below it.
-        GameObject player = (GameObject)Resources.Load("AssetLib/Player/Player");
+        GameObject player = GS2Tests.RegisterModel("Player");
         foreach (string path in new[] { "0/m", "1/m/m", "2/m", "3/m", "4/m" }) Node(player, path, true).AddComponent<MeshRenderer>();
         player.AddComponent<PlayerModelCtrl>();
         player.AddComponent<TrackRecord>();

@@ -53,22 +53,10 @@ public class MergeTests : WorldTest
     {
         CsvConfigDataManager.Instance.loadLocalCsvFile("Item", typeof(RacketItemDataManagerCsv));
         RacketItemDataManagerCsv.instance.SetListData();
-        GameObject poolDemo = EngineLoop.CreatePrefab("Pool");
-        poolDemo.AddComponent<vhPool>();
-        GameObject manager = EngineLoop.CreatePrefab("ItemPoolManager");
-        manager.AddComponent<ItemPoolManager>().poolDemo = poolDemo;
-        EngineLoop.RegisterAsset("ItemPoolManager", manager);
-        GameObject unit = EngineLoop.CreatePrefab("Unit");
-        GameObject pivot = EngineLoop.CreatePrefab("ActorPivot");
-        pivot.transform.SetParent(unit.transform);
-        unit.AddComponent<Unit>();
-        unit.AddComponent<UnitEditor>().actorPivot = pivot.transform;
-        EngineLoop.RegisterAsset("AssetLib/Unit/Unit", unit);
-        GameObject model = EngineLoop.CreatePrefab("Player");
-        model.AddComponent<CommonActor>();
+        GS2Tests.RegisterPoolAndUnit();
+        GameObject model = GS2Tests.RegisterModel("Player");
         model.AddComponent<PlayerModelCtrl>();
         for (int i = 0; i < 5; i++) EngineLoop.CreatePrefab("Part" + i).transform.SetParent(model.transform);
-        EngineLoop.RegisterAsset("AssetLib/Player/Player", model);
         new GameObject("role001_light");
         new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
         GS2System.Initial();
