@@ -3,13 +3,10 @@
 /// </summary>
 public interface IProperty
 {
-    string Name { get; }
     object Current { get; set; }
     object Min { get; }
     object Max { get; }
     /// <summary>(change, new current)</summary>
     System.Action<object, object> OnChange { get; set; }
     void Change(object count);
-    bool HasMax();
-    bool HasMin();
 }

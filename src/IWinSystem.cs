@@ -5,8 +5,6 @@ public interface IWinSystem
 {
     WinVHName WinName { get; }
     void Start();
-    void Destroy();
     void ShowUI();
     void HideUI();
-    object GetRedPointInfo();
 }

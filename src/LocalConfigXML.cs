@@ -10,7 +10,7 @@ public class LocalConfigXML
     private static LocalConfigXML _instance;
     public static LocalConfigXML Instance => _instance ?? (_instance = new LocalConfigXML());
 
-    private string FilePath => Application.persistentDataPath + "/LocalConfig.xml";
+    protected virtual string FilePath => Application.persistentDataPath + "/LocalConfig.xml";
 
     private XDocument LoadDoc()
     {
@@ -51,6 +51,9 @@ public class LocalConfigXML
         return Find(LoadDoc(), key) != null;
     }
 
+    /// <summary>
+    /// A key never written reads as null.
+    /// </summary>
     public bool Read(string key, out string value)
     {
         XElement item = Find(LoadDoc(), key);

@@ -4,11 +4,10 @@ using UnityEngine.UI;
 
 /// <summary>
 /// 竖直方向无限循环列表之列表项<br/>
-/// The renderer hands each row its data index and data; a row shows mData in OnRenderer.
+/// The renderer hands each row its data; a row shows mData in OnRenderer.
 /// </summary>
 public class VerticalLoopListItem : MonoBehaviour
 {
-    public int mIndex;
     public object mData;
     private Action<VerticalLoopListItem> onRenderer;
     private Action<VerticalLoopListItem> onSelect;
@@ -24,9 +23,8 @@ public class VerticalLoopListItem : MonoBehaviour
         }
     }
 
-    public void Renderer(int index, object data)
+    public void Renderer(object data)
     {
-        mIndex = index;
         mData = data;
         OnRenderer();
     }

@@ -107,7 +107,7 @@ public class VerticalLoopListRenderer : MonoBehaviour
             item.gameObject.SetActive(true);
             item.transform.localPosition = new Vector3(0, -rect.Index * (itemHeight + spacing) - itemHeight / 2, 0);
             showItems.Add(rect.Index, item);
-            item.Renderer(rect.Index, dataProvider[rect.Index]);
+            item.Renderer(dataProvider[rect.Index]);
         }
     }
 }

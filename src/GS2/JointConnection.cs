@@ -18,8 +18,6 @@ namespace GS2
                 child.transform.position += parentJoint.transform.position - childJoint.transform.position;
             }
             child.owner = Unit.GetUnitFather(parentJoint.transform);
-            parentJoint.connected = childJoint;
-            childJoint.connected = parentJoint;
         }
     }
 }

@@ -13,7 +13,7 @@ namespace GS2
         public float maxSpeed;
         protected Vector3 speed;
         float startSpeed;
-        List<AffectBase> buffs = new List<AffectBase>();
+        List<IMoverBuff> buffs = new List<IMoverBuff>();
 
         public Vector3 speedMover { get; set; }
 
@@ -50,8 +50,8 @@ namespace GS2
         {
             speedMover = speed;
             buffs.Clear();
-            target.GetAffet(typeof(IMoverBuff), buffs);
-            foreach (IMoverBuff buff in buffs.Cast<IMoverBuff>().OrderBy(b => b.weight))
+            target.GetAffect<IMoverBuff>(buffs, false);
+            foreach (IMoverBuff buff in buffs.OrderBy(b => b.weight))
             {
                 buff.UpdateSpeed(this);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace GS2
@@ -161,21 +162,9 @@ namespace GS2
         /// </summary>
         public void GetAffect<T>(List<T> list, bool recursive) where T : class
         {
-            for (int i = 0; i < affects.Count; i++)
-            {
-                T t = affects[i] as T;
-                if (t != null)
-                {
-                    list.Add(t);
-                }
-            }
-            if (recursive)
-            {
-                foreach (Unit child in ChildUnits())
-                {
-                    child.GetAffect<T>(list, true);
-                }
-            }
+            List<AffectBase> found = new List<AffectBase>();
+            GetAffet(typeof(T), found, recursive);
+            list.AddRange(found.Cast<T>());
         }
 
         /// <summary>

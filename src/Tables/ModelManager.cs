@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using AssetBundleFramework;
 
 namespace Tables
 {
@@ -9,17 +8,8 @@ namespace Tables
     /// cell the row's id. Each table's rows become models of the class named after the table
     /// ("Upgrade" gives UpgradeModel), whose initModel reads the row from cell 1.
     /// </summary>
-    public class ModelManager
+    public class ModelManager : SingleBase<ModelManager>
     {
-        private static ModelManager instance;
-        public static ModelManager Instance
-        {
-            get
-            {
-                return instance ?? (instance = new ModelManager());
-            }
-        }
-
         private static readonly string[] tableNames = { "rate", "Upgrade", "PartDetail", "SlotItem", "LevelLine" };
 
         private TableFileConfig config = new TableFileConfig();
@@ -39,7 +29,7 @@ namespace Tables
         private Dictionary<int, BaseModel> LoadTable(string file, Type modelType)
         {
             Dictionary<int, BaseModel> models = new Dictionary<int, BaseModel>();
-            string[] lines = SimpleLoader.LoadText("StaticData/" + file).Replace("\r", "").Split('\n');
+            string[] lines = GS2Runner.LoadText(file).Replace("\r", "").Split('\n');
             Dictionary<string, HeaderInfo> headerInfos = new Dictionary<string, HeaderInfo>();
             string[] headers = lines[0].Split(config.Separators);
             string[] metas = lines[1].Split(config.Separators);

@@ -7,13 +7,11 @@ namespace Tables
     /// </summary>
     public class TableFileRow
     {
-        public int RowNumber { get; private set; }
         public Dictionary<string, HeaderInfo> HeaderInfos { get; private set; }
         public string[] Values { get; set; }
 
         public TableFileRow(int rowNumber, Dictionary<string, HeaderInfo> headerInfos)
         {
-            RowNumber = rowNumber;
             HeaderInfos = headerInfos;
         }
 
