@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Battlehub.RTCommon;
@@ -14,14 +13,8 @@ using Xunit;
 
 public class EditorTests : WorldTest
 {
-    // The editor saves the configs over the shipped file: each test gets it back as it was.
-    readonly string shippedConfigs = File.ReadAllText(ConfigDataManager.ConfigDataFullPath);
-
-    public override void Dispose()
-    {
-        File.WriteAllText(ConfigDataManager.ConfigDataFullPath, shippedConfigs);
-        base.Dispose();
-    }
+    // The editor saves the configs over the shipped file: each test has its own copy.
+    public EditorTests() { CopyAssets(); }
 
     static readonly Type[] UIParts = { typeof(Button), typeof(Toggle), typeof(Dropdown), typeof(Text), typeof(RawImage), typeof(InputField), typeof(Transform), typeof(GameObject) };
 

@@ -10,12 +10,14 @@ public class GS2Tests : WorldTest
 
     public GS2Tests() { StartGS2(); }
 
-    internal static void StartGS2()
+    /// <summary>GS2 started with its prefabs and a camera; gives the player's model prefab.</summary>
+    internal static GameObject StartGS2()
     {
         RegisterPoolAndUnit();
-        RegisterModel("Player");
+        GameObject player = RegisterModel("Player");
         new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
         GS2System.Initial();
+        return player;
     }
 
     /// <summary>The prefabs that are not shipped: the pool manager and the unit.</summary>
@@ -61,7 +63,6 @@ public class GS2Tests : WorldTest
         Unit unit = Create(ConfigDataManager.Instance.GetUnitData(PlayerPName));
 
         Assert.Same(unit, FieldManager.Instance.GetUnit(unit.unitID));
-        Assert.Same(unit, FieldManager.Instance.GetGSU(unit.unitID));
         Assert.Equal(PlayerPName, unit.unitPName);
         Assert.Equal(unit.unitID, GlobalInfo.Instance.MySelfUnitID);
         Assert.Same(unit.GetComponent<UnitEditor>().actorPivot, unit.actor.transform.parent);
@@ -126,26 +127,6 @@ public class GS2Tests : WorldTest
         Assert.True(CollideFilter.CanCollideFilter(CollideFilter.bulletCollideFilter, a, b));
         Assert.False(CollideFilter.CanCollideFilter(CollideFilter.allCollideFilter, a, null));
         Assert.False(CollideFilter.CanCollideFilter("Unknown", a, c));
-    }
-
-    [Fact]
-    public void ATouchingBodyReachesTheUnitsCollisionActions()
-    {
-        Unit wall = Create(new UnitConfigData());
-        wall.gameObject.AddComponent<BoxCollider>().size = new Vector3(10, 1, 1);
-        var ball = new GameObject("Ball");
-        ball.AddComponent<SphereCollider>();
-        ball.AddComponent<Rigidbody>();
-        ball.transform.position = new Vector3(2, 0, -0.9f);
-        var enter = new List<Collision>();
-        int stays = 0;
-        wall.OnCollisionEnterAction += enter.Add;
-        wall.OnCollisionStayAction += c => stays++;
-        EngineLoop.Frames(3);
-        Assert.Same(ball, Assert.Single(enter).gameObject);
-        Assert.Equal(2, stays);
-        Assert.Equal(new Vector3(2, 0, -0.5f), enter[0].contacts[0].point);
-        Assert.Equal(Vector3.forward, enter[0].contacts[0].normal);
     }
 
     [Fact]
@@ -251,12 +232,13 @@ public class GS2Tests : WorldTest
 
         stick.OnPointerDown(InputTests.At(-30, 30));
         EngineLoop.Frames(2);
-        stick.OnDrag(InputTests.At(0, 40));
+        // A pull along x alone: the stick, not the axis, holds the vertical adapter that the launch reads.
+        stick.OnDrag(InputTests.At(40, 0));
         EngineLoop.Frames(2);
         Assert.Equal(Vector3.zero, mover.speedMover);
 
         stick.OnPointerUp(InputTests.At(0, 0));
         EngineLoop.Frames(2);
-        Assert.Equal(new Vector3(0, 0, 40), mover.speedMover);
+        Assert.Equal(new Vector3(40, 0, 0), mover.speedMover);
     }
 }

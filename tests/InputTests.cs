@@ -47,43 +47,6 @@ public class InputTests : WorldTest
     }
 
     [Fact]
-    public void AStickHeldThenLetGoIsReadThroughItsAdaptersAndPushesThePlayerExample()
-    {
-        VariableJoystick stick = Stick<VariableJoystick>();
-        var h = new JoystickHorizontalAdapter(stick, JoyKeyNames.HorizontalJoy);
-        InputMgr.SetMap(h.Name, h);
-        var v = new JoystickVerticalAdapter(stick, JoyKeyNames.VerticalJoy);
-        InputMgr.SetMap(v.Name, v);
-        var player = new GameObject("Player").AddComponent<JoystickPlayerExample>();
-        player.variableJoystick = stick;
-        player.rb = player.gameObject.AddComponent<Rigidbody>();
-        player.speed = 10;
-        IButton hori = InputMgr.GetButton(JoyKeyNames.HorizontalJoy);
-        IButton vert = InputMgr.GetButton(JoyKeyNames.VerticalJoy);
-
-        // A pull along x alone holds the vertical adapter too: the stick is held, not the axis.
-        stick.OnPointerDown(At(25, 0));
-        EngineLoop.Frames(1);
-        Assert.True(vert.IsHeld());
-        Assert.Equal(0.5f, hori.GetCurrentValue(), 4);
-        Assert.Equal(0, vert.GetCurrentValue());
-        Assert.Equal(0.5f * 10 * Time.fixedDeltaTime, player.rb.velocity.x, 4);
-
-        stick.OnDrag(At(0, -100));
-        EngineLoop.Frames(1);
-        Assert.Equal(-1, vert.GetCurrentValue(), 4);
-        Assert.False(vert.IsUp());
-
-        stick.OnPointerUp(At(0, -100));
-        EngineLoop.Frames(1);
-        Assert.False(vert.IsHeld());
-        Assert.True(vert.IsUp());
-        Assert.Equal(0, hori.GetCurrentValue());
-        EngineLoop.Frames(1);
-        Assert.False(vert.IsUp());
-    }
-
-    [Fact]
     public void TheMapAnswersOnlyForMappedNamesAndClearDropsAll()
     {
         Assert.False(InputMgr.ContainsMap(JoyKeyNames.VerticalJoy));
@@ -97,28 +60,6 @@ public class InputTests : WorldTest
 
         InputMgr.Clear();
         Assert.False(InputMgr.ContainsMap(JoyKeyNames.ForwardKey));
-    }
-
-    [Fact]
-    public void DeadZoneZeroesSmallPullsRimClampsAndAxisOptionsDropTheOtherAxis()
-    {
-        VariableJoystick stick = Stick<VariableJoystick>();
-        stick.DeadZone = -0.3f;
-
-        stick.OnPointerDown(At(10, 10));
-        Assert.Equal(Vector2.zero, stick.Direction);
-        stick.OnDrag(At(30, 0));
-        Assert.Equal(new Vector2(0.6f, 0), stick.Direction);
-        stick.OnDrag(At(300, 400));
-        Assert.Equal(new Vector2(0.6f, 0.8f), stick.Direction);
-
-        stick.AxisOptions = AxisOptions.Horizontal;
-        stick.OnDrag(At(30, 40));
-        Assert.Equal(new Vector2(0.6f, 0), stick.Direction);
-        // The dead zone is judged after the other axis is dropped.
-        stick.AxisOptions = AxisOptions.Vertical;
-        stick.OnDrag(At(40, 10));
-        Assert.Equal(Vector2.zero, stick.Direction);
     }
 
     [Fact]

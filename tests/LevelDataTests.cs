@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,7 +7,7 @@ public class LevelDataTests : WorldTest
 {
     static LevelDataMgr LoadLevels()
     {
-        TablesTests.CopyShippedCsv();
+        CopyShippedCsv();
         CsvConfigDataManager.Instance.loadLocalCsvFile("Level", typeof(LevelDataManagerCsv));
         LevelDataManagerCsv.instance.SetListData();
         GameGlobal.CurrentLevelID = 0;
@@ -49,29 +48,21 @@ public class LevelDataTests : WorldTest
     [Fact]
     public void ExportedLevelReadsBackThroughLevelDataMgr()
     {
-        string name = "ExportTest" + System.Guid.NewGuid().ToString("N");
-        string file = Application.dataPath + "/Resources/GameData/" + name + ".txt";
-        try
-        {
-            GameObject root = new GameObject("Level");
-            root.AddComponent<BBBLevelExport>().LevelName = name;
-            GameObject spring = new GameObject("Spring");
-            spring.transform.SetParent(root.transform);
-            spring.transform.position = new Vector3(1, 2, 3);
-            spring.transform.eulerAngles = new Vector3(0, 30, 0);
-            spring.AddComponent<LevelComponent>().data = new BBBUnitData { componentType = LevelComponentType.Spring, Name = "Spring" };
-            EngineLoop.Run(3);
+        CopyAssets();
+        GameObject root = new GameObject("Level");
+        root.AddComponent<BBBLevelExport>().LevelName = "Exported";
+        GameObject spring = new GameObject("Spring");
+        spring.transform.SetParent(root.transform);
+        spring.transform.position = new Vector3(1, 2, 3);
+        spring.transform.eulerAngles = new Vector3(0, 30, 0);
+        spring.AddComponent<LevelComponent>().data = new BBBUnitData { componentType = LevelComponentType.Spring, Name = "Spring" };
+        EngineLoop.Run(3);
 
-            BBBLevelData data = LoadLevels().ReadLevelData(name);
-            Assert.Equal(name, data.levelname);
-            BBBUnitData unit = Assert.Single(data.units);
-            Assert.Equal(LevelComponentType.Spring, unit.componentType);
-            Assert.Equal(new Vector3(1, 2, 3), unit.Position);
-            Assert.Equal(new Vector3(0, 30, 0), unit.EulerAngles);
-        }
-        finally
-        {
-            File.Delete(file);
-        }
+        BBBLevelData data = LoadLevels().ReadLevelData("Exported");
+        Assert.Equal("Exported", data.levelname);
+        BBBUnitData unit = Assert.Single(data.units);
+        Assert.Equal(LevelComponentType.Spring, unit.componentType);
+        Assert.Equal(new Vector3(1, 2, 3), unit.Position);
+        Assert.Equal(new Vector3(0, 30, 0), unit.EulerAngles);
     }
 }

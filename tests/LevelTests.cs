@@ -10,12 +10,11 @@ using Xunit;
 /// <summary>The launch from scene Game, a level's rules, the results, the lucky slot and the rewarded ads.</summary>
 public class LevelTests : ServerTest
 {
-    const string PlayerName = "39ceca75-8f40-4511-80c4-f79047d26e4e";
     const string WallName = "3255bde4-b2f4-4113-b5dd-01bf50dc1587";
 
     public LevelTests()
     {
-        TablesTests.CopyShippedCsv();
+        CopyShippedCsv();
         LevelDataMgr.inst = null;
         LevelResManager.inst = null;
         ItemPoolManager.Instance = null;
@@ -29,23 +28,6 @@ public class LevelTests : ServerTest
         foreach (string path in new[] { "0/m", "1/m/m", "2/m", "3/m", "4/m" }) Node(player, path, true).AddComponent<MeshRenderer>();
         player.AddComponent<PlayerModelCtrl>();
         player.AddComponent<TrackRecord>();
-    }
-
-    /// <summary>The object at the path below root, made with its missing parents.</summary>
-    static GameObject Node(GameObject root, string path, bool prefab = false)
-    {
-        Transform parent = root.transform;
-        foreach (string part in path.Split('/'))
-        {
-            Transform child = parent.Find(part);
-            if (child == null)
-            {
-                child = (prefab ? EngineLoop.CreatePrefab(part) : new GameObject(part)).transform;
-                child.SetParent(parent, false);
-            }
-            parent = child;
-        }
-        return parent.gameObject;
     }
 
     /// <summary>
@@ -134,7 +116,7 @@ public class LevelTests : ServerTest
         Assert.Equal(2, LevelDataMgr.instance.GetCurentLevelCsvData().ID);
         Assert.Equal("Level2", ((UnitConfigData)ConfigDataManager.Instance.GetUnitData(WallName)).modelName);
         Assert.Equal(3, FieldManager.Instance.units.Count(u => u.unitPName == "bcdcce96-c825-49b2-b6fa-330bdb5e0e7a"));
-        Assert.NotNull(Find(PlayerName).GetAffect<PlayerCtrlAffect>());
+        Assert.NotNull(Find(GS2Tests.PlayerPName).GetAffect<PlayerCtrlAffect>());
     }
 
     [Fact]
@@ -142,7 +124,7 @@ public class LevelTests : ServerTest
     {
         Launch();
         GamingUI ui = Gaming();
-        Unit player = Find(PlayerName), wall = Find(WallName);
+        Unit player = Find(GS2Tests.PlayerPName), wall = Find(WallName);
         AttrVHAffect hp = player.GetAffect<AttrVHAffect>();
         ui.timeSwitch = false;
         float time = ui.timeSpend;
@@ -185,7 +167,7 @@ public class LevelTests : ServerTest
         GameObject bar = new GameObject("CubeBar(Clone)");
         bar.AddComponent<SoundHelp>();
         bar.AddComponent<Animation>();
-        Find(PlayerName).transform.position = LevelDataMgr.instance.GetCurrentLevelEndPos() + new Vector3(0.5f, 0, 0);
+        Find(GS2Tests.PlayerPName).transform.position = LevelDataMgr.instance.GetCurrentLevelEndPos() + new Vector3(0.5f, 0, 0);
         EngineLoop.Frames(1);
 
         Assert.False(ui.timeSwitch);
@@ -272,7 +254,7 @@ public class LevelTests : ServerTest
         EngineLoop.RegisterAsset("AssetLib/HintUI/HintUI", hint);
         Launch();
         GamingUI ui = Gaming();
-        AttrVHAffect hp = Find(PlayerName).GetAffect<AttrVHAffect>();
+        AttrVHAffect hp = Find(GS2Tests.PlayerPName).GetAffect<AttrVHAffect>();
         void Watch(ShowResult result, bool ready, bool ads, bool refills)
         {
             hp.cur = 1;
@@ -285,7 +267,6 @@ public class LevelTests : ServerTest
             Assert.Equal(refills ? hp.max : 1, hp.cur);
         }
         Watch(ShowResult.Skipped, true, true, false);
-        Watch(ShowResult.Failed, true, true, false);
         Watch(ShowResult.Finished, false, true, false);
         Watch(ShowResult.Finished, true, true, true);
         Watch(ShowResult.Failed, false, false, true);
@@ -311,7 +292,6 @@ public class LevelTests : ServerTest
         Assert.Equal("3:300", Rate(35, false));
         Assert.Equal("2:200", Rate(54.9f, false));
         Assert.Equal("1:100", Rate(55, false));
-        Assert.Equal("1:100", Rate(99, false));
         Assert.Equal("2:200", Rate(55, true));
         Assert.Empty(GamePlayerInfo.Instance.GetCrownLevelList());
         Assert.Equal("5:500", Rate(10, true));

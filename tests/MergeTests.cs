@@ -11,7 +11,7 @@ public class MergeTests : WorldTest
 {
     public MergeTests()
     {
-        TablesTests.CopyShippedCsv();
+        CopyShippedCsv();
     }
 
     /// <summary>Gives each public component field of the script a child of its own carrying it.</summary>
@@ -53,15 +53,12 @@ public class MergeTests : WorldTest
     {
         CsvConfigDataManager.Instance.loadLocalCsvFile("Item", typeof(RacketItemDataManagerCsv));
         RacketItemDataManagerCsv.instance.SetListData();
-        GS2Tests.RegisterPoolAndUnit();
-        GameObject model = GS2Tests.RegisterModel("Player");
+        GameObject model = GS2Tests.StartGS2();
         model.AddComponent<PlayerModelCtrl>();
         for (int i = 0; i < 5; i++) EngineLoop.CreatePrefab("Part" + i).transform.SetParent(model.transform);
         new GameObject("role001_light");
-        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-        GS2System.Initial();
         GameObject made = null;
-        GS2System.CreateUnit(null, ConfigDataManager.Instance.GetUnitData("39ceca75-8f40-4511-80c4-f79047d26e4e"), 0, go => made = go);
+        GS2System.CreateUnit(null, ConfigDataManager.Instance.GetUnitData(GS2Tests.PlayerPName), 0, go => made = go);
         EngineLoop.Frames(1);
         return made.GetComponent<Unit>();
     }

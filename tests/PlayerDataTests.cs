@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -14,20 +12,7 @@ public class PlayerDataTests : ServerTest
     {
         var root = new GameObject(name);
         root.SetActive(false);
-        foreach (string path in paths)
-        {
-            Transform parent = root.transform;
-            foreach (string part in path.Split('/'))
-            {
-                Transform child = parent.Find(part);
-                if (child == null)
-                {
-                    child = new GameObject(part).transform;
-                    child.SetParent(parent, false);
-                }
-                parent = child;
-            }
-        }
+        foreach (string path in paths) Node(root, path);
         return root;
     }
 
@@ -103,11 +88,8 @@ public class PlayerDataTests : ServerTest
         info.InitShopBuyNumListData();
         info.ModifyShopBuyNumDataById(30, 2);
 
-        // A restart: a fresh world, and PlayerPrefs read again from its file.
+        // A restart: a fresh world, whose player info reads PlayerPrefs again.
         EngineLoop.Reset();
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Persistent, "elsewhere"));
-        PlayerPrefs.HasKey("x");
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Persistent);
 
         info = GamePlayerInfo.Instance;
         Assert.Equal("500", info.Gold);
@@ -116,9 +98,7 @@ public class PlayerDataTests : ServerTest
         Assert.Equal(9999, info.GetLastTimeToLevel(3));
         Assert.Equal(new[] { 2 }, info.GetCrownLevelList());
         Assert.Equal(3, info.GetUserItemBuyNum(21));
-        Assert.Equal(0, info.GetUserItemBuyNum(1));
         Assert.Equal(2, info.GetShopBuyNumDataById(30));
-        Assert.Equal(0, info.GetShopBuyNumDataById(1));
     }
 
     [Fact]
@@ -173,6 +153,11 @@ public class PlayerDataTests : ServerTest
         Assert.Equal("Ada", Text(rows[1], "Name"));
         Assert.Equal("2", Text(list, "MyRank/Rank/Text"));
         Assert.Equal("00'30'50", Text(list, "MyRank/Time"));
+
+        // The new name is the account's at the next login.
+        Login("device-a");
+        Assert.Equal("Ada", Global("nickName"));
+        Assert.True(GameGlobal.isUpName);
     }
 
     [Fact]

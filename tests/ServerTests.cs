@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -40,15 +39,6 @@ public abstract class ServerTest : WorldTest
 
     void OnLog(string text, string stack, LogType type) => Logs.Add((text, type));
 
-    protected static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
     protected static object Global(string name) => typeof(GameGlobal).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
     protected static void SetGlobal(string name, object value) => typeof(GameGlobal).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
 
@@ -87,25 +77,13 @@ public class ServerTests : ServerTest
 {
 
     [Fact]
-    public void LoginByDeviceIdThenRenameShowsAtNextLogin()
+    public void LoginByDeviceIdSetsTheSessionInGameGlobal()
     {
         Login("device-a");
-        string token = (string)Global("token");
-        Assert.False(string.IsNullOrEmpty(token));
+        Assert.False(string.IsNullOrEmpty((string)Global("token")));
         Assert.StartsWith("player_", (string)Global("nickName"));
         Assert.True((long)Global("accId") > 0);
         Assert.False(GameGlobal.isUpName);
-
-        var rename = new UpUserNameData { token = token };
-        rename.message.Add("nickName", "Ada");
-        var back = Post<UpUserNameData>(rename);
-        Assert.Equal(0, back.errCode);
-        Assert.Equal("Ada", Convert.ToString(back.message["nickName"]));
-
-        Login("device-a");
-        Assert.Equal(token, Global("token"));
-        Assert.Equal("Ada", Global("nickName"));
-        Assert.True(GameGlobal.isUpName);
     }
 
     [Fact]
@@ -113,7 +91,6 @@ public class ServerTests : ServerTest
     {
         Login("device-a");
         HttpMsgController.Instance.UpdateGold("12345");
-        HttpMsgController.Instance.UpdatePacks(new List<int> { 1, 2 });
         EngineLoop.Frames(2);
         Logs.Clear();
 

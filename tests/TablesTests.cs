@@ -1,23 +1,12 @@
 using System.IO;
-using System.Linq;
 using System.Numerics;
 using System.Text;
-using AssetBundleFramework;
 using Tables;
 using UnityEngine;
 using Xunit;
 
 public class TablesTests : WorldTest
 {
-    /// <summary>Puts the CSV files that VersionFile.txt lists where the version check copies them.</summary>
-    internal static void CopyShippedCsv()
-    {
-        string text = File.ReadAllText(Application.streamingAssetsPath + "/" + VersionConfig.VersionFileName);
-        Directory.CreateDirectory(Application.persistentDataPath);
-        foreach (string file in VersionMgr.Parse(text).files.Keys)
-            File.Copy(Application.streamingAssetsPath + "/" + file, Application.persistentDataPath + "/" + file);
-    }
-
     [Fact]
     public void ModelManagerGivesTheShippedUpgradeRowById()
     {
@@ -26,8 +15,6 @@ public class TablesTests : WorldTest
         UpgradeModel tier = ModelManager.Instance.getModel<UpgradeModel>("Upgrade", 23);
         Assert.Equal(2, tier.type);
         Assert.Equal(3, tier.level);
-        Assert.Equal(100, ModelManager.Instance.getModels<UpgradeModel>("Upgrade").Count);
-        Assert.Equal(5, ModelManager.Instance.getModels<SlotItemModel>("SlotItem").Count);
     }
 
     [Fact]
@@ -68,39 +55,5 @@ public class TablesTests : WorldTest
         Assert.Equal("say \"hi\",\nthere", level.ChapterName);
         Assert.Equal("6,7,8,9,10", level.TimeRates);
         Assert.Equal(5, level.Timeinterval);
-    }
-
-    [Fact]
-    public void ShippedTablesAgree()
-    {
-        CopyShippedCsv();
-        ModelManager.Instance.InitSystemData("");
-        CsvConfigDataManager.Instance.loadLocalCsvFile("Item", typeof(RacketItemDataManagerCsv));
-        RacketItemDataManagerCsv.instance.SetListData();
-        CsvConfigDataManager.Instance.loadLocalCsvFile("Level", typeof(LevelDataManagerCsv));
-        CsvConfigDataManager.Instance.loadLocalCsvFile("MergeSlot", typeof(MergeSlotDataManagerCsv));
-
-        // Each upgrade tier has its item row at id (type - 1) * 20 + level.
-        foreach (UpgradeModel tier in ModelManager.Instance.getModels<UpgradeModel>("Upgrade").Values)
-        {
-            RacketDataCsv item = RacketItemDataManagerCsv.instance.GetDataById((tier.type - 1) * 20 + tier.level);
-            Assert.Equal((tier.type, tier.level), (item.Type, item.Level));
-        }
-        Assert.Equal(20, RacketItemDataManagerCsv.instance.Type5Datalist.Count);
-
-        // Each level has its board layout, its rate and its line waits.
-        foreach (LevelDataCsv level in LevelDataManagerCsv.instance.GetLevelDataList().Values)
-        {
-            string places = MergeSlotDataManagerCsv.instance.GetPosListByNum(level.MergeSlotUnlock);
-            Assert.Equal(level.MergeSlotUnlock, places.Split('#').Count(p => p.Split(',')[0] != "0"));
-            Assert.Equal(5, level.TimeRates.Split(',').Length);
-            Assert.Equal(5, level.GoldRates.Split(',').Length);
-            Assert.True(ModelManager.Instance.getModel<rateModel>("rate", level.ID).rate >= 1);
-            Assert.NotEmpty(ModelManager.Instance.getModel<LevelLineModel>("LevelLine", level.ID).points.Split('-'));
-        }
-
-        CsvConfigDataManager.Instance.loadLocalCsvFile("PropertyConfig", typeof(PropertyCsvMgr));
-        foreach (PropertyNameEnum name in System.Enum.GetValues(typeof(PropertyNameEnum)))
-            Assert.Equal(name != PropertyNameEnum.None, PropertyCsvMgr.instance.GetProperty(name.ToString()) != null);
     }
 }

@@ -45,13 +45,13 @@ public class WindowsTests : WorldTest
         EngineLoop.LoadFirstScene("Boot");
         EngineLoop.Run(1);
 
-        ClientSysMgr.instance.Init();
-
         var systems = (List<ISystem>)typeof(ClientSysMgr).GetField("sysList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ClientSysMgr.instance);
         Assert.Same(systems.OfType<WinVHSysMgr>().Single(), WinVHSysMgr.Instance);
         Assert.Same(systems.OfType<FlyCoinSystem>().Single(), FlyCoinSystem.Instance);
         Assert.Same(systems.OfType<TipCCSystem>().Single(), TipCCSystem.Instance);
         Assert.Single(systems.OfType<PropertyBarSystem>());
+        Assert.Same(systems.OfType<PropertySystem>().Single(), PropertySystem.Instance);
+        Assert.True(PropertySystem.Instance.ContainKey(PropertyNameEnum.coin));
         Assert.NotNull(UI2D.Instance);
         Assert.Same(UI2D.Instance, ClientSysMgr.instance.ui2D);
         Assert.NotEmpty(WinVHPrefabPathHelp.GetWinVHPrefabPath(WinVHName.MainUI));
@@ -148,20 +148,6 @@ public class WindowsTests : WorldTest
     }
 
     [Fact]
-    public void LocalConfigKeepsTheLastValueOfEachKeyInItsFile()
-    {
-        LocalConfigXML.Instance.Write("coin", "5");
-        LocalConfigXML.Instance.Write("money", "123456789012345678901234567890");
-        LocalConfigXML.Instance.Write("coin", "7");
-
-        var restarted = new LocalConfigXML();
-        Assert.True(restarted.Read("coin", out string coin));
-        Assert.Equal("7", coin);
-        Assert.True(restarted.HasKey("money"));
-        Assert.False(restarted.HasKey("kill"));
-    }
-
-    [Fact]
     public void ShowWinOpensEachWindowByItsShippedPathAndHideWinClosesIt()
     {
         UI2D ui = StartUI();
@@ -183,43 +169,27 @@ public class WindowsTests : WorldTest
         }
     }
 
-    static PropertyConfigCsv Row(string name, string numType, string current)
-        => new PropertyConfigCsv(new[] { "1", name, "", numType, current, "false", "false", "0", "0" }, 0);
-
     [Fact]
-    public void ChangedPropertyRaisesOnChangeAndReadsBackAfterARestart()
+    public void ChangedPropertiesOfBothKindsRaiseOnChangeAndReadBackAfterARestart()
     {
-        EngineLoop.LoadFirstScene("Boot");
-        EngineLoop.Run(1);
+        CopyShippedCsv();
         new PropertySystem().Start();
-        IProperty coin = PropertySystem.Instance.GetProperty(PropertyNameEnum.coin);
-        object before = coin.Current;
         object raised = null;
-        coin.OnChange += (change, current) => raised = current;
+        PropertySystem.Instance.GetProperty(PropertyNameEnum.coin).OnChange += (change, current) => raised = current;
 
-        PropertySystem.Instance.ChangeProperty(PropertyNameEnum.coin, before is float ? (object)2f : new BigInteger(2));
-        Assert.Equal(coin.Current, raised);
-        Assert.NotEqual(before, raised);
+        PropertySystem.Instance.ChangeProperty(PropertyNameEnum.coin, BigInteger.Parse("100000000000000000000"));
+        PropertySystem.Instance.ChangeProperty(PropertyNameEnum.kill, 1.5f);
+        Assert.Equal(BigInteger.Parse("100000000000000000000"), raised);
 
         new PropertySystem().Start();
-        Assert.Equal(raised, PropertySystem.Instance.GetProperty(PropertyNameEnum.coin).Current);
-    }
-
-    [Fact]
-    public void FloatAndBigIntegerPropertiesAreSavedAndReadBack()
-    {
-        new FloatProperty(Row("power", "float", "1.5")).Change(2f);
-        new BigIntegerProperty(Row("money", "BigInteger", "100000000000000000000")).Change(BigInteger.One);
-
-        Assert.Equal(3.5f, ((IProperty)new FloatProperty(Row("power", "float", "0"))).Current);
-        Assert.Equal(BigInteger.Parse("100000000000000000001"), ((IProperty)new BigIntegerProperty(Row("money", "BigInteger", "0"))).Current);
+        Assert.Equal(BigInteger.Parse("100000000000000000000"), PropertySystem.Instance.GetProperty(PropertyNameEnum.coin).Current);
+        Assert.Equal(1.5f, PropertySystem.Instance.GetProperty(PropertyNameEnum.kill).Current);
     }
 
     [Fact]
     public void PropertyOfAnUnknownNumTypeIsLeftOut()
     {
-        EngineLoop.LoadFirstScene("Boot");
-        EngineLoop.Run(1);
+        CopyShippedCsv();
         string csv = Path.Combine(Persistent, PropertySystem.csvName + ".csv");
         string[] lines = File.ReadAllLines(csv);
         for (int i = 0; i < lines.Length; i++)

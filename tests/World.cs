@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using AssetBundleFramework;
 using UnityEngine;
 using Xunit;
 
@@ -15,17 +17,17 @@ public abstract class WorldTest : IDisposable
     /// <summary>The stand-in server that the game posts to (scene Game logs in), started once for the run.</summary>
     static GameServerStub.GameServer standIn;
 
+    /// <summary>The stand-in engine's project folder (Application.dataPath is its Assets/), found once and cached.</summary>
+    static readonly FieldInfo ProjectRoot = typeof(Application).GetField("root", BindingFlags.NonPublic | BindingFlags.Static);
+    string projectCopy;
+
     protected WorldTest()
     {
         Persistent = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Persistent);
         if (standIn == null)
         {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            standIn = new GameServerStub.GameServer(port);
+            standIn = new GameServerStub.GameServer(FreePort());
             standIn.Start();
         }
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", standIn.Url + "app/client");
@@ -37,5 +39,57 @@ public abstract class WorldTest : IDisposable
     {
         EngineLoop.Reset();
         try { Directory.Delete(Persistent, true); } catch (IOException) { }
+        if (projectCopy == null) return;
+        ProjectRoot.SetValue(null, null);
+        try { Directory.Delete(projectCopy, true); } catch (IOException) { }
+    }
+
+    protected static int FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    /// <summary>For a job that writes under Application.dataPath (the editor's save, the level export): a copy of Assets/ for this test.</summary>
+    protected void CopyAssets()
+    {
+        string from = Application.dataPath;
+        projectCopy = Persistent + "-project";
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(projectCopy, "Assets", Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(file, to);
+        }
+        ProjectRoot.SetValue(null, projectCopy);
+    }
+
+    /// <summary>Puts the CSV files that VersionFile.txt lists where the version check copies them.</summary>
+    protected static void CopyShippedCsv()
+    {
+        string text = File.ReadAllText(Application.streamingAssetsPath + "/" + VersionConfig.VersionFileName);
+        Directory.CreateDirectory(Application.persistentDataPath);
+        foreach (string file in VersionMgr.Parse(text).files.Keys)
+            File.Copy(Application.streamingAssetsPath + "/" + file, Application.persistentDataPath + "/" + file);
+    }
+
+    /// <summary>The object at the path below root, made with its missing parents (as prefabs, off-world, if asked).</summary>
+    protected static GameObject Node(GameObject root, string path, bool prefab = false)
+    {
+        Transform parent = root.transform;
+        foreach (string part in path.Split('/'))
+        {
+            Transform child = parent.Find(part);
+            if (child == null)
+            {
+                child = (prefab ? EngineLoop.CreatePrefab(part) : new GameObject(part)).transform;
+                child.SetParent(parent, false);
+            }
+            parent = child;
+        }
+        return parent.gameObject;
     }
 }
