@@ -196,6 +196,7 @@ public class LevelTests : ServerTest
         Assert.Contains(Logs, l => l.text == "Ad InterstitialVideo: Finished");
         Assert.Equal(30, GamePlayerInfo.Instance.GetLastTimeToLevel(1));
         Assert.Equal(1, GamePlayerInfo.Instance.SuccessNum);
+        Assert.Equal(1f / 3, results.transform.Find("SlotSlider/Image").GetComponent<Image>().fillAmount, 3);
         Assert.False(results.LuckyButton.gameObject.activeSelf);
         results.GetBtn.Press();
         Assert.Equal("161", GamePlayerInfo.Instance.Gold);
