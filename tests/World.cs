@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using AssetBundleFramework;
 using UnityEngine;
 using Xunit;
@@ -18,7 +17,6 @@ public abstract class WorldTest : IDisposable
     static GameServerStub.GameServer standIn;
 
     /// <summary>The stand-in engine's project folder (Application.dataPath is its Assets/), found once and cached.</summary>
-    static readonly FieldInfo ProjectRoot = typeof(Application).GetField("root", BindingFlags.NonPublic | BindingFlags.Static);
     string projectCopy;
 
     protected WorldTest()
@@ -40,7 +38,7 @@ public abstract class WorldTest : IDisposable
         EngineLoop.Reset();
         try { Directory.Delete(Persistent, true); } catch (IOException) { }
         if (projectCopy == null) return;
-        ProjectRoot.SetValue(null, null);
+        Environment.SetEnvironmentVariable("UNITY_PROJECT_PATH", null);
         try { Directory.Delete(projectCopy, true); } catch (IOException) { }
     }
 
@@ -64,7 +62,7 @@ public abstract class WorldTest : IDisposable
             Directory.CreateDirectory(Path.GetDirectoryName(to));
             File.Copy(file, to);
         }
-        ProjectRoot.SetValue(null, projectCopy);
+        Environment.SetEnvironmentVariable("UNITY_PROJECT_PATH", projectCopy);
     }
 
     /// <summary>Puts the CSV files that VersionFile.txt lists where the version check copies them.</summary>

@@ -53,11 +53,16 @@ namespace UnityEngine
         internal static void RaiseLog(string text, LogType type) => logMessageReceived?.Invoke(text, "", type);
 
         static string root;
-        /// <summary>The project folder that holds Assets/, found from the working folder or the program's folder upwards.</summary>
+        /// <summary>
+        /// The project folder that holds Assets/: the folder in UNITY_PROJECT_PATH, or found from the
+        /// working folder or the program's folder upwards.
+        /// </summary>
         static string Root
         {
             get
             {
+                string set = Environment.GetEnvironmentVariable("UNITY_PROJECT_PATH");
+                if (!string.IsNullOrEmpty(set)) return set;
                 if (root != null) return root;
                 foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
                     for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
