@@ -8,7 +8,6 @@ namespace UnityEngine.Advertisements
     public class ShowOptions
     {
         public Action<ShowResult> resultCallback { get; set; }
-        public string gamerSid { get; set; }
     }
 
     public static class Advertisement
@@ -17,12 +16,7 @@ namespace UnityEngine.Advertisements
         public static bool Ready = true;
         /// <summary>The result every ad reports (Finished unless a test sets another).</summary>
         public static ShowResult Result = ShowResult.Finished;
-        public static bool isInitialized => true;
-        public static bool isShowing => false;
-        public static void Initialize(string gameId, bool testMode = false) { }
-        public static bool IsReady() => Ready;
         public static bool IsReady(string placementId) => Ready;
-        public static void Show() => Show(null, null);
         public static void Show(string placementId) => Show(placementId, null);
         public static void Show(string placementId, ShowOptions showOptions)
         {

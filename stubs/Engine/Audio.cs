@@ -4,7 +4,6 @@ namespace UnityEngine
 {
     public partial class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }

@@ -20,16 +20,12 @@ namespace UnityEngine
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public Color backgroundColor { get; set; }
-        public float aspect => (float)Screen.width / Screen.height;
     }
 
     public static partial class Screen
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi => 326;
-        public static bool fullScreen { get; set; }
-        public static int sleepTimeout { get; set; }
     }
 
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -37,7 +33,6 @@ namespace UnityEngine
     public partial class AnimationClip : Object
     {
         public float length { get; set; } = 1;
-        public WrapMode wrapMode { get; set; }
     }
 
     public partial class AnimationState
@@ -57,7 +52,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         public AnimationState this[string name]
         {
@@ -67,33 +61,19 @@ namespace UnityEngine
                 return s;
             }
         }
-        public bool isPlaying { get { foreach (var s in states.Values) if (s.enabled) return true; return false; } }
         public bool IsPlaying(string name) => states.TryGetValue(name, out AnimationState s) && s.enabled;
-        public bool Play() => clip != null && Play(clip.name);
         public bool Play(string name) { foreach (var s in states.Values) s.enabled = false; this[name].enabled = true; this[name].time = 0; return true; }
-        public void Stop() { foreach (var s in states.Values) s.enabled = false; }
         public void Stop(string name) { if (states.TryGetValue(name, out AnimationState s)) s.enabled = false; }
         public void Sample() { }
-        public void Rewind() { foreach (var s in states.Values) s.time = 0; }
         public void AddClip(AnimationClip c, string name) { this[name].clip = c; this[name].length = c.length; }
-        public AnimationState CrossFade(string name, float fadeLength = 0.3f) { Play(name); return this[name]; }
     }
 
     public partial class ParticleSystem : Component
     {
         public struct MinMaxGradient { public Color color { get; set; } public MinMaxGradient(Color c) { color = c; } public static implicit operator MinMaxGradient(Color c) => new MinMaxGradient(c); }
-        public class MainModule { public MinMaxGradient startColor { get; set; } = new MinMaxGradient(Color.white); public float duration { get; set; } = 5; public bool loop { get; set; } public float simulationSpeed { get; set; } = 1; }
+        public class MainModule { public MinMaxGradient startColor { get; set; } = new MinMaxGradient(Color.white); }
         readonly MainModule mainModule = new MainModule();
         public MainModule main => mainModule;
-        public bool isPlaying { get; private set; }
-        public bool isStopped => !isPlaying;
-        public void Play() => Play(true);
-        public void Play(bool withChildren) { isPlaying = true; }
-        public void Stop() => Stop(true);
-        public void Stop(bool withChildren) { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void Clear() { }
-        public void Simulate(float t) { }
     }
 
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
@@ -128,7 +108,6 @@ namespace UnityEngine
             return true;
         }
         public static string ToHtmlStringRGBA(Color color) { Color32 c = color; return $"{c.r:X2}{c.g:X2}{c.b:X2}{c.a:X2}"; }
-        public static string ToHtmlStringRGB(Color color) { Color32 c = color; return $"{c.r:X2}{c.g:X2}{c.b:X2}"; }
     }
 }
 
@@ -140,6 +119,5 @@ namespace TMPro
     public partial class TextMeshProUGUI : UnityEngine.UI.MaskableGraphic
     {
         public virtual string text { get; set; } = "";
-        public float fontSize { get; set; } = 36;
     }
 }

@@ -7,7 +7,6 @@ namespace DG.Tweening
 {
     public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InBack, OutBack, InOutBack }
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum UpdateType { Normal, Late, Fixed, Manual }
 
     namespace Core { public delegate T DOGetter<out T>(); public delegate void DOSetter<in T>(T pNewValue); }
 
@@ -22,11 +21,6 @@ namespace DG.Tweening
         internal bool ignoreTimeScale, playing = true, killed, inSequence, started;
         internal TweenCallback onComplete, onUpdate, onStart, onKill;
         public object target;
-        public bool active => !killed;
-        public bool IsActive() => !killed;
-        public bool IsPlaying() => playing && !killed;
-        public bool IsComplete() => killed && loopsDone >= loops && loops >= 0;
-        public float Duration(bool includeLoops = true) => duration;
 
         /// <summary>Applies the tween at local time t (0..duration) of the current loop, forwards or backwards.</summary>
         internal abstract void Apply(float t, bool backwards);
@@ -116,11 +110,9 @@ namespace DG.Tweening
         float End => duration;
         Tween Adopt(Tween t) { DOTween.Remove(t); t.inSequence = true; return t; }
         public Sequence Append(Tween t) { float at = End; items.Add((at, Adopt(t))); duration = Math.Max(duration, at + t.delay + t.duration * Math.Max(1, t.loops)); return this; }
-        public Sequence Join(Tween t) { float at = items.Count > 0 ? items[items.Count - 1].at : 0; items.Add((at, Adopt(t))); duration = Math.Max(duration, at + t.delay + t.duration * Math.Max(1, t.loops)); return this; }
         public Sequence Insert(float at, Tween t) { items.Add((at, Adopt(t))); duration = Math.Max(duration, at + t.delay + t.duration * Math.Max(1, t.loops)); return this; }
         public Sequence AppendInterval(float interval) { duration += interval; return this; }
         public Sequence AppendCallback(TweenCallback cb) { callbacks.Add((End, cb)); return this; }
-        public Sequence InsertCallback(float at, TweenCallback cb) { callbacks.Add((at, cb)); duration = Math.Max(duration, at); return this; }
         internal override void Begin() { lastT = -1; foreach (var i in items) { i.tween.elapsed = 0; i.tween.loopsDone = 0; i.tween.started = false; i.tween.killed = false; } }
         internal override void Apply(float t, bool backwards)
         {
@@ -154,8 +146,6 @@ namespace DG.Tweening
         public static Sequence Sequence() => Add(new Sequence());
         public static Tweener To(Core.DOGetter<float> getter, Core.DOSetter<float> setter, float endValue, float duration)
         { float from = 0; return Add(new Tweener(duration, () => from = getter(), p => setter(from + (endValue - from) * p))); }
-        public static Tweener To(Core.DOGetter<int> getter, Core.DOSetter<int> setter, int endValue, float duration)
-        { int from = 0; return Add(new Tweener(duration, () => from = getter(), p => setter((int)Math.Round(from + (endValue - from) * p)))); }
         public static Tweener To(Core.DOGetter<Vector3> getter, Core.DOSetter<Vector3> setter, Vector3 endValue, float duration)
         { Vector3 from = Vector3.zero; return Add(new Tweener(duration, () => from = getter(), p => setter(Vector3.LerpUnclamped(from, endValue, p)))); }
         public static Tweener To(Core.DOGetter<Vector2> getter, Core.DOSetter<Vector2> setter, Vector2 endValue, float duration)
@@ -163,42 +153,19 @@ namespace DG.Tweening
         public static Tweener To(Core.DOGetter<Color> getter, Core.DOSetter<Color> setter, Color endValue, float duration)
         { Color from = Color.clear; return Add(new Tweener(duration, () => from = getter(), p => setter(new Color(from.r + (endValue.r - from.r) * p, from.g + (endValue.g - from.g) * p, from.b + (endValue.b - from.b) * p, from.a + (endValue.a - from.a) * p)))); }
 
-        public static int Kill(object target, bool complete = false)
-        {
-            int n = 0;
-            foreach (Tween t in running.ToArray()) if (Equals(t.target, target)) { t.Kill(complete); n++; }
-            return n;
-        }
-        public static int KillAll(bool complete = false) { int n = running.Count; foreach (Tween t in running.ToArray()) t.Kill(complete); return n; }
-        public static void Init() { }
     }
 
     public static partial class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
-        public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.ignoreTimeScale = isIndependentUpdate; return t; }
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween { t.ignoreTimeScale = isIndependentUpdate; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKill = true) where T : Tween => t;
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween => t;
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
     }
 
     public static partial class TweenExtensions
     {
         public static T Play<T>(this T t) where T : Tween { t.playing = true; return t; }
-        public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
-        public static void Restart(this Tween t, bool includeDelay = true)
-        {
-            t.elapsed = 0; t.loopsDone = 0; t.started = false; t.playing = true;
-            if (t.killed && !t.inSequence) { t.killed = false; DOTween.Add(t); }
-        }
         public static void Kill(this Tween t, bool complete = false)
         {
             if (t == null || t.killed) return;
@@ -216,7 +183,6 @@ namespace DG.Tweening
             if (!t.killed) { t.killed = true; t.onComplete?.Invoke(); }
             DOTween.Remove(t);
         }
-        public static bool IsActive(this Tween t) => t != null && !t.killed;
     }
 
     public static partial class ShortcutExtensions
@@ -224,21 +190,13 @@ namespace DG.Tweening
         static Tweener On(Tweener t, object target) { t.target = target; return t; }
         public static Tweener DOMove(this Transform tr, Vector3 endValue, float duration, bool snapping = false)
             => On(DOTween.To(() => tr.position, x => tr.position = x, endValue, duration), tr);
-        public static Tweener DOMoveX(this Transform tr, float endValue, float duration, bool snapping = false)
-            => On(DOTween.To(() => tr.position.x, x => tr.position = new Vector3(x, tr.position.y, tr.position.z), endValue, duration), tr);
         public static Tweener DOMoveY(this Transform tr, float endValue, float duration, bool snapping = false)
             => On(DOTween.To(() => tr.position.y, y => tr.position = new Vector3(tr.position.x, y, tr.position.z), endValue, duration), tr);
-        public static Tweener DOLocalMove(this Transform tr, Vector3 endValue, float duration, bool snapping = false)
-            => On(DOTween.To(() => tr.localPosition, x => tr.localPosition = x, endValue, duration), tr);
         public static Tweener DOLocalMoveY(this Transform tr, float endValue, float duration, bool snapping = false)
             => On(DOTween.To(() => tr.localPosition.y, y => tr.localPosition = new Vector3(tr.localPosition.x, y, tr.localPosition.z), endValue, duration), tr);
         public static Tweener DOScale(this Transform tr, Vector3 endValue, float duration)
             => On(DOTween.To(() => tr.localScale, x => tr.localScale = x, endValue, duration), tr);
         public static Tweener DOScale(this Transform tr, float endValue, float duration) => tr.DOScale(new Vector3(endValue, endValue, endValue), duration);
-        public static Tweener DORotate(this Transform tr, Vector3 endValue, float duration)
-            => On(DOTween.To(() => tr.eulerAngles, x => tr.eulerAngles = x, endValue, duration), tr);
-        public static Tweener DOLocalRotate(this Transform tr, Vector3 endValue, float duration)
-            => On(DOTween.To(() => tr.localEulerAngles, x => tr.localEulerAngles = x, endValue, duration), tr);
 
         /// <summary>Shakes around the start position with a strength that fades out, then returns to it.</summary>
         public static Tweener DOShakePosition(this Transform tr, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool snapping = false, bool fadeOut = true)
@@ -253,12 +211,7 @@ namespace DG.Tweening
             }) { ease = Ease.Linear };
             return On(DOTween.Add(t), tr);
         }
-        public static Tweener DOShakePosition(this Transform tr, float duration, float strength = 1, int vibrato = 10, float randomness = 90, bool snapping = false, bool fadeOut = true)
-            => tr.DOShakePosition(duration, new Vector3(strength, strength, strength), vibrato, randomness, snapping, fadeOut);
         public static Tweener DOShakePosition(this Camera cam, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool fadeOut = true)
             => cam.transform.DOShakePosition(duration, strength, vibrato, randomness, false, fadeOut);
-        public static Tweener DOShakePosition(this Camera cam, float duration, float strength = 3, int vibrato = 10, float randomness = 90, bool fadeOut = true)
-            => cam.transform.DOShakePosition(duration, new Vector3(strength, strength, strength), vibrato, randomness, false, fadeOut);
-        public static int DOKill(this Component c, bool complete = false) => DOTween.Kill(c, complete) + DOTween.Kill(c.transform, complete);
     }
 }

@@ -149,7 +149,6 @@ namespace UnityEngine
         internal static void Invoke(MonoBehaviour owner, string method, float delay, float repeat)
             => invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + delay, repeat = repeat });
         internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method));
         static void RunInvokes()
         {
             foreach (InvokeEntry i in invokes.ToArray())
@@ -176,10 +175,6 @@ namespace UnityEngine
         {
             foreach (Coroutine c in coroutines.Where(c => c.owner == (object)owner && c.root == routine).ToList()) StopCoroutine(c);
         }
-        internal static void StopCoroutine(MonoBehaviour owner, string method)
-        {
-            foreach (Coroutine c in coroutines.Where(c => c.owner == (object)owner && c.root.GetType().Name.Contains("<" + method + ">")).ToList()) StopCoroutine(c);
-        }
         internal static void StopCoroutinesOf(MonoBehaviour owner)
         {
             foreach (Coroutine c in coroutines.Where(c => c.owner == (object)owner).ToList()) StopCoroutine(c);
@@ -194,7 +189,6 @@ namespace UnityEngine
                 if (co.waitEndOfFrame != endOfFrame) continue;
                 if (co.startedFrame == Time.frameCount && co.waitFor == null && co.until == null) continue;
                 if (co.until != null && Time.time < co.until) continue;
-                if (co.untilReal != null && Time.unscaledTime < co.untilReal) continue;
                 if (co.waitFor != null && !co.waitFor.done) continue;
                 if (co.waitOp != null && !co.waitOp.isDone) continue;
                 Advance(co);
@@ -203,7 +197,7 @@ namespace UnityEngine
 
         static void Advance(Coroutine co)
         {
-            co.until = null; co.untilReal = null; co.waitFor = null; co.waitOp = null; co.waitEndOfFrame = false;
+            co.until = null; co.waitFor = null; co.waitOp = null; co.waitEndOfFrame = false;
             co.startedFrame = Time.frameCount;
             while (co.stack.Count > 0)
             {
@@ -224,7 +218,6 @@ namespace UnityEngine
                 {
                     case null: return;
                     case WaitForSeconds w: co.until = Time.time + w.seconds; return;
-                    case WaitForSecondsRealtime w: co.untilReal = Time.unscaledTime + w.waitTime; return;
                     case WaitForEndOfFrame _: co.waitEndOfFrame = true; return;
                     case WaitForFixedUpdate _: return;
                     case Coroutine other: co.waitFor = other; return;
@@ -267,7 +260,7 @@ namespace UnityEngine
         internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done, waitEndOfFrame;
-        internal float? until, untilReal;
+        internal float? until;
         internal Coroutine waitFor;
         internal AsyncOperation waitOp;
         internal int startedFrame;
@@ -277,13 +270,6 @@ namespace UnityEngine
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime;
-        float end;
-        public WaitForSecondsRealtime(float time) { waitTime = time; end = Time.unscaledTime + time; }
-        public override bool keepWaiting => Time.unscaledTime < end;
-    }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -291,29 +277,13 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
     }
-    public class WaitUntil : CustomYieldInstruction { readonly Func<bool> p; public WaitUntil(Func<bool> p) { this.p = p; } public override bool keepWaiting => !p(); }
-    public class WaitWhile : CustomYieldInstruction { readonly Func<bool> p; public WaitWhile(Func<bool> p) { this.p = p; } public override bool keepWaiting => p(); }
 
     /// <summary>An operation a coroutine can wait on. Work done off the loop (a web request) is waited for in real time.</summary>
     public class AsyncOperation : YieldInstruction
     {
         bool done;
-        Action<AsyncOperation> onCompleted;
         public bool isDone => done;
-        public float progress => done ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed
-        {
-            add { if (done) value(this); else onCompleted += value; }
-            remove { onCompleted -= value; }
-        }
-        internal void Complete()
-        {
-            if (done) return;
-            done = true;
-            onCompleted?.Invoke(this);
-        }
+        internal void Complete() { done = true; }
         /// <summary>Blocks until off-loop work has finished; scene loads complete at the end of the frame instead.</summary>
         internal virtual void Wait() { }
     }
@@ -325,10 +295,7 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
         public static float fixedDeltaTime { get; set; } = EngineLoop.FrameStep;
-        public static float fixedTime => time;
-        public static float smoothDeltaTime => deltaTime;
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; private set; }
         internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1; frameCount = 0; }
@@ -350,8 +317,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() => !string.IsNullOrEmpty(name);
-        public int buildIndex => 0;
     }
 
     public static class SceneManager
@@ -360,9 +325,7 @@ namespace UnityEngine.SceneManagement
         internal static void RaiseLoaded(string name) => sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single);
         public static Scene GetActiveScene() => new Scene { name = EngineLoop.CurrentScene };
         public static void LoadScene(string name) => EngineLoop.RequestScene(name);
-        public static void LoadScene(string name, LoadSceneMode mode) => EngineLoop.RequestScene(name);
         public static AsyncOperation LoadSceneAsync(string name) => EngineLoop.RequestScene(name);
-        public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode) => EngineLoop.RequestScene(name);
     }
 }
 
@@ -379,7 +342,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
     public class UnityEvent<T0> : UnityEventBase
@@ -387,15 +349,10 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
     }
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         readonly List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
-        public void AddListener(UnityAction<T0, T1> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in listeners.ToArray()) a(arg0, arg1); }
     }
 }

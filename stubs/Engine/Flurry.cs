@@ -23,8 +23,6 @@ namespace FlurrySDK
         public static void SetAge(int age) { }
         public static void SetGender(Gender gender) { }
         public static void SetReportLocation(bool reportLocation) { }
-        public static EventRecordStatus LogEvent(string eventId) => LogEvent(eventId, new Dictionary<string, string>(), false);
-        public static EventRecordStatus LogEvent(string eventId, IDictionary<string, string> parameters) => LogEvent(eventId, parameters, false);
         public static EventRecordStatus LogEvent(string eventId, IDictionary<string, string> parameters, bool timed)
         {
             var parts = new List<string>();

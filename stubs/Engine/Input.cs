@@ -29,8 +29,6 @@ namespace UnityEngine
         /// <summary>Lets a pressed key go from the next frame.</summary>
         public static void Release(KeyCode key) { if (keys.TryGetValue(key, out KeyState s)) s.up = Time.frameCount + 1; }
         public static void SetMousePosition(Vector3 position) { mousePosition = position; }
-        /// <summary>Sets the value an axis reads (e.g. "Mouse ScrollWheel") until it is set again.</summary>
-        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
         public static bool GetKey(KeyCode key) => keys.TryGetValue(key, out KeyState s) && s.down <= Time.frameCount && Time.frameCount < s.up;
         public static bool GetKeyDown(KeyCode key) => keys.TryGetValue(key, out KeyState s) && s.down == Time.frameCount;

@@ -24,7 +24,6 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
-        public bool isDone => task != null && task.IsCompleted;
 
         public UnityWebRequest() : this(null, "GET") { }
         public UnityWebRequest(string url, string method)
@@ -114,7 +113,6 @@ namespace UnityEngine.Networking
     public class UploadHandler : IDisposable
     {
         public byte[] data { get; protected set; }
-        public string contentType { get; set; }
         public void Dispose() { }
     }
 

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : System.Array.IndexOf(names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;
@@ -39,8 +38,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public struct ContactPoint
@@ -86,8 +83,6 @@ namespace UnityEngine
     {
         [SerializeField] Vector3 sphereCenter;
         [SerializeField] float sphereRadius = 0.5f;
-        public Vector3 center { get { return sphereCenter; } set { sphereCenter = value; } }
-        public float radius { get { return sphereRadius; } set { sphereRadius = value; } }
         internal override Vector3 WorldCenter => transform.TransformPoint(sphereCenter);
         float WorldRadius { get { Vector3 s = transform.lossyScale; return sphereRadius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
         public override Vector3 ClosestPoint(Vector3 position)
@@ -110,7 +105,6 @@ namespace UnityEngine
     {
         [SerializeField] Vector3 boxCenter;
         [SerializeField] Vector3 boxSize = Vector3.one;
-        public Vector3 center { get { return boxCenter; } set { boxCenter = value; } }
         public Vector3 size { get { return boxSize; } set { boxSize = value; } }
         internal override Vector3 WorldCenter => transform.TransformPoint(boxCenter);
         public override Vector3 ClosestPoint(Vector3 position)
@@ -159,8 +153,6 @@ namespace UnityEngine
 
         static List<Collider> Live() => Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default(RaycastHit);

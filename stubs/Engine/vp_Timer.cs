@@ -31,7 +31,6 @@ public class vp_Timer
         events.Add(new Event { callback = callback, due = Time.time + delay, interval = delay, iterations = iterations });
     }
 
-    public static void CancelAll() => events.Clear();
 
     public static void CancelAll(string methodName) => events.RemoveAll(e => e.callback.Method.Name == methodName);
 
