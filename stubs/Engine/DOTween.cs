@@ -14,12 +14,12 @@ namespace DG.Tweening
 
     public abstract class Tween
     {
-        internal float duration, elapsed, delay;
+        internal float duration, elapsed;
         internal int loops = 1, loopsDone;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal bool ignoreTimeScale, playing = true, killed, inSequence, started;
-        internal TweenCallback onComplete, onUpdate, onStart, onKill;
+        internal bool ignoreTimeScale, killed, started;
+        internal TweenCallback onComplete;
         public object target;
 
         /// <summary>Applies the tween at local time t (0..duration) of the current loop, forwards or backwards.</summary>
@@ -30,9 +30,7 @@ namespace DG.Tweening
         internal bool Tick(float dt)
         {
             if (killed) return false;
-            if (!playing) return true;
-            if (delay > 0) { delay -= dt; if (delay > 0) return true; dt = -delay; delay = 0; }
-            if (!started) { started = true; Begin(); onStart?.Invoke(); }
+            if (!started) { started = true; Begin(); }
             elapsed += dt;
             while (true)
             {
@@ -40,17 +38,14 @@ namespace DG.Tweening
                 if (elapsed < duration)
                 {
                     Apply(elapsed, back);
-                    onUpdate?.Invoke();
                     return true;
                 }
                 Apply(duration, back);
-                onUpdate?.Invoke();
                 loopsDone++;
                 if (loops >= 0 && loopsDone >= loops)
                 {
                     killed = true;
                     onComplete?.Invoke();
-                    onKill?.Invoke();
                     return false;
                 }
                 elapsed -= duration;
@@ -108,9 +103,9 @@ namespace DG.Tweening
         float lastT = -1;
         internal Sequence() { ease = Ease.Linear; }
         float End => duration;
-        Tween Adopt(Tween t) { DOTween.Remove(t); t.inSequence = true; return t; }
-        public Sequence Append(Tween t) { float at = End; items.Add((at, Adopt(t))); duration = Math.Max(duration, at + t.delay + t.duration * Math.Max(1, t.loops)); return this; }
-        public Sequence Insert(float at, Tween t) { items.Add((at, Adopt(t))); duration = Math.Max(duration, at + t.delay + t.duration * Math.Max(1, t.loops)); return this; }
+        Tween Adopt(Tween t) { DOTween.Remove(t); return t; }
+        public Sequence Append(Tween t) { float at = End; items.Add((at, Adopt(t))); duration = Math.Max(duration, at + t.duration * Math.Max(1, t.loops)); return this; }
+        public Sequence Insert(float at, Tween t) { items.Add((at, Adopt(t))); duration = Math.Max(duration, at + t.duration * Math.Max(1, t.loops)); return this; }
         public Sequence AppendInterval(float interval) { duration += interval; return this; }
         public Sequence AppendCallback(TweenCallback cb) { callbacks.Add((End, cb)); return this; }
         internal override void Begin() { lastT = -1; foreach (var i in items) { i.tween.elapsed = 0; i.tween.loopsDone = 0; i.tween.started = false; i.tween.killed = false; } }
@@ -120,7 +115,7 @@ namespace DG.Tweening
             {
                 float local = t - i.at;
                 if (local < 0 || i.tween.killed) continue;
-                i.tween.Tick(local - i.tween.elapsed - (i.tween.started ? 0 : 0));
+                i.tween.Tick(local - i.tween.elapsed);
             }
             foreach (var c in callbacks) if (c.at > lastT && c.at <= t) c.cb?.Invoke();
             lastT = t;
@@ -165,13 +160,12 @@ namespace DG.Tweening
 
     public static partial class TweenExtensions
     {
-        public static T Play<T>(this T t) where T : Tween { t.playing = true; return t; }
+        public static T Play<T>(this T t) where T : Tween => t;
         public static void Kill(this Tween t, bool complete = false)
         {
             if (t == null || t.killed) return;
             if (complete) { t.Complete(); return; }
             t.killed = true;
-            t.onKill?.Invoke();
             DOTween.Remove(t);
         }
         public static void Complete(this Tween t)
@@ -179,7 +173,7 @@ namespace DG.Tweening
             if (t == null || t.killed) return;
             if (!t.started) { t.started = true; t.Begin(); }
             int left = t.loops < 0 ? 1 : t.loops - t.loopsDone;
-            t.Tick(t.delay + t.duration * Math.Max(1, left) - t.elapsed + 1e-4f);
+            t.Tick(t.duration * Math.Max(1, left) - t.elapsed + 1e-4f);
             if (!t.killed) { t.killed = true; t.onComplete?.Invoke(); }
             DOTween.Remove(t);
         }
