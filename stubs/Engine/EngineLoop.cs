@@ -187,7 +187,7 @@ namespace UnityEngine
                 if (co.done) continue;
                 if (!co.owner || !co.owner.gameObject.activeInHierarchy) { StopCoroutine(co); continue; }
                 if (co.waitEndOfFrame != endOfFrame) continue;
-                if (co.startedFrame == Time.frameCount && co.waitFor == null && co.until == null) continue;
+                if (co.startedFrame == Time.frameCount && co.waitFor == null && co.until == null && !endOfFrame) continue;
                 if (co.until != null && Time.time < co.until) continue;
                 if (co.waitFor != null && !co.waitFor.done) continue;
                 if (co.waitOp != null && !co.waitOp.isDone) continue;
