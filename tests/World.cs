@@ -16,7 +16,7 @@ public abstract class WorldTest : IDisposable
     /// <summary>The stand-in server that the game posts to (scene Game logs in), started once for the run.</summary>
     static GameServerStub.GameServer standIn;
 
-    /// <summary>The stand-in engine's project folder (Application.dataPath is its Assets/), found once and cached.</summary>
+    /// <summary>This test's own copy of the project folder, if it asked for one (CopyAssets).</summary>
     string projectCopy;
 
     protected WorldTest()
