@@ -15,6 +15,12 @@ public static class Player
             GameObject client = new GameObject("Client");
             client.AddComponent<GS2GameLauncher>();
             client.AddComponent<HUDFPS>();
+            GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+            camera.AddComponent<Camera>();
+            camera.AddComponent<UnityStandardAssets.ImageEffects.DepthOfFieldDeprecated>();
+            camera.AddComponent<FastMobileBloom>();
+            new GameObject("role001_light");
+            new GameObject("LoadingUI").AddComponent<LoadingUI>();
         });
         EngineLoop.RegisterScene("Editor", () => new GameObject("StartGS2Editor").AddComponent<StartGS2Editor>());
     }

@@ -13,7 +13,7 @@ namespace UnityEngine
         /// <summary>The clip added under that name, or null.</summary>
         public AnimationClip GetClip(string name)
         {
-            return states.TryGetValue(name, out AnimationState s) ? s.clip : null;
+            return states.TryGetValue(name, out AnimationState s) ? s.clip : clips.Find(c => c != null && c.name == name);
         }
     }
 }

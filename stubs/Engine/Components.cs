@@ -47,17 +47,25 @@ namespace UnityEngine
         public AnimationClip clip { get; set; }
     }
 
-    /// <summary>Holds named states; playing one records it as playing. Clips are art and are not shipped.</summary>
+    /// <summary>
+    /// Holds named states, one for each of its clips (art: blank placeholders, named after their
+    /// asset) and for any other name played; playing one records it as playing.
+    /// </summary>
     public partial class Animation : Behaviour
     {
-        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+        [NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+        [SerializeField] List<AnimationClip> clips = new List<AnimationClip>();
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
         public AnimationState this[string name]
         {
             get
             {
-                if (!states.TryGetValue(name, out AnimationState s)) states[name] = s = new AnimationState { name = name, wrapMode = wrapMode };
+                if (!states.TryGetValue(name, out AnimationState s))
+                {
+                    AnimationClip c = clips.Find(x => x != null && x.name == name);
+                    states[name] = s = new AnimationState { name = name, wrapMode = wrapMode, clip = c, length = c != null ? c.length : 1 };
+                }
                 return s;
             }
         }
@@ -72,7 +80,7 @@ namespace UnityEngine
     {
         public struct MinMaxGradient { public Color color { get; set; } public MinMaxGradient(Color c) { color = c; } public static implicit operator MinMaxGradient(Color c) => new MinMaxGradient(c); }
         public class MainModule { public MinMaxGradient startColor { get; set; } = new MinMaxGradient(Color.white); }
-        readonly MainModule mainModule = new MainModule();
+        [NonSerialized] readonly MainModule mainModule = new MainModule();
         public MainModule main => mainModule;
     }
 

@@ -336,20 +336,41 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
-    public class UnityEventBase { }
+    /// <summary>
+    /// The persistent calls wired in the inspector (a prefab's file) run in order before the
+    /// listeners that code adds; a copy of the event (Instantiate) keeps only the persistent calls.
+    /// </summary>
+    public class UnityEventBase
+    {
+        internal readonly List<(Object target, MethodInfo method, object arg)> persistent = new List<(Object, MethodInfo, object)>();
+        protected void InvokePersistent()
+        {
+            foreach (var call in persistent.ToArray())
+            {
+                try { call.method.Invoke(call.target, call.method.GetParameters().Length == 0 ? null : new[] { call.arg }); }
+                catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            }
+        }
+        internal UnityEventBase Copy(Func<Object, Object> remap)
+        {
+            var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
+            foreach (var call in persistent) copy.persistent.Add((remap(call.target), call.method, call.arg is Object o ? remap(o) : call.arg));
+            return copy;
+        }
+    }
     public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+        public void Invoke() { InvokePersistent(); foreach (UnityAction a in listeners.ToArray()) a(); }
     }
     public class UnityEvent<T0> : UnityEventBase
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
+        public void Invoke(T0 arg0) { InvokePersistent(); foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
     }
     public class UnityEvent<T0, T1> : UnityEventBase
     {

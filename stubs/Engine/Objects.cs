@@ -79,7 +79,7 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject clone = srcGo.CloneHierarchy(map);
             clone.name = srcGo.name + "(Clone)";
-            foreach (var pair in map) if (pair.Value is Component c && !(c is Transform)) CopyFields(pair.Key, pair.Value, map);
+            foreach (var pair in map) if (pair.Value is Component) CopyFields(pair.Key, pair.Value, map);
             if (parent != null) clone.transform.SetParent(parent, worldStays);
             if (pos.HasValue) clone.transform.position = pos.Value;
             if (rot.HasValue) clone.transform.rotation = rot.Value;
@@ -90,14 +90,19 @@ namespace UnityEngine
         /// <summary>Copies a non-GameObject asset (a ScriptableObject, a material, a sprite).</summary>
         internal virtual Object CloneAsset() => (Object)MemberwiseClone();
 
+        /// <summary>
+        /// A script's serialized fields (public or [SerializeField]); an engine component (of the
+        /// UnityEngine or TMPro namespaces) keeps all its state but what is [NonSerialized].
+        /// </summary>
         static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
         {
-            for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Transform); t = t.BaseType)
             {
+                bool engine = t.Assembly == typeof(Object).Assembly && t.Namespace != null && (t.Namespace.StartsWith("UnityEngine") || t.Namespace == "TMPro");
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (f.IsNotSerialized || f.IsInitOnly && !engine) continue;
+                    if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }
@@ -106,6 +111,7 @@ namespace UnityEngine
         static object Remap(object value, Dictionary<Object, Object> map)
         {
             if (value is Object o) return map.TryGetValue(o, out Object n) ? n : o;
+            if (value is Events.UnityEventBase ev) return ev.Copy(x => (Object)Remap(x, map));
             if (value is Array arr)
             {
                 Array copy = (Array)arr.Clone();

@@ -123,10 +123,10 @@ namespace UnityEngine
     public partial class Font : Object { }
 
     /// <summary>
-    /// Loads from Assets/Resources: TextAssets from any file, ScriptableObjects from JSON. Art and
-    /// prefabs are not shipped: they come back as blank placeholders (a prefab as an empty
-    /// GameObject named after it), with one log line naming what is missing. A test or the start
-    /// may register an asset under a path with EngineLoop.RegisterAsset.
+    /// Loads from Assets/Resources: TextAssets from any file, ScriptableObjects from JSON, prefabs
+    /// from their prefab files (Prefabs.cs). Art is not shipped: it comes back as a blank
+    /// placeholder (a missing prefab as an empty GameObject named after it), with one log line
+    /// naming what is missing. A test may register an asset under a path with EngineLoop.RegisterAsset.
     /// </summary>
     public static partial class Resources
     {
@@ -158,6 +158,7 @@ namespace UnityEngine
             string name = Path.GetFileName(path);
             if (type.IsAssignableFrom(typeof(TextAsset)) && (type == typeof(TextAsset) || !file.EndsWith(".asset")))
                 return new TextAsset(File.ReadAllBytes(file)) { name = name };
+            if (type.IsAssignableFrom(typeof(GameObject)) && file.EndsWith(".json")) return LoadPrefab(file);
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 ScriptableObject so = ScriptableObject.CreateInstance(type);
