@@ -10,39 +10,11 @@ public class GS2Tests : WorldTest
 
     public GS2Tests() { StartGS2(); }
 
-    /// <summary>GS2 started with its prefabs and a camera; gives the player's model prefab.</summary>
-    internal static GameObject StartGS2()
+    /// <summary>GS2 started as scene Game's launcher starts it, beside the scene's camera.</summary>
+    internal static void StartGS2()
     {
-        RegisterPoolAndUnit();
-        GameObject player = RegisterModel("Player");
         new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
         GS2System.Initial();
-        return player;
-    }
-
-    /// <summary>The prefabs that are not shipped: the pool manager and the unit.</summary>
-    internal static void RegisterPoolAndUnit()
-    {
-        GameObject poolDemo = EngineLoop.CreatePrefab("Pool");
-        poolDemo.AddComponent<vhPool>();
-        GameObject manager = EngineLoop.CreatePrefab("ItemPoolManager");
-        manager.AddComponent<ItemPoolManager>().poolDemo = poolDemo;
-        EngineLoop.RegisterAsset("ItemPoolManager", manager);
-        GameObject unit = EngineLoop.CreatePrefab("Unit");
-        GameObject pivot = EngineLoop.CreatePrefab("ActorPivot");
-        pivot.transform.SetParent(unit.transform);
-        unit.AddComponent<Unit>();
-        unit.AddComponent<UnitEditor>().actorPivot = pivot.transform;
-        EngineLoop.RegisterAsset("AssetLib/Unit/Unit", unit);
-    }
-
-    /// <summary>A unit model prefab, as GS2Runner.LoadPrefab finds it by name.</summary>
-    internal static GameObject RegisterModel(string name)
-    {
-        GameObject model = EngineLoop.CreatePrefab(name);
-        model.AddComponent<CommonActor>();
-        EngineLoop.RegisterAsset("AssetLib/" + name + "/" + name, model);
-        return model;
     }
 
     static Unit Create(BaseConfigData cd, int team = 0)
@@ -186,7 +158,7 @@ public class GS2Tests : WorldTest
         var got = new List<GameObject>();
         pool.Borrow(got.Add);
         Assert.Empty(got);
-        pool.demo = EngineLoop.CreatePrefab("Ball");
+        pool.demo = Resources.Load<GameObject>("AssetLib/Compose/Compose");
         EngineLoop.Frames(1);
         pool.Borrow(got.Add);
         Assert.Equal(2, got.Count);
@@ -219,26 +191,5 @@ public class GS2Tests : WorldTest
         Assert.Equal(i + 1, OnlyIDSystem.Instance.GetMaxPlayerIndex());
         OnlyIDSystem.Instance.SetmaxPlayerIndex(i + 5);
         Assert.Equal(i + 6, OnlyIDSystem.Instance.GetMaxPlayerIndex());
-    }
-
-    [Fact]
-    public void AStickLetGoLaunchesThePlayerAlongTheLastHeldDirection()
-    {
-        VariableJoystick stick = InputTests.Stick<VariableJoystick>();
-        InputVH.InputMgr.SetMap(InputVH.JoyKeyNames.HorizontalJoy, new InputVH.JoystickHorizontalAdapter(stick, InputVH.JoyKeyNames.HorizontalJoy));
-        InputVH.InputMgr.SetMap(InputVH.JoyKeyNames.VerticalJoy, new InputVH.JoystickVerticalAdapter(stick, InputVH.JoyKeyNames.VerticalJoy));
-        Unit unit = Create(ConfigDataManager.Instance.GetUnitData(PlayerPName));
-        IMover mover = (IMover)unit.GetAffet(typeof(IMover));
-
-        stick.OnPointerDown(InputTests.At(-30, 30));
-        EngineLoop.Frames(2);
-        // A pull along x alone: the stick, not the axis, holds the vertical adapter that the launch reads.
-        stick.OnDrag(InputTests.At(40, 0));
-        EngineLoop.Frames(2);
-        Assert.Equal(Vector3.zero, mover.speedMover);
-
-        stick.OnPointerUp(InputTests.At(0, 0));
-        EngineLoop.Frames(2);
-        Assert.Equal(new Vector3(40, 0, 0), mover.speedMover);
     }
 }

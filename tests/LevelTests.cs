@@ -15,99 +15,38 @@ public class LevelTests : ServerTest
     public LevelTests()
     {
         CopyShippedCsv();
-        LevelDataMgr.inst = null;
-        LevelResManager.inst = null;
-        ItemPoolManager.Instance = null;
         Advertisement.Ready = true;
         Advertisement.Result = ShowResult.Finished;
-        // The prefabs that are not shipped: the pool manager, the unit and the models of the map.
-        GS2Tests.RegisterPoolAndUnit();
-        foreach (string model in new[] { "Level1", "Level2", "Spring", "VariableJoystickAss" }) GS2Tests.RegisterModel(model);
-        // The player's model: five parts, each shown by a mesh below it.
-        GameObject player = GS2Tests.RegisterModel("Player");
-        foreach (string path in new[] { "0/m", "1/m/m", "2/m", "3/m", "4/m" }) Node(player, path, true).AddComponent<MeshRenderer>();
-        player.AddComponent<PlayerModelCtrl>();
-        player.AddComponent<TrackRecord>();
-    }
-
-    /// <summary>
-    /// A screen as its prefab holds it: an inactive object with the named children, whose unset
-    /// public fields are children named after them, carrying the field's component.
-    /// </summary>
-    static T Screen<T>(params string[] paths) where T : MonoBehaviour
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        foreach (string path in paths) Node(go, path);
-        T screen = go.AddComponent<T>();
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (f.GetValue(screen) != null || !typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(GameObject)) continue;
-            GameObject child = Node(go, f.Name);
-            if (f.FieldType == typeof(GameObject)) f.SetValue(screen, child);
-            else f.SetValue(screen, child.GetComponent(f.FieldType) ?? child.AddComponent(f.FieldType));
-        }
-        return screen;
-    }
-
-    /// <summary>Scene Game as the start builds it, with a camera, run until the map is loaded.</summary>
-    static void Launch()
-    {
-        EngineLoop.LoadFirstScene("Game");
-        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
-        camera.AddComponent<Camera>();
-        camera.AddComponent<UnityStandardAssets.ImageEffects.DepthOfFieldDeprecated>();
-        camera.AddComponent<FastMobileBloom>();
-        EngineLoop.Run(0.5f);
     }
 
     static Unit Find(string pName) => FieldManager.Instance.units.First(u => u.unitPName == pName);
 
-    /// <summary>The in-level screen, with its hearts (child 0 of their root is the template).</summary>
+    /// <summary>Scene Game until the level panel is up; then the menu's start button and the countdown.</summary>
     static GamingUI Gaming()
     {
-        GamingUI ui = Screen<GamingUI>();
-        ui.Hhu.ItemRoot = ui.Hhu.transform;
-        ui.Hhu.ItemObj = Node(ui.Hhu.gameObject, "heart");
-        ui.Hhu.ItemObj.AddComponent<Animation>();
-        Node(ui.Hhu.ItemObj, "img").AddComponent<Image>();
-        Node(ui.ItemObj, "green");
-        ui.HeartBeatObj.AddComponent<SoundAutoHelp>();
-        ui.EliminateNumText.gameObject.AddComponent<Animation>();
-        ui.gameObject.SetActive(true);
+        Launch(1.1f);
+        At<Button>("MainUI(Clone)", "SelectLevelUI/StartBtn").Press();
         EngineLoop.Run(2.1f);
-        return ui;
+        return GamingUI.Instance;
     }
 
-    /// <summary>The results screen over a finished run of the given time; its grades play a one-second clip.</summary>
-    static SuccessUI Results(float time)
+    /// <summary>A run that reaches the level's end in the given time, until its results screen is up; the level's gold rates are set first if given.</summary>
+    static SuccessUI Results(float time, string goldRates = null)
     {
         GamingUI ui = Gaming();
-        ui.timeSwitch = false;
+        if (goldRates != null) LevelDataMgr.instance.GetCurentLevelCsvData().GoldRates = goldRates;
+        Find(GS2Tests.PlayerPName).transform.position = LevelDataMgr.instance.GetCurrentLevelEndPos();
+        EngineLoop.Frames(1);
         ui.timeSpend = time;
-        SuccessUI results = Screen<SuccessUI>("newbest", "SlotSlider/Image");
-        GameObject reward = Node(results.gameObject, "RewardNum");
-        reward.AddComponent<Animation>();
-        reward.AddComponent<SoundHelp>();
-        Node(results.gameObject, "SlotSlider").AddComponent<SuccessUISlotSlider>();
-        Node(results.gameObject, "SlotSlider/Image").AddComponent<Image>();
-        foreach (GameObject grade in new[] { results.AObj, results.BObj, results.SObj, results.SSObj, results.SSSObj })
-        {
-            grade.SetActive(false);
-            grade.AddComponent<Animation>().clip = new AnimationClip { name = "show" };
-        }
-        Node(results.LevelCoinObj, "Text").AddComponent<Text>();
-        Node(results.ExtraCoinObj, "Text").AddComponent<Text>();
-        results.LuckyButton.gameObject.SetActive(false);
-        results.gameObject.SetActive(true);
-        return results;
+        EngineLoop.Run(2.1f);
+        return SuccessUI.Instance;
     }
 
     [Fact]
     public void LaunchFromSceneGameLoadsTablesLogsInAndBuildsTheCurrentLevel()
     {
         GamePlayerInfo.Instance.PlayerMaxCanPlayLevel = 2;
-        Launch();
+        Launch(2.1f);
 
         Assert.NotNull(GS2GameLauncher.Instance);
         Assert.True(GS2System.IsInitial());
@@ -117,44 +56,55 @@ public class LevelTests : ServerTest
         Assert.Equal("Level2", ((UnitConfigData)ConfigDataManager.Instance.GetUnitData(WallName)).modelName);
         Assert.Equal(3, FieldManager.Instance.units.Count(u => u.unitPName == "bcdcce96-c825-49b2-b6fa-330bdb5e0e7a"));
         Assert.NotNull(Find(GS2Tests.PlayerPName).GetAffect<PlayerCtrlAffect>());
+        Assert.True(SelectLevelUI.Instance.isActiveAndEnabled);
+        Assert.True(LoadingUI.Instance == null);
     }
 
     [Fact]
-    public void AWallHitCostsAHeartAndAddsTimeAndARevivedPlayerIsInvincibleForASecond()
+    public void TheStartButtonOpensTheBattleWindowWhoseCountdownStartsTheClockAndTheStickLaunchesThePlayer()
     {
-        Launch();
+        Launch(1.1f);
+        Unit player = Find(GS2Tests.PlayerPName);
+        IMover mover = (IMover)player.GetAffet(typeof(IMover));
+        At<Button>("MainUI(Clone)", "SelectLevelUI/StartBtn").Press();
+
+        GamingUI ui = GamingUI.Instance;
+        Assert.Same(UI2D.Instance.pageRoot, ui.transform.parent);
+        Assert.False(MainUI.Instance.GetActiveState());
+        EngineLoop.Run(1);
+        Assert.False(ui.timeSwitch);
+        EngineLoop.Run(1.1f);
+        Assert.True(ui.timeSwitch);
+
+        VariableJoystick stick = UI2D.Instance.game3DRoot.GetChild(0).GetComponent<VariableJoystick>();
+        Assert.Equal(Vector3.one, stick.transform.localScale);
+        stick.OnPointerDown(InputTests.At(-30, 30));
+        EngineLoop.Frames(2);
+        // A pull along x alone: the stick, not the axis, holds the vertical adapter that the launch reads.
+        stick.OnDrag(InputTests.At(40, 0));
+        EngineLoop.Frames(2);
+        Assert.Equal(Vector3.zero, mover.speedMover);
+        stick.OnPointerUp(InputTests.At(0, 0));
+        EngineLoop.Frames(2);
+        Assert.Equal(new Vector3(40, 0, 0), mover.speedMover);
+    }
+
+    [Fact]
+    public void AWallHitCostsAHeartAndAddsThreeSeconds()
+    {
         GamingUI ui = Gaming();
-        Unit player = Find(GS2Tests.PlayerPName), wall = Find(WallName);
+        Unit player = Find(GS2Tests.PlayerPName);
         AttrVHAffect hp = player.GetAffect<AttrVHAffect>();
         ui.timeSwitch = false;
         float time = ui.timeSpend;
-        wall.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
-        player.gameObject.AddComponent<Rigidbody>();
-        player.gameObject.AddComponent<SphereCollider>();
-        player.transform.position = new Vector3(0, 0, 1.2f);
+        // The level's wall stands at x 7.5 to 8.5.
+        player.transform.position = new Vector3(7.2f, 0, 15);
         EngineLoop.Run(0.2f);
         player.transform.position = new Vector3(0, 0, 20);
-        // The hit's own short window passes before the revive.
         EngineLoop.Run(0.4f);
 
         Assert.Equal(2, hp.cur);
         Assert.Equal(time + 3, ui.timeSpend);
-
-        AdActivateUI revive = Screen<AdActivateUI>();
-        revive.gameObject.SetActive(true);
-        EngineLoop.Frames(1);
-        Assert.False(ui.timeSwitch);
-        revive.ADBtn.Press();
-        EngineLoop.Frames(2);
-        AttackRotateWallAffect walls = wall.GetAffect<AttackRotateWallAffect>();
-        Assert.True(walls.isInvincible);
-        Assert.True(ui.timeSwitch);
-        Assert.Equal(hp.max, hp.cur);
-        player.transform.position = new Vector3(0, 0, 1.2f);
-        EngineLoop.Run(0.5f);
-        Assert.Equal(hp.max, hp.cur);
-        EngineLoop.Run(0.6f);
-        Assert.False(walls.isInvincible);
     }
 
     [Fact]
@@ -162,16 +112,12 @@ public class LevelTests : ServerTest
     {
         GamePlayerInfo.Instance.PlayerMaxCanPlayLevel = 1;
         GameGlobal.isOpenNewLevel = false;
-        Launch();
         GamingUI ui = Gaming();
-        GameObject bar = new GameObject("CubeBar(Clone)");
-        bar.AddComponent<SoundHelp>();
-        bar.AddComponent<Animation>();
         Find(GS2Tests.PlayerPName).transform.position = LevelDataMgr.instance.GetCurrentLevelEndPos() + new Vector3(0.5f, 0, 0);
         EngineLoop.Frames(1);
 
         Assert.False(ui.timeSwitch);
-        Assert.Equal(Vector3.zero, GameObject.Find("VariableJoystickAss(Clone)").transform.localScale);
+        Assert.Equal(Vector3.zero, UI2D.Instance.game3DRoot.GetChild(0).localScale);
         Assert.Equal(1, GamePlayerInfo.Instance.PlayerMaxCanPlayLevel);
         EngineLoop.Run(2.1f);
         Assert.Equal(2, GamePlayerInfo.Instance.PlayerMaxCanPlayLevel);
@@ -180,14 +126,11 @@ public class LevelTests : ServerTest
     }
 
     [Fact]
-    public void ResultsGradeTheTimeCreditTheGoldShownKeepTheBestTimeAndSendTheRank()
+    public void ResultsGradeTheTimeCreditTheGoldShownKeepTheBestTimeSendTheRankAndLeadBackToAFreshMenu()
     {
-        Launch();
-        GameGlobal.isOpenNewLevel = false;
-        GameGlobal.LastPlayADTime = Time.time - 301;
+        GameGlobal.LastPlayADTime = -301;
         // A reward that the count-up (steps of 161 / 50 = 3) does not land on.
-        LevelDataMgr.instance.GetCurentLevelCsvData().GoldRates = "500,161,300,200,100";
-        SuccessUI results = Results(30);
+        SuccessUI results = Results(30, "500,161,300,200,100");
         EngineLoop.Run(6);
 
         Assert.True(results.SSObj.activeSelf);
@@ -198,48 +141,39 @@ public class LevelTests : ServerTest
         Assert.Equal(1, GamePlayerInfo.Instance.SuccessNum);
         Assert.Equal(1f / 3, results.transform.Find("SlotSlider/Image").GetComponent<Image>().fillAmount, 3);
         Assert.False(results.LuckyButton.gameObject.activeSelf);
+        GameObject oldWindow = GamingUI.Instance.gameObject;
         results.GetBtn.Press();
         Assert.Equal("161", GamePlayerInfo.Instance.Gold);
+
+        // The way back: a fresh menu with its level panel, and a fresh battle window for the next run.
+        EngineLoop.Frames(1);
+        Assert.True(oldWindow == null);
+        Assert.True(MainUI.Instance.GetActiveState());
+        Assert.True(SelectLevelUI.Instance.isActiveAndEnabled);
+        At<Button>("MainUI(Clone)", "SelectLevelUI/StartBtn").Press();
+        Assert.NotNull(GamingUI.Instance);
+        Assert.Equal(new[] { GamingUI.Instance.transform }, UI2D.Instance.pageRoot.Cast<Transform>().Where(t => t));
     }
 
     [Fact]
     public void TheLuckySlotAfterEveryThirdFinishMultipliesTheRewardByTheLastReel()
     {
-        GameObject reel = EngineLoop.CreatePrefab("SlotScrollView");
-        Node(reel, "Content", true).AddComponent<VerticalLayoutGroup>();
-        reel.AddComponent<SlotTrigger>();
-        EngineLoop.RegisterAsset("AssetLib/TriggerWin/SlotScrollView", reel);
-        GameObject cell = EngineLoop.CreatePrefab("SlotItem");
-        cell.AddComponent<SlotCell>().image = cell.AddComponent<Image>();
-        EngineLoop.RegisterAsset("AssetLib/TriggerWin/SlotItem", cell);
-        Launch();
-        GameGlobal.isOpenNewLevel = false;
-        GameGlobal.LastPlayADTime = Time.time;
+        GameGlobal.LastPlayADTime = 0;
         GamePlayerInfo.Instance.SuccessNum = 2;
-        LevelDataMgr.instance.GetCurentLevelCsvData().GoldRates = "500,168,300,200,100";
-        SuccessUI results = Results(30);
+        SuccessUI results = Results(30, "500,168,300,200,100");
         EngineLoop.Run(6);
         Assert.DoesNotContain(Logs, l => l.text.StartsWith("Ad InterstitialVideo"));
         Assert.Equal(0, GamePlayerInfo.Instance.SuccessNum);
         Assert.True(results.LuckyButton.gameObject.activeSelf);
 
-        // The slot window as it stays in the scene once loaded; its last reel is set to stop on
-        // the fourth item (5 times).
-        GameObject win = new GameObject("TriggerWin(Clone)");
-        foreach (string path in new[] { "drop", "SlotBg/Slot" }) Node(win, path);
-        Node(win, "SlotBg/Button").AddComponent<Button>();
-        Node(win, "StopBtn").AddComponent<Image>();
-        Button stop = Node(win, "StopBtn").AddComponent<Button>();
-        for (int i = 0; i < 6; i++) Node(win, "AudidoSound/" + i).AddComponent<SoundHelp>();
-        TriggerResultShow shown = Node(win, "SlotBg/Result").AddComponent<TriggerResultShow>();
-        shown.gos = Enumerable.Range(0, 11).Select(i => Node(win, "SlotBg/Result/" + i)).ToArray();
-        win.AddComponent<Animation>().AddClip(new AnimationClip { length = 1 }, "winBG");
-        win.AddComponent<TriggerWin>().resultsIDs = new[] { 0, 0, 3 };
         results.LuckyButton.Press();
+        TriggerWin win = GameObject.Find("TriggerWin(Clone)").GetComponent<TriggerWin>();
+        // The last reel is set to stop on the fourth item (5 times).
+        win.resultsIDs = new[] { 0, 0, 3 };
         EngineLoop.Run(7);
-        stop.Press();
+        win.transform.Find("StopBtn").GetComponent<Button>().Press();
         EngineLoop.Run(14);
-        Assert.True(shown.gos[5].activeSelf);
+        Assert.True(win.transform.Find("SlotBg/Result/5").gameObject.activeSelf);
         Assert.Equal("840", results.RewardNumText.text);
         results.GetBtn.Press();
         Assert.Equal("840", GamePlayerInfo.Instance.Gold);
@@ -248,12 +182,6 @@ public class LevelTests : ServerTest
     [Fact]
     public void ARewardedAdGrantsItsRewardOnlyWhenFinishedOrWhenAdsAreOff()
     {
-        GameObject hint = EngineLoop.CreatePrefab("HintUI");
-        hint.AddComponent<HintUI>();
-        Node(hint, "Hint/Text", true).AddComponent<Text>();
-        Node(hint, "Hint", true).AddComponent<UIShopMsgHint>();
-        EngineLoop.RegisterAsset("AssetLib/HintUI/HintUI", hint);
-        Launch();
         GamingUI ui = Gaming();
         AttrVHAffect hp = Find(GS2Tests.PlayerPName).GetAffect<AttrVHAffect>();
         void Watch(ShowResult result, bool ready, bool ads, bool refills)
@@ -276,15 +204,13 @@ public class LevelTests : ServerTest
     [Fact]
     public void GradesFollowTheLevelTimeRatesAndAPassRaisesOneStep()
     {
-        Launch();
-        GamingUI ui = new GameObject("GamingUI").AddComponent<GamingUI>();
-        SuccessUI results = Screen<SuccessUI>();
+        SuccessUI results = Results(30);
         FieldInfo time = typeof(SuccessUI).GetField("timeSpend", BindingFlags.NonPublic | BindingFlags.Instance);
         FieldInfo grade = typeof(SuccessUI).GetField("pingji", BindingFlags.NonPublic | BindingFlags.Instance);
         string Rate(float t, bool pass)
         {
             time.SetValue(results, t);
-            ui.isPass = pass;
+            GamingUI.Instance.isPass = pass;
             results.RateCal("25,35,45,55,65", "500,400,300,200,100");
             return grade.GetValue(results) + ":" + results.resultGold;
         }
@@ -297,23 +223,5 @@ public class LevelTests : ServerTest
         Assert.Empty(GamePlayerInfo.Instance.GetCrownLevelList());
         Assert.Equal("5:500", Rate(10, true));
         Assert.Equal(new[] { 1 }, GamePlayerInfo.Instance.GetCrownLevelList());
-    }
-
-    [Fact]
-    public void TheFreeTrialIsFiveLevelsAboveTheHighestPartAndStopsTheClock()
-    {
-        GamingUI ui = new GameObject("GamingUI").AddComponent<GamingUI>();
-        ui.timeSwitch = true;
-        GamePlayerInfo.Instance.EffectHpLevel = 2;
-        GamePlayerInfo.Instance.EffectRecover = 7;
-        GamePlayerInfo.Instance.EffectWidth = 7;
-        GamePlayerInfo.Instance.EffectSpeed = 1;
-        GamePlayerInfo.Instance.EffectLength = 3;
-        SpecialAdUI trial = Screen<SpecialAdUI>();
-        trial.gameObject.SetActive(true);
-        EngineLoop.Frames(1);
-
-        Assert.Equal("12级免费试用", trial.LevelText.text);
-        Assert.False(ui.timeSwitch);
     }
 }

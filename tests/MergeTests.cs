@@ -14,60 +14,24 @@ public class MergeTests : WorldTest
         CopyShippedCsv();
     }
 
-    /// <summary>Gives each public component field of the script a child of its own carrying it.</summary>
-    static T Fill<T>(T script, Func<string, GameObject> make) where T : Component
-    {
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
-        {
-            GameObject child = make(f.Name);
-            child.transform.SetParent(script.transform, false);
-            f.SetValue(script, f.FieldType == typeof(Transform) ? child.transform : child.AddComponent(f.FieldType));
-        }
-        return script;
-    }
-
     // ---- the part-upgrade panel ----
 
+    /// <summary>Scene Game until the level panel is up, then the menu's upgrade button.</summary>
     static PlayerUpgradeUI OpenPanel()
     {
-        Tables.ModelManager.Instance.InitSystemData("");
-        CsvConfigDataManager.Instance.loadLocalCsvFile(BigIntegerUnitCsv.csvPath, typeof(BigIntegerUnitCsv));
-        GameObject hint = new GameObject("Hint", typeof(UIShopMsgHint), typeof(Text));
-        new GameObject("MainFrameUI").AddComponent<MainFrameUI>().hint = hint.GetComponent<UIShopMsgHint>();
-
-        GameObject panel = new GameObject("PlayerUpgradeUI");
-        panel.SetActive(false);
-        panel.AddComponent<Animation>();
-        panel.AddComponent<AudioSource>();
-        panel.AddComponent<SoundHelp>();
-        PlayerUpgradeUI ui = Fill(panel.AddComponent<PlayerUpgradeUI>(), n => new GameObject(n));
-        new GameObject("Text", typeof(Text)).transform.SetParent(ui.UpgradeBtn.transform);
-        panel.SetActive(true);
+        Launch(1.1f);
+        At<Button>("MainUI(Clone)", "UpgradeBtn").Press();
         EngineLoop.Frames(1);
-        return ui;
+        return MainUI.Instance.GetComponentInChildren<PlayerUpgradeUI>();
     }
 
-    static string Hint => MainFrameUI.Instance.hint.GetComponent<Text>().text;
-
-    static Unit CreatePlayer()
-    {
-        CsvConfigDataManager.Instance.loadLocalCsvFile("Item", typeof(RacketItemDataManagerCsv));
-        RacketItemDataManagerCsv.instance.SetListData();
-        GameObject model = GS2Tests.StartGS2();
-        model.AddComponent<PlayerModelCtrl>();
-        for (int i = 0; i < 5; i++) EngineLoop.CreatePrefab("Part" + i).transform.SetParent(model.transform);
-        new GameObject("role001_light");
-        GameObject made = null;
-        GS2System.CreateUnit(null, ConfigDataManager.Instance.GetUnitData(GS2Tests.PlayerPName), 0, go => made = go);
-        EngineLoop.Frames(1);
-        return made.GetComponent<Unit>();
-    }
+    static string Hint => MainFrameUI.Instance.hint.GetComponentInChildren<Text>(true).text;
 
     [Fact]
     public void UpgradeSpendsTheTierCostAndAppliesThePartOrSaysTheGoldIsShort()
     {
         PlayerUpgradeUI ui = OpenPanel();
-        Unit player = CreatePlayer();
+        Unit player = FieldManager.Instance.units.First(u => u.unitPName == GS2Tests.PlayerPName);
         GamePlayerInfo.Instance.Gold = "150";
 
         ui.Tog1.isOn = true;
@@ -101,28 +65,11 @@ public class MergeTests : WorldTest
 
     // ---- the merge board ----
 
-    /// <summary>Registers the board's prefabs and builds the merge page; its start lays out the board.</summary>
+    /// <summary>Scene Game: the menu's merge page lays out the board when it starts.</summary>
     static MergeUI OpenBoard()
     {
-        CsvConfigDataManager.Instance.loadLocalCsvFile("Level", typeof(LevelDataManagerCsv));
-        CsvConfigDataManager.Instance.loadLocalCsvFile("MergeSlot", typeof(MergeSlotDataManagerCsv));
-        GameObject place = EngineLoop.CreatePrefab("Place");
-        place.AddComponent<Animation>();
-        EngineLoop.CreatePrefab("Frame").transform.SetParent(place.transform);
-        EngineLoop.RegisterAsset("AssetLib/Place/Place", place);
-        GameObject item = EngineLoop.CreatePrefab("PingpongItem");
-        Fill(item.AddComponent<Item>(), EngineLoop.CreatePrefab);
-        EngineLoop.RegisterAsset("AssetLib/PingpongItem/PingpongItem", item);
-        GameObject effect = EngineLoop.CreatePrefab("MergeEffectUI");
-        Fill(effect.AddComponent<MergeEffectUI>(), EngineLoop.CreatePrefab);
-        EngineLoop.RegisterAsset("AssetLib/MergeEffectUI/MergeEffectUI", effect);
-
-        new GameObject("CircleBirdPlaceRoot");
-        new GameObject("CircleBirdItemRoot");
-        MergeUI page = Fill(new GameObject("MergeUI").AddComponent<MergeUI>(), n => new GameObject(n));
-        page.DeleteTrans.position = new Vector3(600, 400, 0);
-        EngineLoop.Frames(1);
-        return page;
+        Launch(0.1f);
+        return MergeUI.Instance;
     }
 
     static Item[] Pieces => SlotDataMgr.Instance.ItemList.Select(t => t.GetComponent<Item>()).ToArray();
@@ -162,6 +109,7 @@ public class MergeTests : WorldTest
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<MergeEffectUI>());
 
         EngineLoop.Reset();
+        Player.RegisterScenes();
         OpenBoard();
         Assert.Equal(new[] { (Slot(1), 2, PlayerEffectType.Width), (Slot(2), 4, PlayerEffectType.Recover) },
             Pieces.Select(p => (p.transform.position, p.level, p._effectType)));

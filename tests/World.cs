@@ -74,6 +74,16 @@ public abstract class WorldTest : IDisposable
             File.Copy(Application.streamingAssetsPath + "/" + file, Application.persistentDataPath + "/" + file);
     }
 
+    /// <summary>Scene Game as the start plays it, run for the given seconds: the map and the menu load at once, the level panel a second later.</summary>
+    protected static void Launch(float seconds)
+    {
+        // A new process: no level state is left from an earlier run.
+        LevelDataMgr.inst = null;
+        LevelResManager.inst = null;
+        EngineLoop.LoadFirstScene("Game");
+        EngineLoop.Run(seconds);
+    }
+
     /// <summary>The object at the path below root, made with its missing parents (as prefabs, off-world, if asked).</summary>
     protected static GameObject Node(GameObject root, string path, bool prefab = false)
     {
@@ -90,4 +100,7 @@ public abstract class WorldTest : IDisposable
         }
         return parent.gameObject;
     }
+
+    /// <summary>The component on the object at the path below the named root object.</summary>
+    protected static T At<T>(string root, string path) => GameObject.Find(root).transform.Find(path).GetComponent<T>();
 }
