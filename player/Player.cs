@@ -22,7 +22,12 @@ public static class Player
             new GameObject("role001_light");
             new GameObject("LoadingUI").AddComponent<LoadingUI>();
         });
-        EngineLoop.RegisterScene("Editor", () => new GameObject("StartGS2Editor").AddComponent<StartGS2Editor>());
+        EngineLoop.RegisterScene("Editor", () =>
+        {
+            new GameObject("StartGS2Editor").AddComponent<StartGS2Editor>();
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            new GameObject("role001_light");
+        });
     }
 
     public static int Main(string[] args)

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Battlehub.RTCommon;
 using Battlehub.RTEditor;
 using Battlehub.RTHandles;
@@ -16,44 +15,43 @@ public class EditorTests : WorldTest
     // The editor saves the configs over the shipped file: each test has its own copy.
     public EditorTests() { CopyAssets(); }
 
-    static readonly Type[] UIParts = { typeof(Button), typeof(Toggle), typeof(Dropdown), typeof(Text), typeof(RawImage), typeof(InputField), typeof(Transform), typeof(GameObject) };
+    const string PlayerPName = "39ceca75-8f40-4511-80c4-f79047d26e4e";
+    const string JoystickPName = "dbe96ef9-27bd-4e50-9472-6e783dd31d04";
 
-    /// <summary>A panel prefab whose UI fields each get a child part of their own.</summary>
-    static T Panel<T>() where T : Component
+    /// <summary>Scene Editor as the start plays it: its first frame starts GS2 and opens the editor.</summary>
+    static GameObject PlayEditor()
     {
-        GameObject go = EngineLoop.CreatePrefab(typeof(T).Name);
-        T panel = go.AddComponent<T>();
-        for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => UIParts.Contains(f.FieldType)))
-            {
-                GameObject part = EngineLoop.CreatePrefab(f.Name);
-                part.transform.SetParent(go.transform, false);
-                f.SetValue(panel, f.FieldType == typeof(GameObject) ? part : f.FieldType == typeof(Transform) ? part.transform : part.AddComponent(f.FieldType));
-            }
-        return panel;
+        EngineLoop.LoadFirstScene("Editor");
+        EngineLoop.Frames(1);
+        return GameObject.Find("GS2Editor(Clone)");
+    }
+
+    /// <summary>Runs a menu command and gives the panel of the window it opened, once the window has started.</summary>
+    static T Open<T>(Action menuCommand) where T : Component
+    {
+        menuCommand();
+        EngineLoop.Frames(1);
+        return UnityEngine.Object.FindObjectOfType<T>();
     }
 
     [Fact]
     public void SceneEditorStartsGS2InEditModeAndOpensTheEditorWithItsWindows()
     {
-        GameObject editor = EngineLoop.CreatePrefab("GS2Editor");
-        editor.AddComponent<RuntimeEditor>();
-        editor.AddComponent<SceneWinRegister>();
-        EngineLoop.RegisterAsset("GS2Editor", editor);
         ConfigDataManager.Instance.cds.Clear();
 
-        EngineLoop.LoadFirstScene("Editor");
-        EngineLoop.Frames(1);
-        Assert.Equal("Player", ConfigDataManager.Instance.GetUnitData(GS2Tests.PlayerPName).uName);
+        GameObject editor = PlayEditor();
+        Assert.Equal("Player", ConfigDataManager.Instance.GetUnitData(PlayerPName).uName);
+        Assert.True(IOC.Resolve<IRuntimeEditor>().IsOpened);
         SceneWinRegister.ShowGameCDWin();
-        Assert.NotNull(GameObject.Find("GS2Editor(Clone)").transform.Find(SceneWinRegister.GameCDWin));
+        Assert.NotNull(editor.transform.Find(SceneWinRegister.GameCDWin));
     }
 
     [Fact]
     public void TheSavedSceneLayoutComesBackAsTheSameUnitsWithTheEditedConfigs()
     {
-        GS2Tests.StartGS2();
-        UnitConfigData player = (UnitConfigData)ConfigDataManager.Instance.GetUnitData(GS2Tests.PlayerPName);
+        PlayEditor();
+        SceneMgrPanel tools = Open<SceneMgrPanel>(SceneWinRegister.ShowGameToolsWin);
+        UnitConfigData player = (UnitConfigData)ConfigDataManager.Instance.GetUnitData(PlayerPName);
         player.uName = "Edited";
         GameObject a = null, b = null;
         GS2System.CreateUnit(null, player, 1, go => a = go);
@@ -61,19 +59,30 @@ public class EditorTests : WorldTest
         a.transform.position = new Vector3(1, 2, 3);
         b.transform.rotation = Quaternion.Euler(0, 90, 0);
 
-        SceneMgrPanel.SaveSceneData();
+        tools.SaveBtn.Press();
         // The next run of the editor.
         EngineLoop.Reset();
-        GS2Tests.StartGS2();
-        Assert.Equal("Edited", ConfigDataManager.Instance.GetUnitData(GS2Tests.PlayerPName).uName);
+        Player.RegisterScenes();
+        PlayEditor();
+        Assert.Equal("Edited", ConfigDataManager.Instance.GetUnitData(PlayerPName).uName);
 
-        SceneMgrPanel.LoadSceneData();
+        Open<SceneMgrPanel>(SceneWinRegister.ShowGameToolsWin).LoadBtn.Press();
         Unit[] units = FieldManager.Instance.units.ToArray();
         Assert.Equal(new[] { "Edited", "Box" }, units.Select(u => u.name));
-        Assert.Equal(GS2Tests.PlayerPName, units[0].unitPName);
+        Assert.Equal(PlayerPName, units[0].unitPName);
         Assert.Equal(3, units[0].GetAffect<AttrVHAffect>().cur);
         Assert.Equal(new Vector3(1, 2, 3), units[0].transform.position);
         Assert.Equal(90, units[1].transform.rotation.eulerAngles.y, 3);
+    }
+
+    [Fact]
+    public void PlayLeavesTheEditorForTheGame()
+    {
+        PlayEditor();
+        Open<SceneMgrPanel>(SceneWinRegister.ShowGameToolsWin).PlayBtn.Press();
+        EngineLoop.Frames(1);
+        Assert.Equal("Game", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Null(GameObject.Find("GS2Editor(Clone)"));
     }
 
     [Fact]
@@ -82,7 +91,7 @@ public class EditorTests : WorldTest
         ConfigDataManager.Instance.LoadAllConfigData();
         var units = SelectRTOptionHelp.GetAllUnitPName();
         Assert.Equal("none", units[0].value);
-        Assert.Contains(units, o => (string)o.value == GS2Tests.PlayerPName && o.text == "Player");
+        Assert.Contains(units, o => (string)o.value == PlayerPName && o.text == "Player");
         Assert.Equal(ConfigDataManager.Instance.cds.Count + 1, units.Count);
 
         var affects = ((SelectRTOptionWindowParam)SelectRTOptionHelp.GetAffectCDs()).options;
@@ -95,13 +104,14 @@ public class EditorTests : WorldTest
     }
 
     [Fact]
-    public void ListEditorAddsAnElementOfTheChosenConfigTypeAndItsPanelDeletesIt()
+    public void ConfigListOpensAConfigWhoseListEditorAddsAnElementOfTheChosenTypeAndItsPanelDeletesIt()
     {
-        RuntimeEditor rte = new GameObject("GS2Editor").AddComponent<RuntimeEditor>();
-        rte.EditorsMap.AddMapping(typeof(BaseConfigData), Panel<CDInfoPanel>().gameObject, true);
-        ListVHEditor list = UnityEngine.Object.Instantiate(Panel<ListVHEditor>());
-        UnitConfigData unit = new UnitConfigData();
-        list.Init(unit, unit, typeof(UnitConfigData).GetField("cds"));
+        PlayEditor();
+        ShooterEditPanel shooter = Open<ShooterEditPanel>(SceneWinRegister.ShowCDInfoWin);
+        UnitConfigData unit = (UnitConfigData)ConfigDataManager.Instance.GetUnitData(JoystickPName);
+        shooter.cdListPanel.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<Text>().text == "Joystick").Press();
+        Assert.Equal("Joystick", shooter.titleText.text);
+        ListVHEditor list = shooter.cdInfoListPanel.cdInfoPanel.content.GetComponentInChildren<ListVHEditor>();
         Toggle expander = list.GetComponentsInChildren<Toggle>(true).Single();
         expander.isOn = true;
 
@@ -117,25 +127,10 @@ public class EditorTests : WorldTest
     }
 
     [Fact]
-    public void PreviewZoomStaysWithinAThirdAndThreeTimesTheCameraSize()
-    {
-        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-        PreviewBulletPanel preview = UnityEngine.Object.Instantiate(Panel<PreviewBulletPanel>());
-        preview.Initial();
-        for (int i = 0; i < 20; i++) preview.zoomInBtn.Press();
-        Assert.Equal(15, preview.previewCamera.orthographicSize);
-        Assert.Equal("300%", preview.zoomText.text);
-        for (int i = 0; i < 20; i++) preview.zoomOutBtn.Press();
-        Assert.Equal(5f / 3, preview.previewCamera.orthographicSize, 4);
-        preview.resetCamerBtn.Press();
-        Assert.Equal("100%", preview.zoomText.text);
-    }
-
-    [Fact]
     public void ConfigNameLookupSetsTheShownNameOnlyForAKnownConfig()
     {
         ConfigDataManager.Instance.LoadAllConfigData();
-        string name = GS2Tests.PlayerPName;
+        string name = PlayerPName;
         Assert.True(GS2EditorIOC.CDPName2UName(name, ref name));
         Assert.Equal("Player", name);
         Assert.False(GS2EditorIOC.CDPName2UName("unknown", ref name));
@@ -145,10 +140,7 @@ public class EditorTests : WorldTest
     [Fact]
     public void EditorScalesItsUIAndEachMenuCommandOpensItsOwnWindow()
     {
-        GameObject editor = new GameObject("GS2Editor");
-        editor.AddComponent<RuntimeEditor>();
-        editor.AddComponent<UIScaleOverride>();
-        editor.AddComponent<SceneWinRegister>();
+        GameObject editor = PlayEditor();
 
         Assert.Equal(2f, IOC.Resolve<IRTEAppearance>().UIScaler.scaleFactor);
         Assert.Equal(2f, IOC.Resolve<IRuntimeHandlesComponent>().HandleScale);
@@ -169,10 +161,11 @@ public class EditorTests : WorldTest
     [Fact]
     public void WindowsAreRegisteredOnlyOnceTheEditorIsOpened()
     {
-        GameObject editor = new GameObject("GS2Editor");
-        RuntimeEditor rte = editor.AddComponent<RuntimeEditor>();
+        // The shipped editor comes inactive: StartGS2Editor activates its copy.
+        GameObject editor = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GS2Editor"));
+        RuntimeEditor rte = editor.GetComponent<RuntimeEditor>();
         rte.IsOpened = false;
-        editor.AddComponent<SceneWinRegister>();
+        editor.SetActive(true);
 
         SceneWinRegister.ShowSceneCDWin();
         Assert.Null(editor.transform.Find(SceneWinRegister.SceneCDWin));

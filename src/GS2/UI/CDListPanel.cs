@@ -32,7 +32,7 @@ namespace GS2.UI
             foreach (BaseConfigData cd in cds)
             {
                 Button item = Instantiate(demo, demo.transform.parent, false);
-                item.GetComponentInChildren<Text>().text = cd.uName;
+                item.GetComponentInChildren<Text>(true).text = cd.uName;
                 item.onClick.AddListener(() => ShooterEditPanel.Instance.OpenCDInfoPanel(cd));
                 item.gameObject.SetActive(true);
                 items.Add(item);
