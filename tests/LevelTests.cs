@@ -108,6 +108,24 @@ public class LevelTests : ServerTest
     }
 
     [Fact]
+    public void EachVirusHitCountsTowardTheLevelsGoalChainsPerfectGoldAndTheLastPassesTheLevel()
+    {
+        GamingUI ui = Gaming();
+        Unit player = Find(GS2Tests.PlayerPName);
+        foreach (float z in new[] { 4f, 8, 14 })
+        {
+            player.transform.position = new Vector3(0, 0, z);
+            EngineLoop.Frames(2);
+        }
+
+        Assert.Equal(3, GameGlobal.BoomNum);
+        Assert.Equal(2, GameGlobal.PlayerPerfectNum);
+        Assert.Equal(150, GameGlobal.LevelGoldReward);
+        Assert.Equal("消灭病毒数:  3/3", ui.EliminateNumText.text);
+        Assert.True(ui.isPass);
+    }
+
+    [Fact]
     public void ReachingTheEndPointCompletesTheLevelAndOpensTheNext()
     {
         GamePlayerInfo.Instance.PlayerMaxCanPlayLevel = 1;
