@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -7,71 +6,41 @@ using Xunit;
 /// <summary>Player progress, the side rank panel, the full rank list and the rename window.</summary>
 public class PlayerDataTests : ServerTest
 {
-    /// <summary>Builds an inactive object with the children that the paths name.</summary>
-    static GameObject Ui(string name, params string[] paths)
+    static string Text(Component root, string path) => root.transform.Find(path).GetComponent<Text>().text;
+    static void Press(Component root, string path) => root.transform.Find(path).GetComponent<Button>().Press();
+
+    /// <summary>Scene Game as the start plays it, run until the menu shows its level panel.</summary>
+    internal static void Launch()
     {
-        var root = new GameObject(name);
-        root.SetActive(false);
-        foreach (string path in paths) Node(root, path);
-        return root;
+        CopyShippedCsv();
+        LevelDataMgr.inst = null;
+        LevelResManager.inst = null;
+        ItemPoolManager.Instance = null;
+        EngineLoop.LoadFirstScene("Game");
+        EngineLoop.Run(2.5f);
     }
 
-    static T Add<T>(GameObject root, string path) where T : Component => root.transform.Find(path).gameObject.AddComponent<T>();
-    static void Texts(GameObject root, params string[] paths) { foreach (string p in paths) Add<Text>(root, p); }
-    static string Text(Component root, string path) => root.transform.Find(path).GetComponent<Text>().text;
-    static void NoBadges(Component c) => c.GetType().GetField("gos", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(c, new GameObject[0]);
-
+    /// <summary>The menu's side rank list after its level button for level 2 is pressed.</summary>
     static ListFrame SidePanel()
     {
-        string[] rows = Enumerable.Range(0, 3).SelectMany(i => new[] { $"List/{i}/Rank", $"List/{i}/Name", $"List/{i}/Time" }).ToArray();
-        var go = Ui("ListFrame", new[] { "Button", "paihangbang", "shuxingshuaxin", "Text (1)" }.Concat(rows).ToArray());
-        Add<Button>(go, "Button");
-        go.transform.Find("paihangbang").gameObject.SetActive(false);
-        Texts(go, rows);
-        for (int i = 0; i < 3; i++) Add<ListFrameItem>(go, "List/" + i);
-        var lf = go.AddComponent<ListFrame>();
-        go.SetActive(true);
-        return lf;
+        Launch();
+        Press(SelectLevelUI.Instance, "Level2");
+        EngineLoop.Frames(2);
+        return SelectLevelUI.Instance.LF;
     }
 
-    /// <summary>The full rank list, as RankListMgr finds it, with its row prefab.</summary>
-    static RankList RankListWindow()
+    /// <summary>The full rank list, opened by the side panel's button.</summary>
+    static RankList OpenRankList(ListFrame lf)
     {
-        var item = Ui("RankItem", "Rank/Text", "Name", "Time");
-        Texts(item, "Rank/Text", "Name", "Time");
-        ((RectTransform)item.transform).sizeDelta = new Vector2(100, 40);
-        NoBadges(item.AddComponent<RankListItem>());
-        EngineLoop.RegisterAsset("AssetLib/RankList/RankItem", item);
-
-        var go = Ui("RankList(Clone)", "RankBg/Button", "UIShopMsgHint/Text", "MyRank/Rank/Text", "MyRank/Name", "MyRank/Time", "Scroll View/Content");
-        Add<Button>(go, "RankBg/Button");
-        Texts(go, "UIShopMsgHint/Text", "MyRank/Rank/Text", "MyRank/Name", "MyRank/Time");
-        Add<UIShopMsgHint>(go, "UIShopMsgHint");
-        Add<Button>(go, "MyRank");
-        NoBadges(Add<MyRank>(go, "MyRank"));
-        Add<VerticalLoopListRenderer>(go, "Scroll View/Content");
-        var list = go.AddComponent<RankList>();
-        go.SetActive(true);
-        return list;
-    }
-
-    static UpNameData RenameWindow()
-    {
-        var go = Ui("UpNameData(Clone)", "InputBg/Button", "InputBg/InputField/Placeholder", "UIShopMsgHint/Text", "Close");
-        Add<Button>(go, "InputBg/Button");
-        Add<InputField>(go, "InputBg/InputField");
-        Texts(go, "InputBg/InputField/Placeholder", "UIShopMsgHint/Text");
-        Add<UIShopMsgHint>(go, "UIShopMsgHint");
-        var up = go.AddComponent<UpNameData>();
-        up.closeBtn = Add<Button>(go, "Close");
-        go.SetActive(true);
-        return up;
+        Press(lf, "Button");
+        EngineLoop.Frames(2);
+        return GameObject.Find("RankList(Clone)").GetComponent<RankList>();
     }
 
     static void Rename(UpNameData window, string name)
     {
         window.transform.Find("InputBg/InputField").GetComponent<InputField>().text = name;
-        window.transform.Find("InputBg/Button").GetComponent<Button>().Press();
+        Press(window, "InputBg/Button");
         EngineLoop.Frames(2);
     }
 
@@ -104,24 +73,22 @@ public class PlayerDataTests : ServerTest
     [Fact]
     public void SidePanelShowsNearRanksKeepsTheBestRankAndFallsBackToItsCache()
     {
-        PostTime("device-b", 3, 20.25);
-        PostTime("device-c", 3, 40);
-        PostTime("device-a", 3, 30.5);
+        PostTime("device-b", 2, 20.25);
+        PostTime("device-c", 2, 40);
+        PostTime("device-a", 2, 30.5);
         var lf = SidePanel();
-        lf.GetListFarme(3);
-        EngineLoop.Frames(2);
 
         Assert.Equal(new[] { "1", "2", "3" }, new[] { 0, 1, 2 }.Select(i => Text(lf, $"List/{i}/Rank")));
         Assert.Equal((string)Global("nickName"), Text(lf, "List/1/Name"));
         Assert.Equal("00'30'50", Text(lf, "List/1/Time"));
-        Assert.Equal(2, GamePlayerInfo.Instance.GetLevelLastRank(3));
+        Assert.Equal(2, GamePlayerInfo.Instance.GetLevelLastRank(2));
         Assert.True(lf.transform.Find("paihangbang").gameObject.activeSelf);
-        Assert.Contains("\"myRank\":2", PlayerPrefs.GetString("Player.ListFrame3"));
+        Assert.Contains("\"myRank\":2", PlayerPrefs.GetString("Player.ListFrame2"));
 
         // With no session the server says so, and the panel shows the cached ranks.
         SetGlobal("token", "stale");
         lf.transform.Find("List/1/Name").GetComponent<Text>().text = "";
-        lf.GetListFarme(3);
+        Press(SelectLevelUI.Instance, "Level2");
         EngineLoop.Frames(2);
         Assert.Equal((string)Global("nickName"), Text(lf, "List/1/Name"));
     }
@@ -129,20 +96,13 @@ public class PlayerDataTests : ServerTest
     [Fact]
     public void ANewPlayerRenamesBeforeTheFullRankList()
     {
-        PostTime("device-b", 3, 20.25);
-        PostTime("device-c", 3, 40);
-        PostTime("device-a", 3, 30.5);
-        GameGlobal.CurrentLevelID = 3;
+        PostTime("device-b", 2, 20.25);
+        PostTime("device-c", 2, 40);
+        PostTime("device-a", 2, 30.5);
         var lf = SidePanel();
-        var select = Ui("SelectLevelUI").AddComponent<SelectLevelUI>();
-        select.LF = lf;
-        SelectLevelUI.Instance = select;
-        lf.GetListFarme(3);
-        EngineLoop.Frames(2);
-        RankList list = RankListWindow();
-        UpNameData window = RenameWindow();
+        RankList list = OpenRankList(lf);
+        UpNameData window = GameObject.Find("UpNameData(Clone)").GetComponent<UpNameData>();
 
-        lf.transform.Find("Button").GetComponent<Button>().Press();
         Rename(window, "Ada");
         EngineLoop.Frames(2);
 
@@ -163,20 +123,18 @@ public class PlayerDataTests : ServerTest
     [Fact]
     public void AnUnrankedPlayerShowsAsUnrankedAndIsNotStoredAsABetterRank()
     {
-        PostTime("device-b", 3, 20.25);
-        PostTime("device-c", 3, 40);
+        PostTime("device-b", 2, 20.25);
+        PostTime("device-c", 2, 40);
         Login("device-a");
         var lf = SidePanel();
-        lf.GetListFarme(3);
-        EngineLoop.Frames(2);
 
         Assert.Equal("100+", Text(lf, "List/2/Rank"));
-        Assert.Equal(99999, GamePlayerInfo.Instance.GetLevelLastRank(3));
+        Assert.Equal(99999, GamePlayerInfo.Instance.GetLevelLastRank(2));
         Assert.False(lf.transform.Find("paihangbang").gameObject.activeSelf);
 
-        RankList list = RankListWindow();
-        list.GetRankList(3);
-        EngineLoop.Frames(2);
+        // A player who has renamed gets the full list at once.
+        GameGlobal.isUpName = true;
+        RankList list = OpenRankList(lf);
         Assert.Equal("未上榜", Text(list, "MyRank/Rank/Text"));
         list.transform.Find("MyRank").GetComponent<Button>().Press();
         Assert.Equal("未上榜", Text(list, "UIShopMsgHint/Text"));
@@ -185,9 +143,10 @@ public class PlayerDataTests : ServerTest
     [Fact]
     public void ARenameTheServerRefusesShowsItsErrorAndKeepsTheWindow()
     {
+        Launch();
+        Press(SelectLevelUI.Instance.LF, "Button");
+        UpNameData window = GameObject.Find("UpNameData(Clone)").GetComponent<UpNameData>();
         SetGlobal("token", "stale");
-        UpNameData window = RenameWindow();
-        window.Initial();
         Rename(window, "Bob");
 
         Assert.True(window != null);

@@ -4,32 +4,13 @@ using System.Linq;
 using System.Numerics;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 using Vector3 = UnityEngine.Vector3;
 
 public class WindowsTests : WorldTest
 {
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject c = EngineLoop.CreatePrefab(name);
-        c.transform.SetParent(parent.transform, false);
-        return c;
-    }
-
-    static GameObject RegisterUI2D()
-    {
-        GameObject ui = EngineLoop.CreatePrefab("UI2D");
-        ui.AddComponent<Canvas>();
-        UI2D ui2d = ui.AddComponent<UI2D>();
-        ui2d.pageRoot = Child(ui, "page").transform;
-        ui2d.tipRoot = Child(ui, "tip").transform;
-        EngineLoop.RegisterAsset("UI2D", ui);
-        return ui;
-    }
-
-    static UI2D StartUI() => Object.Instantiate(RegisterUI2D()).GetComponent<UI2D>();
-
     /// <summary>A new process: the manager is built again on its next access, and no UI is up.</summary>
     static void RestartClient()
     {
@@ -37,10 +18,18 @@ public class WindowsTests : WorldTest
         UI2D.Instance = null;
     }
 
+    /// <summary>The client's systems started afresh, and its UI2D from the shipped prefab, as the launcher does.</summary>
+    static UI2D StartUI()
+    {
+        CopyShippedCsv();
+        RestartClient();
+        ClientSysMgr.instance.Init();
+        return UI2D.Instance;
+    }
+
     [Fact]
     public void ClientSysMgrStartsEverySystemAndBuildsTheUI()
     {
-        RegisterUI2D();
         RestartClient();
         EngineLoop.LoadFirstScene("Boot");
         EngineLoop.Run(1);
@@ -57,24 +46,11 @@ public class WindowsTests : WorldTest
         Assert.NotEmpty(WinVHPrefabPathHelp.GetWinVHPrefabPath(WinVHName.MainUI));
     }
 
-    static TipCCWindow RegisterTipWindow()
-    {
-        GameObject win = EngineLoop.CreatePrefab("TipClashRoyale");
-        TipCCWindow w = win.AddComponent<TipCCWindow>();
-        GameObject item = Child(win, "item");
-        item.AddComponent<CanvasGroup>();
-        w.demoItem = item.AddComponent<TipCCItem>();
-        w.demoItem.content = item.AddComponent<Text>();
-        EngineLoop.RegisterAsset("UICommon/TipClashRoyale", win);
-        return w;
-    }
-
     [Fact]
     public void TipRisesInItsWindowThenFadesOut()
     {
         UI2D ui = StartUI();
-        RegisterTipWindow();
-        var tips = new TipCCSystem();
+        TipCCSystem tips = TipCCSystem.Instance;
 
         tips.AddMsg(new Vector3(100, 100, 0), "hello");
         Assert.Same(ui.tipRoot, tips.ui.transform.parent);
@@ -95,8 +71,7 @@ public class WindowsTests : WorldTest
     public void SameTipTextReusesItsItemAndRestartsIt()
     {
         StartUI();
-        RegisterTipWindow();
-        var tips = new TipCCSystem();
+        TipCCSystem tips = TipCCSystem.Instance;
 
         tips.AddMsg(Vector3.zero, "a");
         TipCCItem a = tips.ui.items["a"];
@@ -118,20 +93,9 @@ public class WindowsTests : WorldTest
     public void CoinsBurstThenFlyToTheirEndAndArePooled()
     {
         UI2D ui = StartUI();
-        GameObject win = EngineLoop.CreatePrefab("FlyCoinWin");
-        FlyCoinWin fw = win.AddComponent<FlyCoinWin>();
-        GameObject gold = Child(win, "gold");
-        fw.goldFly = gold.AddComponent<FlyCoin>();
-        fw.goldFly.coinDemo = Child(gold, "coin");
-        fw.goldFly.coinDemo.AddComponent<FlyCoinItem>();
-        fw.goldEndPos = Child(win, "goldEnd").transform;
-        fw.goldEndPos.localPosition = new Vector3(300, 500, 0);
-        EngineLoop.RegisterAsset("FlyCoinWin", win);
-        var coins = new FlyCoinSystem();
-        ((ISystem)coins).Start();
-
         FlyCoinSystem.Instance.Fly(0, new Vector3(10, 20, 0), 3);
-        FlyCoin fly = ui.tipRoot.GetComponentInChildren<FlyCoinWin>().goldFly;
+        FlyCoinWin fw = ui.tipRoot.GetComponentInChildren<FlyCoinWin>();
+        FlyCoin fly = fw.goldFly;
         FlyCoinItem[] flying = fly.GetComponentsInChildren<FlyCoinItem>(true).Where(c => c.gameObject != fly.coinDemo).ToArray();
         Assert.Equal(3, flying.Length);
         Assert.All(flying, c => Assert.Equal(new Vector3(10, 20, 0), c.startPos));
@@ -140,7 +104,7 @@ public class WindowsTests : WorldTest
         Assert.All(flying, c => Assert.True(c.gameObject.activeSelf));
         EngineLoop.Run(1.2f);
         Assert.All(flying, c => Assert.False(c.gameObject.activeSelf));
-        Assert.All(flying, c => Assert.True((c.transform.localPosition - new Vector3(300, 500, 0)).magnitude < 0.01f, c.transform.localPosition.ToString()));
+        Assert.All(flying, c => Assert.True((c.transform.localPosition - fw.goldEndPos.localPosition).magnitude < 0.01f, c.transform.localPosition.ToString()));
 
         FlyCoinSystem.Instance.Fly(0, Vector3.zero, 2);
         Assert.Equal(4, fly.GetComponentsInChildren<FlyCoinItem>(true).Length);
@@ -148,25 +112,37 @@ public class WindowsTests : WorldTest
     }
 
     [Fact]
-    public void ShowWinOpensEachWindowByItsShippedPathAndHideWinClosesIt()
+    public void TheMenuShopButtonOpensTheShopItsCloseButtonHidesItAndItsWalletFollowsTheGold()
     {
-        UI2D ui = StartUI();
-        new WinVHSysMgr().Start();
-        foreach (WinVHName name in new[] { WinVHName.MainUI, WinVHName.ShopUI, WinVHName.BattleUI })
-        {
-            string path = WinVHPrefabPathHelp.GetWinVHPrefabPath(name);
-            GameObject prefab = EngineLoop.CreatePrefab(path);
-            prefab.AddComponent<DoozyWinVH>().winVHName = name;
-            EngineLoop.RegisterAsset("AssetLib/" + path + "/" + path, prefab);
+        PlayerDataTests.Launch();
+        Button shop = MainUI.Instance.transform.Find("ShopBtn").GetComponent<Button>();
+        Transform pages = UI2D.Instance.pageRoot;
 
-            WinVHSysMgr.Instance.ShowWin(name);
-            DoozyWinVH win = ui.pageRoot.GetComponentsInChildren<DoozyWinVH>().Single(w => w.winVHName == name);
-            WinVHSysMgr.Instance.HideWin(name);
-            Assert.False(win.gameObject.activeSelf);
-            WinVHSysMgr.Instance.ShowWin(name);
-            Assert.True(win.gameObject.activeSelf);
-            Assert.Single(ui.pageRoot.GetComponentsInChildren<DoozyWinVH>(true), w => w.winVHName == name);
-        }
+        shop.Press();
+        DoozyWinVH win = pages.GetComponentsInChildren<DoozyWinVH>().Single(w => w.winVHName == WinVHName.ShopUI);
+        win.transform.Find("CloseBtn").GetComponent<Button>().Press();
+        Assert.False(win.gameObject.activeSelf);
+        shop.Press();
+        Assert.True(win.gameObject.activeSelf);
+        Assert.Single(pages.GetComponentsInChildren<DoozyWinVH>(true), w => w.winVHName == WinVHName.ShopUI);
+
+        GamePlayerInfo.Instance.Gold = "500";
+        Assert.Equal("500", win.transform.Find("WealthBar/Gold").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void ARewardedAdThatIsNotReadyShowsAHintForASecond()
+    {
+        PlayerDataTests.Launch();
+        Advertisement.Ready = false;
+        bool shown = SingletonBehaviour<UnityADSMgr>.Instance.ShowRewardedAd(result => { });
+        Advertisement.Ready = true;
+
+        Assert.False(shown);
+        HintUI hint = GameObject.Find("HintUI(Clone)").GetComponent<HintUI>();
+        Assert.Equal("未获取到广告，请稍后重试", hint.transform.Find("Hint/Text").GetComponent<Text>().text);
+        EngineLoop.Run(1.1f);
+        Assert.True(hint == null);
     }
 
     [Fact]
