@@ -2,6 +2,7 @@
 // first one and runs the frame loop for the simulated seconds given on the command line.
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 public static class Player
@@ -37,7 +38,13 @@ public static class Player
         RegisterScenes();
         EngineLoop.LoadFirstScene(scene);
         EngineLoop.Run(seconds);
-        Console.WriteLine("Stopped after " + seconds + " s in scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Console.WriteLine("Stopped after " + seconds + " s in scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ", which holds:");
+        // Each active root object, with its active children.
+        foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
+        {
+            string[] shown = root.Cast<Transform>().Where(c => c.gameObject.activeSelf).Select(c => c.name).ToArray();
+            Console.WriteLine("  " + root.name + (shown.Length > 0 ? ": " + string.Join(", ", shown) : ""));
+        }
         return 0;
     }
 }

@@ -14,7 +14,6 @@ public class LevelTests : ServerTest
 
     public LevelTests()
     {
-        CopyShippedCsv();
         Advertisement.Ready = true;
         Advertisement.Result = ShowResult.Finished;
     }

@@ -9,11 +9,6 @@ using Xunit;
 
 public class MergeTests : WorldTest
 {
-    public MergeTests()
-    {
-        CopyShippedCsv();
-    }
-
     // ---- the part-upgrade panel ----
 
     /// <summary>Scene Game until the level panel is up, then the menu's upgrade button.</summary>

@@ -9,21 +9,10 @@ public class PlayerDataTests : ServerTest
     static string Text(Component root, string path) => root.transform.Find(path).GetComponent<Text>().text;
     static void Press(Component root, string path) => root.transform.Find(path).GetComponent<Button>().Press();
 
-    /// <summary>Scene Game as the start plays it, run until the menu shows its level panel.</summary>
-    internal static void Launch()
-    {
-        CopyShippedCsv();
-        LevelDataMgr.inst = null;
-        LevelResManager.inst = null;
-        ItemPoolManager.Instance = null;
-        EngineLoop.LoadFirstScene("Game");
-        EngineLoop.Run(2.5f);
-    }
-
     /// <summary>The menu's side rank list after its level button for level 2 is pressed.</summary>
     static ListFrame SidePanel()
     {
-        Launch();
+        Launch(2.5f);
         Press(SelectLevelUI.Instance, "Level2");
         EngineLoop.Frames(2);
         return SelectLevelUI.Instance.LF;
@@ -143,7 +132,7 @@ public class PlayerDataTests : ServerTest
     [Fact]
     public void ARenameTheServerRefusesShowsItsErrorAndKeepsTheWindow()
     {
-        Launch();
+        Launch(2.5f);
         Press(SelectLevelUI.Instance.LF, "Button");
         UpNameData window = GameObject.Find("UpNameData(Clone)").GetComponent<UpNameData>();
         SetGlobal("token", "stale");

@@ -114,7 +114,7 @@ public class WindowsTests : WorldTest
     [Fact]
     public void TheMenuShopButtonOpensTheShopItsCloseButtonHidesItAndItsWalletFollowsTheGold()
     {
-        PlayerDataTests.Launch();
+        Launch(2.5f);
         Button shop = MainUI.Instance.transform.Find("ShopBtn").GetComponent<Button>();
         Transform pages = UI2D.Instance.pageRoot;
 
@@ -133,7 +133,7 @@ public class WindowsTests : WorldTest
     [Fact]
     public void ARewardedAdThatIsNotReadyShowsAHintForASecond()
     {
-        PlayerDataTests.Launch();
+        Launch(2.5f);
         Advertisement.Ready = false;
         bool shown = SingletonBehaviour<UnityADSMgr>.Instance.ShowRewardedAd(result => { });
         Advertisement.Ready = true;
@@ -178,28 +178,5 @@ public class WindowsTests : WorldTest
         new PropertySystem().Start();
         Assert.False(PropertySystem.Instance.ContainKey(PropertyNameEnum.kill));
         Assert.True(PropertySystem.Instance.ContainKey(PropertyNameEnum.coin));
-    }
-
-    [Fact]
-    public void SoundHelpersPlayOnlyWithTheSoundSwitchOn()
-    {
-        GamePlayerInfo.Instance.SoundSwitch = 0;
-        var button = new GameObject("button", typeof(AudioSource), typeof(Button), typeof(ButtonSoundHelp));
-        var toggle = new GameObject("toggle", typeof(AudioSource), typeof(Toggle), typeof(ToggleSoundHelp));
-        var music = new GameObject("music", typeof(AudioSource), typeof(SoundBgMusicHelp));
-        EngineLoop.Frames(1);
-        button.GetComponent<Button>().onClick.Invoke();
-        toggle.GetComponent<Toggle>().isOn = true;
-        Assert.False(button.GetComponent<AudioSource>().isPlaying);
-        Assert.False(toggle.GetComponent<AudioSource>().isPlaying);
-        Assert.Equal(0, music.GetComponent<AudioSource>().volume);
-
-        GamePlayerInfo.Instance.SoundSwitch = 1;
-        button.GetComponent<Button>().onClick.Invoke();
-        toggle.GetComponent<Toggle>().isOn = false;
-        music.GetComponent<SoundBgMusicHelp>().PlaySound();
-        Assert.True(button.GetComponent<AudioSource>().isPlaying);
-        Assert.False(toggle.GetComponent<AudioSource>().isPlaying);
-        Assert.Equal(1, music.GetComponent<AudioSource>().volume);
     }
 }

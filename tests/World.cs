@@ -71,34 +71,21 @@ public abstract class WorldTest : IDisposable
         string text = File.ReadAllText(Application.streamingAssetsPath + "/" + VersionConfig.VersionFileName);
         Directory.CreateDirectory(Application.persistentDataPath);
         foreach (string file in VersionMgr.Parse(text).files.Keys)
-            File.Copy(Application.streamingAssetsPath + "/" + file, Application.persistentDataPath + "/" + file);
+            File.Copy(Application.streamingAssetsPath + "/" + file, Application.persistentDataPath + "/" + file, true);
     }
 
-    /// <summary>Scene Game as the start plays it, run for the given seconds: the map and the menu load at once, the level panel a second later.</summary>
+    /// <summary>
+    /// Scene Game as the start reaches it (after the version check's copy of the data files), run for
+    /// the given seconds: the map and the menu load at once, the level panel a second later.
+    /// </summary>
     protected static void Launch(float seconds)
     {
+        CopyShippedCsv();
         // A new process: no level state is left from an earlier run.
         LevelDataMgr.inst = null;
         LevelResManager.inst = null;
         EngineLoop.LoadFirstScene("Game");
         EngineLoop.Run(seconds);
-    }
-
-    /// <summary>The object at the path below root, made with its missing parents (as prefabs, off-world, if asked).</summary>
-    protected static GameObject Node(GameObject root, string path, bool prefab = false)
-    {
-        Transform parent = root.transform;
-        foreach (string part in path.Split('/'))
-        {
-            Transform child = parent.Find(part);
-            if (child == null)
-            {
-                child = (prefab ? EngineLoop.CreatePrefab(part) : new GameObject(part)).transform;
-                child.SetParent(parent, false);
-            }
-            parent = child;
-        }
-        return parent.gameObject;
     }
 
     /// <summary>The component on the object at the path below the named root object.</summary>

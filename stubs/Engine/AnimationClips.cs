@@ -10,10 +10,10 @@ namespace UnityEngine
 
     public partial class Animation
     {
-        /// <summary>The clip added under that name, or null.</summary>
+        /// <summary>The clip of that name, or null.</summary>
         public AnimationClip GetClip(string name)
         {
-            return states.TryGetValue(name, out AnimationState s) ? s.clip : clips.Find(c => c != null && c.name == name);
+            return clips.Find(c => c != null && c.name == name);
         }
     }
 }

@@ -73,7 +73,6 @@ namespace UnityEngine
         public bool Play(string name) { foreach (var s in states.Values) s.enabled = false; this[name].enabled = true; this[name].time = 0; return true; }
         public void Stop(string name) { if (states.TryGetValue(name, out AnimationState s)) s.enabled = false; }
         public void Sample() { }
-        public void AddClip(AnimationClip c, string name) { this[name].clip = c; this[name].length = c.length; }
     }
 
     public partial class ParticleSystem : Component

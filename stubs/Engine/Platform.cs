@@ -126,7 +126,7 @@ namespace UnityEngine
     /// Loads from Assets/Resources: TextAssets from any file, ScriptableObjects from JSON, prefabs
     /// from their prefab files (Prefabs.cs). Art is not shipped: it comes back as a blank
     /// placeholder (a missing prefab as an empty GameObject named after it), with one log line
-    /// naming what is missing. A test may register an asset under a path with EngineLoop.RegisterAsset.
+    /// naming what is missing.
     /// </summary>
     public static partial class Resources
     {
@@ -137,7 +137,6 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             string key = path + "|" + type.FullName;
-            if (assets.TryGetValue(path, out Object reg) && type.IsInstanceOfType(reg)) return reg;
             if (assets.TryGetValue(key, out Object cached)) return cached;
             Object asset = LoadFile(path, type);
             if (asset == null)
@@ -180,14 +179,6 @@ namespace UnityEngine
             return o;
         }
 
-    }
-
-    public static partial class EngineLoop
-    {
-        /// <summary>Gives Resources.Load an asset for a path (a prefab a test builds, say).</summary>
-        public static void RegisterAsset(string path, Object asset) => Resources.assets[path] = asset;
-        /// <summary>Builds an empty prefab asset: an object outside the scene that Instantiate can copy.</summary>
-        public static GameObject CreatePrefab(string name) => GameObject.CreateAsset(name);
     }
 
     /// <summary>Reads a local file (a path or file:// URL) at once; fetches http(s) with HttpClient, waited for when yielded.</summary>
