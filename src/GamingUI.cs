@@ -462,6 +462,7 @@ public class GamingUI : MonoBehaviour
         vp_Timer.CancelAll("ChangeRateByTime");
         isCanCount = false;
         timeSpend = 0;
+        isPass = false;
 
         Unit unit = new Unit();
         foreach (var i in SingletonBehaviour<global::FieldManager>.Instance.units)
@@ -476,6 +477,7 @@ public class GamingUI : MonoBehaviour
         if (ava)
         {
             ava.GetTarget().transform.position = LevelDataMgr.instance.GetCurrentLevelStartPos();
+            ava.GetTarget().GetAffect<IMover>().SetSpeed(Vector3.zero);
         }
 
         // EffectHpLevel is 1-based, so a level of 0 indexes out of range. This overwrites the
@@ -572,6 +574,8 @@ public class GamingUI : MonoBehaviour
     {
         ShowPerfectAni();
         LevelResManager.instance.AddPlayerBuff();
+        SetData((int)ava.cur);
+        Hhu.Init((int)ava.max);
         if (GS2GameLauncher.Instance.isTrack)
         {
             ava.GetTarget().actor.GetComponent<TrackRecord>().enabled = true;

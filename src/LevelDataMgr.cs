@@ -190,6 +190,7 @@ public class LevelDataMgr
     public void ResetCurrentData()
     {
         CurrentLevelCsvData = LevelDataManagerCsv.instance.GetLevelDataList()[GamePlayerInfo.Instance.PlayerMaxCanPlayLevel];
+        GameGlobal.CurrentLevelID = CurrentLevelCsvData.ID;
         string levelDataName = CurrentLevelCsvData.LevelDataName;
         SetCurrentLevelDataByLevelName(levelDataName);
     }

@@ -18,6 +18,8 @@ public class MainUI : MonoBehaviour
     /// </summary>
     public void LoadSelectLevelUI()
     {
+        LevelResManager.instance.DestroyScene();
+        LevelResManager.instance.LoadLevelMap();
         transform.GetChild(1).gameObject.SetActive(true);
     }
 

@@ -36,6 +36,8 @@ public class SelectLevelUI : MonoBehaviour
     private void SelectLevel(int index)
     {
         LevelDataMgr.instance.ChangeCurrentLevelCsvDataByIndex(index);
+        LevelResManager.instance.DestroyScene();
+        LevelResManager.instance.LoadLevelMap();
         LF.GetListFarme(GameGlobal.CurrentLevelID);
     }
 

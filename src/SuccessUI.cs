@@ -146,6 +146,7 @@ public class SuccessUI : MonoBehaviour
                 {
                     case 2:
                         GameGlobal.CurrentLevelID = LevelDataManagerCsv.instance.TestLevel2List[0].ID;
+                        LevelDataMgr.instance.ChangeCurrentLevelCsvDataByIndex(0);
                         GS2Runner.LoadPrefab("MainUI", obj =>
                         {
                             Instantiate(obj);
@@ -157,6 +158,7 @@ public class SuccessUI : MonoBehaviour
                         break;
                     case 3:
                         GameGlobal.CurrentLevelID = LevelDataManagerCsv.instance.TestLevel3List[0].ID;
+                        LevelDataMgr.instance.ChangeCurrentLevelCsvDataByIndex(0);
                         GS2Runner.LoadPrefab("MainUI", obj =>
                         {
                             Instantiate(obj);

@@ -172,6 +172,71 @@ public class LevelTests : ServerTest
         Assert.Equal(new[] { GamingUI.Instance.transform }, UI2D.Instance.pageRoot.Cast<Transform>().Where(t => t));
     }
 
+    /// <summary>A pull of the shipped stick straight up and its release.</summary>
+    static void Pull()
+    {
+        VariableJoystick stick = UI2D.Instance.game3DRoot.GetChild(0).GetComponent<VariableJoystick>();
+        stick.OnPointerDown(InputTests.At(0, 0));
+        stick.OnDrag(InputTests.At(0, 40));
+        EngineLoop.Frames(2);
+        stick.OnPointerUp(InputTests.At(0, 0));
+        EngineLoop.Frames(2);
+    }
+
+    [Fact]
+    public void ALevelButtonAfterTheResultsRebuildsThatLevelsMapWhoseRunIsRecordedAsThatLevel()
+    {
+        SuccessUI results = Results(30);
+        EngineLoop.Run(6);
+        results.GetBtn.Press();
+        EngineLoop.Frames(1);
+        At<Button>("MainUI(Clone)", "SelectLevelUI/Level2").Press();
+        At<Button>("MainUI(Clone)", "SelectLevelUI/StartBtn").Press();
+        EngineLoop.Run(2.1f);
+
+        Unit player = Find(GS2Tests.PlayerPName);
+        Assert.Single(FieldManager.Instance.units, u => u.unitPName == GS2Tests.PlayerPName);
+        Assert.Equal(new[] { "Level2(Clone)" }, Object.FindObjectsOfType<CommonActor>().Select(a => a.name).Where(n => n.StartsWith("Level")));
+        Assert.Equal(LevelDataMgr.instance.GetCurrentLevelStartPos(), player.transform.position);
+        Pull();
+        Assert.NotEqual(Vector3.zero, ((IMover)player.GetAffet(typeof(IMover))).speedMover);
+        player.transform.position = LevelDataMgr.instance.GetCurrentLevelEndPos();
+        EngineLoop.Run(2.1f);
+        Assert.Equal(Vector3.zero, UI2D.Instance.game3DRoot.GetChild(0).localScale);
+        Assert.NotNull(SuccessUI.Instance);
+        Assert.Contains(Logs, l => l.text.Contains("\"cmd\":10060") && l.text.Contains("\"levelId\":2"));
+    }
+
+    [Fact]
+    public void ARelaunchPlaysAndRecordsTheSavedMaxLevel()
+    {
+        GamePlayerInfo.Instance.PlayerMaxCanPlayLevel = 4;
+        Results(30);
+        EngineLoop.Run(1);
+        Assert.Contains(Logs, l => l.text.Contains("\"cmd\":10060") && l.text.Contains("\"levelId\":4"));
+        Assert.Equal(30, GamePlayerInfo.Instance.GetLastTimeToLevel(4));
+    }
+
+    [Fact]
+    public void ARestartPutsTheBallAtRestAtTheStartWithNoKillsAndNoPass()
+    {
+        GamingUI ui = Gaming();
+        Unit player = Find(GS2Tests.PlayerPName);
+        Pull();
+        foreach (float z in new[] { 4f, 8, 14 })
+        {
+            player.transform.position = new Vector3(0, 0, z);
+            EngineLoop.Frames(2);
+        }
+        ui.PauseBtn.Press();
+        ui.RestartBtn.Press();
+        EngineLoop.Run(2.1f);
+
+        Assert.Equal(LevelDataMgr.instance.GetCurrentLevelStartPos(), player.transform.position);
+        Assert.Equal(0, GameGlobal.BoomNum);
+        Assert.False(ui.isPass);
+    }
+
     [Fact]
     public void TheLuckySlotAfterEveryThirdFinishMultipliesTheRewardByTheLastReel()
     {
