@@ -120,7 +120,7 @@ public class BigIntegerUnitCsv : ManagerCsv, IEnumerable<BigIntegerUnitCsvData>
     /// </summary>
     public System.Numerics.BigInteger Str2Big(string str)
     {
-        // Trailing non-digit characters form the unit name, and the rest is parsed as float.
+        // Trailing non-digit characters form the unit name, and the rest is parsed as decimal.
         // "11.222亿" gives the number 11.222 and the unit "亿".
         str = str.Replace(" ", "");//去掉空格
 
@@ -135,7 +135,7 @@ public class BigIntegerUnitCsv : ManagerCsv, IEnumerable<BigIntegerUnitCsvData>
 
         int unitCount = str.Length - 1 - numberIndex;
 
-        float newInt = float.Parse(str.Substring(0, str.Length - unitCount));
+        decimal newInt = decimal.Parse(str.Substring(0, str.Length - unitCount));
         string unitName = str.Substring(str.Length - unitCount);
 
         int unitIndex = GetIndexByUnitName(unitName);
@@ -148,11 +148,10 @@ public class BigIntegerUnitCsv : ManagerCsv, IEnumerable<BigIntegerUnitCsvData>
 
         System.Numerics.BigInteger liang = GetLiang(unitIndex);
 
-        // The float is scaled by 10^7 to carry fraction digits through integer math. With a unit
-        // product of 100000000, 11.222 becomes roughly 1122200000. A float keeps only about seven
-        // significant digits.
+        // The number is scaled by 10^7 to carry fraction digits through integer math. With a unit
+        // product of 100000000, 11.222 becomes 1122200000.
         long k = 10000000;
-        long preccc = (long)(newInt * k);
+        System.Numerics.BigInteger preccc = (System.Numerics.BigInteger)(newInt * k);
         return (new System.Numerics.BigInteger(1) * preccc * liang) / k;
     }
 

@@ -75,6 +75,7 @@ public class UpNameData : MonoBehaviour
             Debug.LogError(data.err);
             return;
         }
+        GameGlobal.isUpName = true;
 
         // The name label is refreshed only if a callback was passed to Initial.
         if (action != null)

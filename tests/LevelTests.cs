@@ -188,7 +188,14 @@ public class LevelTests : ServerTest
         // The last reel is set to stop on the fourth item (5 times).
         win.resultsIDs = new[] { 0, 0, 3 };
         EngineLoop.Run(7);
-        win.transform.Find("StopBtn").GetComponent<Button>().Press();
+        Button stop = win.transform.Find("StopBtn").GetComponent<Button>();
+        // A skipped ad on the last stop gives the stop and close buttons back.
+        Advertisement.Result = ShowResult.Skipped;
+        stop.Press();
+        EngineLoop.Frames(1);
+        Assert.True(stop.interactable && win.transform.Find("SlotBg/Button").GetComponent<Button>().enabled);
+        Advertisement.Result = ShowResult.Finished;
+        stop.Press();
         EngineLoop.Run(14);
         Assert.True(win.transform.Find("SlotBg/Result/5").gameObject.activeSelf);
         Assert.Equal("840", results.RewardNumText.text);
@@ -210,6 +217,7 @@ public class LevelTests : ServerTest
             // The refill is offered once the hearts are down to half and one.
             EngineLoop.Frames(1);
             ui.FullHpAdBtn.Press();
+            EngineLoop.Frames(1);
             Assert.Equal(refills ? hp.max : 1, hp.cur);
         }
         Watch(ShowResult.Skipped, true, true, false);

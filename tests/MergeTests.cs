@@ -27,13 +27,16 @@ public class MergeTests : WorldTest
     {
         PlayerUpgradeUI ui = OpenPanel();
         Unit player = FieldManager.Instance.units.First(u => u.unitPName == GS2Tests.PlayerPName);
-        GamePlayerInfo.Instance.Gold = "150";
+        Text wallet = At<Text>("MainUI(Clone)", "WealthBar/Gold");
+        GamePlayerInfo.Instance.Gold = "277";
+        Assert.Equal("277", wallet.text);
 
         ui.Tog1.isOn = true;
         Assert.Equal("100", ui.PriceText.text);
         ui.UpgradeBtn.onClick.Invoke();
         Assert.Equal(2, GamePlayerInfo.Instance.EffectHpLevel);
-        Assert.Equal("50", GamePlayerInfo.Instance.Gold);
+        Assert.Equal("177", GamePlayerInfo.Instance.Gold);
+        Assert.Equal("177", wallet.text);
         Assert.Equal("2", ui.Level1.text);
         Assert.Equal("升级成功", Hint);
         Assert.Equal(4, player.GetAffect<AttrVHAffect>().max);
@@ -41,7 +44,7 @@ public class MergeTests : WorldTest
         // The next tier costs 200.
         ui.UpgradeBtn.onClick.Invoke();
         Assert.Equal(2, GamePlayerInfo.Instance.EffectHpLevel);
-        Assert.Equal("50", GamePlayerInfo.Instance.Gold);
+        Assert.Equal("177", GamePlayerInfo.Instance.Gold);
         Assert.Equal("金币不足，升级失败", Hint);
     }
 
@@ -108,6 +111,17 @@ public class MergeTests : WorldTest
         OpenBoard();
         Assert.Equal(new[] { (Slot(1), 2, PlayerEffectType.Width), (Slot(2), 4, PlayerEffectType.Recover) },
             Pieces.Select(p => (p.transform.position, p.level, p._effectType)));
+    }
+
+    [Fact]
+    public void TheMergePageButtonMovesThePageOutAndTheNextPressBringsItBack()
+    {
+        MergeUI page = OpenBoard();
+        Button button = At<Button>("MainUI(Clone)", "MergeShowBtn");
+        button.Press();
+        Assert.Equal(new Vector3(0, -610, 0), page.transform.localPosition);
+        button.Press();
+        Assert.Equal(Vector3.zero, page.transform.localPosition);
     }
 
     [Fact]

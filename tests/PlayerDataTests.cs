@@ -103,6 +103,13 @@ public class PlayerDataTests : ServerTest
         Assert.Equal("2", Text(list, "MyRank/Rank/Text"));
         Assert.Equal("00'30'50", Text(list, "MyRank/Time"));
 
+        // Renamed, the player gets the list at once when it is opened again.
+        Press(list, "RankBg/Button");
+        Logs.Clear();
+        OpenRankList(lf);
+        Assert.Null(GameObject.Find("UpNameData(Clone)"));
+        Assert.Contains(Logs, l => l.text == "获取排行榜成功");
+
         // The new name is the account's at the next login.
         Login("device-a");
         Assert.Equal("Ada", Global("nickName"));
