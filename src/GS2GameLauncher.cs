@@ -29,6 +29,7 @@ public class GS2GameLauncher : MonoBehaviour
     void Start()
     {
         ClientSysMgr.instance.Init();
+        GS2System.SetIsEdit(false);
         GS2System.Initial();
         GameLauncherCD cd = new GameLauncherCD();
         GameLauncherAffect launcher = gameObject.AddComponent<GameLauncherAffect>();

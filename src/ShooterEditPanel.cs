@@ -41,6 +41,14 @@ public class ShooterEditPanel : MonoBehaviour
 		Refresh();
 		InitialToggle();
 	}
+	void OnEnable()
+	{
+		GS2EditorEventCenter.GameCDSelectCD += OpenCDInfoPanel;
+	}
+	void OnDisable()
+	{
+		GS2EditorEventCenter.GameCDSelectCD -= OpenCDInfoPanel;
+	}
 	void InitialToggle()
 	{
 		if (ShowCDListPanel != null)
@@ -137,7 +145,7 @@ public class ShooterEditPanel : MonoBehaviour
 	}
 	public void CreateUnit(BaseConfigData cd, Vector3 pos)
 	{
-
+		SceneEditorMgr.Instance.CreateUnit(cd as UnitConfigData, go => go.transform.position = pos);
 	}
 	/// <summary>
 	/// Closing saves all config data before hiding, so edits are kept even without pressing save.

@@ -21,6 +21,8 @@ public class EditorTests : WorldTest
     /// <summary>Scene Editor as the start plays it: its first frame starts GS2 and opens the editor.</summary>
     static GameObject PlayEditor()
     {
+        // A new process: no listener is left from an earlier run.
+        GS2EditorEventCenter.GameCDSelectCD = null;
         EngineLoop.LoadFirstScene("Editor");
         EngineLoop.Frames(1);
         return GameObject.Find("GS2Editor(Clone)");
@@ -32,6 +34,57 @@ public class EditorTests : WorldTest
         menuCommand();
         EngineLoop.Frames(1);
         return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    /// <summary>The row of a list window that shows the name.</summary>
+    static Button Row(Component list, string name) => list.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<Text>().text == name);
+
+    [Fact]
+    public void OpeningAUnitConfigPlacesOneUnitWhoseAffectsDoNotStartInTheEditor()
+    {
+        PlayEditor();
+        ShooterEditPanel shooter = Open<ShooterEditPanel>(SceneWinRegister.ShowCDInfoWin);
+        var errors = new System.Collections.Generic.List<string>();
+        Application.LogCallback onLog = (text, stack, type) => { if (type != LogType.Log && type != LogType.Warning) errors.Add(text); };
+        Application.logMessageReceived += onLog;
+        Row(shooter.cdListPanel, "Player").Press();
+        EngineLoop.Frames(3);
+        Application.logMessageReceived -= onLog;
+
+        Assert.Equal(PlayerPName, FieldManager.Instance.units.Single().unitPName);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void TheOpenedUnitIsSavedAndComesBackListedInSceneCDWin()
+    {
+        PlayEditor();
+        Row(Open<ShooterEditPanel>(SceneWinRegister.ShowCDInfoWin).cdListPanel, "Spring").Press();
+        Open<SceneMgrPanel>(SceneWinRegister.ShowGameToolsWin).SaveBtn.Press();
+        EngineLoop.Reset();
+        Player.RegisterScenes();
+        PlayEditor();
+
+        Open<SceneMgrPanel>(SceneWinRegister.ShowGameToolsWin).LoadBtn.Press();
+        Assert.Equal("Spring", FieldManager.Instance.units.Single().baseConfigData.uName);
+        Assert.NotNull(Row(Open<SceneListPanel>(SceneWinRegister.ShowSceneCDWin), "Spring"));
+    }
+
+    [Fact]
+    public void GameCDWinListsTheConfigsAndItsRowOpensOneInTheOpenCDInfoWinOnly()
+    {
+        GameObject editor = PlayEditor();
+        ShooterEditPanel shooter = Open<ShooterEditPanel>(SceneWinRegister.ShowCDInfoWin);
+        SceneWinRegister.ShowGameCDWin();
+        CDListPanel list = editor.transform.Find(SceneWinRegister.GameCDWin).GetComponentInChildren<CDListPanel>();
+        Assert.Equal(ConfigDataManager.Instance.cds.Values.Select(c => c.uName), list.GetComponentsInChildren<Text>().Select(t => t.text));
+
+        Row(list, "Spring").Press();
+        Assert.Equal("Spring", shooter.titleText.text);
+        shooter.Close.Press();
+        Assert.False(shooter.gameObject.activeSelf);
+        Row(list, "Player").Press();
+        Assert.Equal("Spring", shooter.titleText.text);
     }
 
     [Fact]
@@ -109,13 +162,15 @@ public class EditorTests : WorldTest
         PlayEditor();
         ShooterEditPanel shooter = Open<ShooterEditPanel>(SceneWinRegister.ShowCDInfoWin);
         UnitConfigData unit = (UnitConfigData)ConfigDataManager.Instance.GetUnitData(JoystickPName);
-        shooter.cdListPanel.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<Text>().text == "Joystick").Press();
+        Row(shooter.cdListPanel, "Joystick").Press();
         Assert.Equal("Joystick", shooter.titleText.text);
         ListVHEditor list = shooter.cdInfoListPanel.cdInfoPanel.content.GetComponentInChildren<ListVHEditor>();
         Toggle expander = list.GetComponentsInChildren<Toggle>(true).Single();
         expander.isOn = true;
 
         Dropdown types = list.GetComponentInChildren<Dropdown>(true);
+        Assert.Contains(types.options, o => o.text == "AffectConfigData");
+        Assert.DoesNotContain(types.options, o => o.text == "BaseConfigData" || o.text == "UnitConfigData");
         types.value = types.options.FindIndex(o => o.text == "SlingshotControlCD");
         Assert.IsType<SlingshotControlCD>(unit.cds.Single());
         CDInfoPanel panel = list.GetComponentsInChildren<CDInfoPanel>(true).Single();

@@ -14,6 +14,7 @@ public class GS2Tests : WorldTest
     internal static void StartGS2()
     {
         new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+        GS2System.SetIsEdit(false);
         GS2System.Initial();
     }
 

@@ -24,14 +24,17 @@ namespace GS2
 
         /// <summary>
         /// Sets the affect up on the unit and puts it on the unit's list; null when it has already
-        /// handed itself back while starting.
+        /// handed itself back while starting. In edit mode it is set up but not started.
         /// </summary>
         public AffectBase HandleAffect(Unit unit, AffectData msg)
         {
             target = unit;
             ID = msg.affectID;
             InitialAffectCData(msg.cdName as AffectConfigData);
-            Initial(msg);
+            if (!GS2System.IsEdit())
+            {
+                Initial(msg);
+            }
             if (returned)
             {
                 return null;

@@ -17,6 +17,11 @@ namespace GS2
             isEdit = edit;
         }
 
+        public static bool IsEdit()
+        {
+            return isEdit;
+        }
+
         public static bool IsInitial()
         {
             return isInitial;

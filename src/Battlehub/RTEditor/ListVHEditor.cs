@@ -16,8 +16,8 @@ namespace Battlehub.RTEditor
 {
 
     /// <summary>
-    /// List inspector for configuration records where new elements are created by choosing a
-    /// concrete BaseConfigData type from a dropdown.
+    /// List inspector for configuration records where new elements are created by choosing the
+    /// list's element type or a concrete type derived from it from a dropdown.
     /// </summary>
     public class ListVHEditor : Battlehub.RTEditor.IListEditor
     {
@@ -460,11 +460,11 @@ namespace Battlehub.RTEditor
             }
         }
 
-        public Type[] GetAllCDType() => GetDerivedTypes(typeof(BaseConfigData), Assembly.GetExecutingAssembly());
+        public Type[] GetAllCDType() => GetDerivedTypes(m_elementType, Assembly.GetExecutingAssembly());
 
         public static Type[] GetDerivedTypes(Type baseType, Assembly assembly)
         {
-            // Includes BaseConfigData itself when it is concrete; sorting by name keeps the
+            // Includes the base type itself when it is concrete; sorting by name keeps the
             // dropdown order stable.
             return assembly.GetTypes().Where(x => baseType.IsAssignableFrom(x)
                          && !x.IsAbstract).OrderBy(x => x.Name).ToArray();

@@ -5,13 +5,18 @@ using UnityEngine.UI;
 namespace GS2.UI
 {
     /// <summary>
-    /// Lists every config by name, one button cloned from demo each (under the demo's parent);
-    /// pressing one opens that config in the editor panel.
+    /// Lists every config by name, one button cloned from demo each (under the demo's parent), as
+    /// it is shown; pressing one hands that config on through GameCDSelectCD to the open editor panel.
     /// </summary>
     public class CDListPanel : MonoBehaviour
     {
         public Button demo;
         private List<Button> items = new List<Button>();
+
+        void OnEnable()
+        {
+            Refresh();
+        }
 
         public virtual void Refresh()
         {
@@ -33,7 +38,7 @@ namespace GS2.UI
             {
                 Button item = Instantiate(demo, demo.transform.parent, false);
                 item.GetComponentInChildren<Text>(true).text = cd.uName;
-                item.onClick.AddListener(() => ShooterEditPanel.Instance.OpenCDInfoPanel(cd));
+                item.onClick.AddListener(() => GS2EditorEventCenter.GameCDSelectCD?.Invoke(cd));
                 item.gameObject.SetActive(true);
                 items.Add(item);
             }
