@@ -213,6 +213,17 @@ public class AttackRotateWallAffect : AffectBase
                     GamingUI.Instance.PlayHitAni();
                 }
                 ava.ChangeHP(-1);
+                if (ava.cur <= ava.min)
+                {
+                    // The player dies where it was hit: the revive places a new one there.
+                    GS2.Unit player = ava.GetTarget();
+                    GamePlayerInfo.Instance.PlayerDeadPos = player.transform.position;
+                    GamePlayerInfo.Instance.PlayerDeadeAngles = player.transform.localEulerAngles;
+                    GameGlobal.DeadLevel = GameGlobal.CurrentLevelID;
+                    GameGlobal.DeadNum++;
+                    player.ReturnGo();
+                    GS2Runner.LoadPrefab("AdActivateUI", (go) => Instantiate(go));
+                }
 
 
                 IDictionary<string, string> itemParam = new Dictionary<string, string>();

@@ -106,6 +106,52 @@ public class LevelTests : ServerTest
         Assert.Equal(time + 3, ui.timeSpend);
     }
 
+    /// <summary>Three hits of the level's wall, the last of the player's hearts; gives the revive prompt.</summary>
+    static AdActivateUI Die()
+    {
+        Unit player = Find(GS2Tests.PlayerPName);
+        for (int hit = 0; hit < 3; hit++)
+        {
+            player.transform.position = new Vector3(0, 0, 20);
+            EngineLoop.Run(0.4f);
+            player.transform.position = new Vector3(7.2f, 0, 15);
+            EngineLoop.Run(0.2f);
+        }
+        return GameObject.Find("AdActivateUI(Clone)").GetComponent<AdActivateUI>();
+    }
+
+    [Fact]
+    public void TheLastHeartStopsTheRunAndAFinishedReviveAdGivesOnePlayerWhereItDiedWithFullHearts()
+    {
+        GamingUI ui = Gaming();
+        int deaths = GameGlobal.DeadNum;
+        AdActivateUI revive = Die();
+        Assert.False(ui.timeSwitch);
+        Assert.DoesNotContain(FieldManager.Instance.units, u => u.unitPName == GS2Tests.PlayerPName);
+        Assert.Equal(deaths + 1, GameGlobal.DeadNum);
+        Assert.Equal(1, GameGlobal.DeadLevel);
+
+        revive.ADBtn.Press();
+        EngineLoop.Frames(3);
+        Unit player = Assert.Single(FieldManager.Instance.units, u => u.unitPName == GS2Tests.PlayerPName);
+        Assert.Equal(GamePlayerInfo.Instance.PlayerDeadPos, player.transform.position);
+        Assert.NotEqual(Vector3.zero, player.transform.position);
+        AttrVHAffect hp = player.GetAffect<AttrVHAffect>();
+        Assert.Equal(hp.max, hp.cur);
+        Assert.True(ui.timeSwitch);
+        Assert.True(revive == null);
+    }
+
+    [Fact]
+    public void TheRevivePromptsReturnLeadsBackToTheMenuAndForgetsWhereThePlayerDied()
+    {
+        Gaming();
+        Die().ReturnBtn.Press();
+        EngineLoop.Frames(1);
+        Assert.True(MainUI.Instance.GetActiveState());
+        Assert.Equal(Vector3.zero, GamePlayerInfo.Instance.PlayerDeadPos);
+    }
+
     [Fact]
     public void EachVirusHitCountsTowardTheLevelsGoalChainsPerfectGoldAndTheLastPassesTheLevel()
     {
