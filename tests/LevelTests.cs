@@ -241,7 +241,10 @@ public class LevelTests : ServerTest
         EngineLoop.Run(2.1f);
 
         Unit player = Find(GS2Tests.PlayerPName);
-        Assert.Single(FieldManager.Instance.units, u => u.unitPName == GS2Tests.PlayerPName);
+        foreach (string pName in new[] { WallName, GS2Tests.PlayerPName, "dbe96ef9-27bd-4e50-9472-6e783dd31d04" })
+            Assert.Single(FieldManager.Instance.units, u => u.unitPName == pName);
+        LevelDataMgr.instance.GetCurrentLevelSpringPosAndRotateList(out var springs, out _);
+        Assert.Equal(springs.Count, FieldManager.Instance.units.Count(u => u.unitPName == "bcdcce96-c825-49b2-b6fa-330bdb5e0e7a"));
         Assert.Equal(new[] { "Level2(Clone)" }, Object.FindObjectsOfType<CommonActor>().Select(a => a.name).Where(n => n.StartsWith("Level")));
         Assert.Equal(LevelDataMgr.instance.GetCurrentLevelStartPos(), player.transform.position);
         Pull();
