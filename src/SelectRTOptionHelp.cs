@@ -33,10 +33,10 @@ public class SelectRTOptionHelp
     foreach (var dt in ConfigDataManager.Instance.cds.Values)
     {
       var op = new SelectRTOption();
-      // Every config adds an option, but only UnitConfigData fills its value and text.
-      list.Add(op);
+      // Only a UnitConfigData adds an option, with its pName and name.
       if (dt is UnitConfigData)
       {
+        list.Add(op);
         op.value = dt.pName;
         op.text = dt.uName;
       }

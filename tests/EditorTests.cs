@@ -157,6 +157,18 @@ public class EditorTests : WorldTest
     }
 
     [Fact]
+    public void UnitOptionsLeaveOutTheAffectConfigsOfTheConfigData()
+    {
+        ConfigDataManager.Instance.LoadAllConfigData();
+        var life = new LifeTimeAffectCD { uName = "Life" };
+        ConfigDataManager.Instance.cds[life.pName] = life;
+
+        var units = SelectRTOptionHelp.GetAllUnitPName();
+        Assert.Equal(ConfigDataManager.Instance.cds.Count, units.Count);
+        Assert.All(units, o => Assert.NotNull(o.value));
+    }
+
+    [Fact]
     public void ConfigListOpensAConfigWhoseListEditorAddsAnElementOfTheChosenTypeAndItsPanelDeletesIt()
     {
         PlayEditor();
