@@ -153,10 +153,10 @@ public class PreviewBulletPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
     }
     //摄像机的缩放
     public void OnZoomOutBtn() {
-        ZoomCamera(-1f);
+        ZoomCamera(1f);
     }
     public void OnZoomInBtn() {
-        ZoomCamera(1f);
+        ZoomCamera(-1f);
     }
 
     /// <summary>
@@ -169,9 +169,8 @@ public class PreviewBulletPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
         UpdateZoomText();
     }
     public void OnResetCameraBtn() {
-        // Setting position from a Vector2 makes z 0, not the main camera's z that was used when
-        // the camera was created.
-        previewCamera.transform.position = OriganPreviewCameraPos;
+        // Back to the origin, at the main camera's z as when the camera was created.
+        previewCamera.transform.position = new Vector3 (OriganPreviewCameraPos.x, OriganPreviewCameraPos.y, Camera.main.gameObject.transform.position.z);
         previewCamera.orthographicSize = cameraSize;
         UpdateZoomText();
     }
@@ -279,17 +278,17 @@ public class PreviewBulletPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
     public static string btnName;
     ShooterGizmo dragGizmo;
     /// <summary>
-    /// Maps the mouse position inside the RawImage to full-screen coordinates, because the preview
-    /// camera's rays are cast from screen space. For example, an image 200 wide with the pointer 50
-    /// from its left edge gives x = 0.25 * Screen.width.
+    /// Maps the mouse position inside the RawImage to pixel coordinates of the render texture,
+    /// because the preview camera renders into it. For example, an image 200 wide with the pointer
+    /// 50 from its left edge gives x = 0.25 * renderTexture.width.
     /// </summary>
     Vector3 GetRTexture() {
         Vector2 v2;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(previewRawImage.rectTransform, Input.mousePosition, null, out v2);
         v2.x += previewRawImage.rectTransform.sizeDelta.x / 2;
         v2.y += previewRawImage.rectTransform.sizeDelta.y / 2;
-        float x = (v2.x / previewRawImage.rectTransform.sizeDelta.x) * Screen.width;
-        float y = (v2.y / previewRawImage.rectTransform.sizeDelta.y) * Screen.height;
+        float x = (v2.x / previewRawImage.rectTransform.sizeDelta.x) * renderTexture.width;
+        float y = (v2.y / previewRawImage.rectTransform.sizeDelta.y) * renderTexture.height;
         return new Vector3(x, y, Input.mousePosition.z);
     }
 
@@ -316,7 +315,8 @@ public class PreviewBulletPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
 
         //确定 摄像机 到 预览图片的点
         //这一部分是射线检测，屏幕点击处发射一条射线检测碰撞器，如果碰到可拖拽物体就y=物体的某个坐标轴赋值给screenspace。
-        Ray ray = cam.ScreenPointToRay (GetRTexture ());
+        Vector3 rtPoint = GetRTexture ();
+        Ray ray = cam.ScreenPointToRay (rtPoint);
         // The drag target is chosen only while no drag is active, so the grabbed gizmo stays
         // selected for the whole drag.
         if (!isDrage) {
@@ -325,7 +325,7 @@ public class PreviewBulletPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
             if (Physics.Raycast (ray, out hit, Mathf.Infinity, LayerMask.GetMask("Boss"))) {
                 gizmoGO = hit.collider.gameObject;
                 screenSpace = cam.WorldToScreenPoint (gizmoGO.transform.position);
-                offset = gizmoGO.transform.position - cam.ScreenToWorldPoint (new Vector3 (Input.mousePosition.x, Input.mousePosition.y, screenSpace.z));
+                offset = gizmoGO.transform.position - cam.ScreenToWorldPoint (new Vector3 (rtPoint.x, rtPoint.y, screenSpace.z));
                 dragGizmo = gizmoGO.GetComponent<ShooterGizmo>();
             }
             else {
@@ -334,18 +334,18 @@ public class PreviewBulletPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
         }
         if (Input.GetMouseButton (0)) {
             //这一部分是移动物体
-            Vector3 curScreenSpace = new Vector3 (Input.mousePosition.x, Input.mousePosition.y, screenSpace.z);
+            Vector3 curScreenSpace = new Vector3 (rtPoint.x, rtPoint.y, screenSpace.z);
             Vector3 curPos = cam.ScreenToWorldPoint (curScreenSpace) + offset;
             if (dragGizmo != null) {
                 #region 更新锚点和  影响范围敌人的位置
                 gizmoGO.transform.position = curPos;
                 #endregion
             }
-            isDrage = true;
+            isDrage = dragGizmo != null;
         }
         else {
-            // When a left drag ends, the unit is recreated and fires again so the preview reflects
-            // the moved marker.
+            // When a left drag of a gizmo ends, the unit is recreated and fires again so the
+            // preview reflects the moved marker.
             if (isDrage == true) {
                 OnReplayBtn();
             }
