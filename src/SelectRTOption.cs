@@ -38,9 +38,8 @@ public class SelectRTOptionWindow : MonoBehaviour, IPointerEnterHandler, IPointe
         // Builds the window from the given source and wires the callback, then rebuilds the item
         // list from the options.
         Action<GameObject> act = (go) => {
-            // Even when a window already exists, Instance.gameObject is cloned here and Instance
-            // is repointed to the copy.
-            GameObject          newWin = GameObject.Instantiate(go);
+            // A window that already exists is reused; only the prefab is cloned.
+            GameObject          newWin = Instance == null ? GameObject.Instantiate(go) : go;
             Transform           pivot  = GS2EditorEventCenter.Instance.freePivot;
             newWin.transform.SetParent(pivot, false);
             newWin.transform.localPosition = Vector3.zero;
@@ -63,7 +62,7 @@ public class SelectRTOptionWindow : MonoBehaviour, IPointerEnterHandler, IPointe
                 newItem.Initial(wp.options[i], Instance.SelectItem);
             }
         };
-        // The first open loads the prefab from Resources; later opens clone the current instance
+        // The first open loads the prefab from Resources; later opens reuse the current instance
         // instead.
         if (Instance == null) {
             GameObject go = Resources.Load<GameObject>("SelectRTOptionWindow");
