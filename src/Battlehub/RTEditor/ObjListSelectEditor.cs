@@ -548,13 +548,13 @@ namespace Battlehub.RTEditor
             var ans = (MemberInfo as FieldInfo).GetCustomAttribute(typeof(CDPanelAttribute));
             var getElesFuncName = (string)ans.GetType().GetField("resPath").GetValue(ans);
 
-            // With no resPath, a default of the list's first generic argument is added; for
-            // reference types this is null, and AddElement then throws on cd.GetType().
+            // With no resPath, a new instance of the list's first generic argument is added (the
+            // default value for a value type).
             if (string.IsNullOrEmpty(getElesFuncName) )
             {
 
                 // 直接添加对象
-                var targetObj = Reflection.GetDefault(MemberInfoType.GetGenericArguments()[0]);
+                var targetObj = Activator.CreateInstance(MemberInfoType.GetGenericArguments()[0]);
                 AddElement(targetObj);
                 Debug.Log("直接加 默认值！");
                 return;
