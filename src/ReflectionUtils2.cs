@@ -20,8 +20,8 @@ public class ReflectionUtils2
         foreach (var type in scriptTypes)
         {
             // Interfaces also report IsAbstract, so only concrete types that derive from or
-            // implement baseType are kept.
-            bool inherited = baseType.IsAssignableFrom(type) && !type.IsAbstract;
+            // implement baseType are kept, and not baseType itself.
+            bool inherited = baseType.IsAssignableFrom(type) && !type.IsAbstract && type != baseType;
             if (inherited)
             {
                 result.Add(type);

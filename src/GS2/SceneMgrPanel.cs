@@ -47,7 +47,7 @@ namespace GS2 {
             get
             {
                 // json 名称
-                return Application.persistentDataPath+ "/" + CurSceneName + "," + SceneFileExt;
+                return Application.persistentDataPath+ "/" + CurSceneName + "." + SceneFileExt;
             }
         }
 
