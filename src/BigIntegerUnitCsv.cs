@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -135,15 +136,16 @@ public class BigIntegerUnitCsv : ManagerCsv, IEnumerable<BigIntegerUnitCsvData>
 
         int unitCount = str.Length - 1 - numberIndex;
 
-        decimal newInt = decimal.Parse(str.Substring(0, str.Length - unitCount));
+        decimal newInt = decimal.Parse(str.Substring(0, str.Length - unitCount), CultureInfo.InvariantCulture);
         string unitName = str.Substring(str.Length - unitCount);
 
         int unitIndex = GetIndexByUnitName(unitName);
         if (unitIndex == -1)
         {
-            // An unknown unit is logged, and 1 is returned in place of a value.
+            // An unknown unit is logged and throws, as a bad number does, so no made-up amount
+            // reaches the caller.
             Debug.LogError("找不到指定单位=" + unitName);
-            return 1;
+            throw new FormatException("找不到指定单位=" + unitName);
         }
 
         System.Numerics.BigInteger liang = GetLiang(unitIndex);
@@ -176,8 +178,8 @@ public class BigIntegerUnitCsv : ManagerCsv, IEnumerable<BigIntegerUnitCsvData>
         // 已经是最大单位, 无须继续算下去了
         if (index + 1 >= dataList.Count)
         {
-            // Once index reaches the last row, the value is shown as "maxvalue" with no digits.
-            return "maxvalue";
+            // Once index reaches the last row, the value is shown in that row's unit, however large.
+            return big / dataList[index].num + "." + (big % dataList[index].num / (dataList[index].num / 100)).ToString("D2") + " " + dataList[index].unitName;
         }
 
         var next = big / dataList[index].num;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -121,7 +122,7 @@ public class ItemVHCsvData
     public string timeReward;
     /// <summary>
     /// Fourteen columns are read in a fixed order from index 0, and valueIndex is not used.
-    /// float.Parse follows the current culture's decimal separator. A short row or a bad number
+    /// Decimals are read with a '.' separator, whatever the culture. A short row or a bad number
     /// throws.
     /// </summary>
     public ItemVHCsvData(string[] values, int valueIndex)
@@ -133,8 +134,8 @@ public class ItemVHCsvData
         describe = values[valueIndex_internal++];
         iconPath = values[valueIndex_internal++];
         modelpath = values[valueIndex_internal++];
-        power = float.Parse(values[valueIndex_internal++]);
-        stability = float.Parse(values[valueIndex_internal++]);
+        power = float.Parse(values[valueIndex_internal++], CultureInfo.InvariantCulture);
+        stability = float.Parse(values[valueIndex_internal++], CultureInfo.InvariantCulture);
         mergeOrder = UInt32.Parse(values[valueIndex_internal++]);
         timeObtainOrderMin = UInt32.Parse(values[valueIndex_internal++]);
         timeObtainOrderMax = UInt32.Parse(values[valueIndex_internal++]);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 using System.Text;
@@ -31,10 +32,10 @@ public class RacketDataCsv
         Level = int.Parse(values[i++]);
         Type = int.Parse(values[i++]);
         MaxHp = int.Parse(values[i++]);
-        RecoveryInterval = float.Parse(values[i++]);
-        Width = float.Parse(values[i++]);
-        Speed = float.Parse(values[i++]);
-        Length = float.Parse(values[i++]);
+        RecoveryInterval = float.Parse(values[i++], CultureInfo.InvariantCulture);
+        Width = float.Parse(values[i++], CultureInfo.InvariantCulture);
+        Speed = float.Parse(values[i++], CultureInfo.InvariantCulture);
+        Length = float.Parse(values[i++], CultureInfo.InvariantCulture);
         // Cost stays as text so amounts too large for numeric types can be stored.
         Cost = values[i++];
     }

@@ -1,8 +1,13 @@
+using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Numerics;
 using System.Text;
+using GS2;
 using Tables;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class TablesTests : WorldTest
@@ -25,7 +30,7 @@ public class TablesTests : WorldTest
         BigIntegerUnitCsv units = BigIntegerUnitCsv.instance;
         int count = units.GetShopDataList().Count;
 
-        for (int i = 1; i < count - 1; i++)
+        for (int i = 1; i < count; i++)
         {
             BigInteger value = units.GetLiang(i) * 205 / 100;
             string text = units.Big2Str(value);
@@ -33,7 +38,38 @@ public class TablesTests : WorldTest
             Assert.Equal(value, units.Str2Big(text));
         }
         Assert.Equal("9999", units.Big2Str(9999));
-        Assert.Equal("maxvalue", units.Big2Str(units.GetLiang(count - 1)));
+    }
+
+    static void InGerman(Action run)
+    {
+        CultureInfo was = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { run(); } finally { CultureInfo.CurrentCulture = was; }
+    }
+
+    [Fact]
+    public void TheWalletShowsGoldInTheTopUnit()
+    {
+        Launch(1.1f);
+        GamePlayerInfo.Instance.Gold = "2.05 亿亿";
+        Assert.Equal("2.05 亿亿", At<Text>("MainUI(Clone)", "WealthBar/Gold").text);
+    }
+
+    [Fact]
+    public void UnderACommaLocaleTheWalletReadsTheGoldsDecimalPoint()
+    {
+        Launch(1.1f);
+        InGerman(() => GamePlayerInfo.Instance.Gold = "2.05 万");
+        Assert.Equal("2.05 万", At<Text>("MainUI(Clone)", "WealthBar/Gold").text);
+    }
+
+    [Fact]
+    public void UnderACommaLocaleThePartTableKeepsItsDecimals()
+    {
+        GamePlayerInfo.Instance.EffectWidth = 2;
+        InGerman(() => Launch(1.1f));
+        Unit player = FieldManager.Instance.units.First(u => u.unitPName == GS2Tests.PlayerPName);
+        Assert.Equal(0.98f, player.actor.transform.GetChild(4).localScale.z);
     }
 
     [Fact]
