@@ -87,7 +87,8 @@ public class CopyStreamingAssets
     public static string getStreamingPath_for_www()
     {
         string filePath = "";
-        filePath = Application.streamingAssetsPath + "/";
+        // A plain folder path (editor, desktop, iOS) needs the file scheme; Android's jar:file:// path already has one.
+        filePath = (Application.streamingAssetsPath.Contains("://") ? "" : "file://") + Application.streamingAssetsPath + "/";
         return filePath;
     }
 

@@ -70,6 +70,7 @@ public class TxtWriteAndRead
     {
         StreamReader reader = new StreamReader(Application.dataPath + "/Json/MyTxtByFileInfo.txt");
         reader.ReadToEnd();
+        reader.Close();
     }
 
     public static void ReadTxtFifth()
