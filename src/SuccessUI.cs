@@ -472,9 +472,7 @@ public class SuccessUI : MonoBehaviour
             {
                 GoldImg.gameObject.SetActive(true);
                 RewardNumText.gameObject.SetActive(true);
-                // The BigInteger is cast to int here, so a reward beyond int range throws an
-                // OverflowException.
-                StartCoroutine(ScrollNumEffect(0, (int)levelCoin));
+                StartCoroutine(ScrollNumEffect(0, levelCoin));
                 vp_Timer.In(2.0f, () =>
                 {
                     successUiSlotSlider.UpDataProgress(sliderNum, MultipleReward, OnBack);
@@ -507,7 +505,7 @@ public class SuccessUI : MonoBehaviour
     /// Counts up in about 50 steps of at least 1 and overwrites resultGold on each step, so the
     /// collected amount is whatever value was last displayed.
     /// </summary>
-    IEnumerator ScrollNumEffect(BigInteger big, int endValue)
+    IEnumerator ScrollNumEffect(BigInteger big, BigInteger endValue)
     {
         RewardNumTextSound.PlaySound();
         float timer = 0;

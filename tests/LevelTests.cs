@@ -218,6 +218,15 @@ public class LevelTests : ServerTest
         Assert.Equal(new[] { GamingUI.Instance.transform }, UI2D.Instance.pageRoot.Cast<Transform>().Where(t => t));
     }
 
+    [Fact]
+    public void AGoldRewardBeyondTheIntRangeCountsUpAndUnlocksTheClaim()
+    {
+        SuccessUI results = Results(30, "500,3000000000,300,200,100");
+        EngineLoop.Run(6);
+        Assert.Equal("30.00 亿", results.RewardNumText.text);
+        Assert.True(results.GetBtn.interactable);
+    }
+
     /// <summary>A pull of the shipped stick straight up and its release.</summary>
     static void Pull()
     {
