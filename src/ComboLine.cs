@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class ComboLine : MonoBehaviour
@@ -117,7 +118,7 @@ public class ComboLine : MonoBehaviour
         float minValue = float.Parse(Tables.ModelManager.Instance.
             getModel<Tables.LevelLineModel>
                     ("LevelLine", GameGlobal.CurrentLevelID)
-            .points.Split('-')[nowID -1]); 
+            .points.Split('-')[nowID -1], CultureInfo.InvariantCulture); 
 
         // When the time runs out, DestroyObj hides the line and coin and plays the perfect
         // disappear.

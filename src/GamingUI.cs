@@ -9,6 +9,7 @@ using Tables;
 using DarkTonic.MasterAudio;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using BigInteger = System.Numerics.BigInteger;
 using DarkTonic.MasterAudio;
 using DG.Tweening;
@@ -149,14 +150,14 @@ public class GamingUI : MonoBehaviour
         }
         ItemObj.SetActive(false);
         // TimeRates must hold at least five comma-separated numbers in the order sss, ss, s, a, b.
-        // A shorter list throws here, and float.Parse uses the current culture.
+        // A shorter list throws here.
         string[] perfectRate = LevelDataMgr.instance.GetCurentLevelCsvData().TimeRates.Split(',');
 
-        sss = float.Parse(perfectRate[0]);
-        ss = float.Parse(perfectRate[1]);
-        s = float.Parse(perfectRate[2]);
-        a = float.Parse(perfectRate[3]);
-        b = float.Parse(perfectRate[4]);
+        sss = float.Parse(perfectRate[0], CultureInfo.InvariantCulture);
+        ss = float.Parse(perfectRate[1], CultureInfo.InvariantCulture);
+        s = float.Parse(perfectRate[2], CultureInfo.InvariantCulture);
+        a = float.Parse(perfectRate[3], CultureInfo.InvariantCulture);
+        b = float.Parse(perfectRate[4], CultureInfo.InvariantCulture);
     }
 
     private void HideAllGreenBar()

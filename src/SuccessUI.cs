@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
@@ -263,7 +264,7 @@ public class SuccessUI : MonoBehaviour
         if (GameGlobal.CurrentLevelID == 0)
         {
             lastTime = GamePlayerInfo.Instance.GetLastTimeToLevel(1);
-            if (timeSpend <= double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[1].RankedTime))
+            if (timeSpend <= double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[1].RankedTime, CultureInfo.InvariantCulture))
             {
                 UpdateLevelRank();
             }
@@ -271,7 +272,7 @@ public class SuccessUI : MonoBehaviour
         else
         {
             lastTime = GamePlayerInfo.Instance.GetLastTimeToLevel(GameGlobal.CurrentLevelID);
-            if (timeSpend <= double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].RankedTime))
+            if (timeSpend <= double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].RankedTime, CultureInfo.InvariantCulture))
             {
                 UpdateLevelRank();
             }
@@ -376,11 +377,11 @@ public class SuccessUI : MonoBehaviour
     public void RateCal(string timeRate, string goldRate)
     {
         string[] timeStr = timeRate.Split(',');
-        float time0 = float.Parse(timeStr[0]);
-        float time1 = float.Parse(timeStr[1]);
-        float time2 = float.Parse(timeStr[2]);
-        float time3 = float.Parse(timeStr[3]);
-        float time4 = float.Parse(timeStr[4]);
+        float time0 = float.Parse(timeStr[0], CultureInfo.InvariantCulture);
+        float time1 = float.Parse(timeStr[1], CultureInfo.InvariantCulture);
+        float time2 = float.Parse(timeStr[2], CultureInfo.InvariantCulture);
+        float time3 = float.Parse(timeStr[3], CultureInfo.InvariantCulture);
+        float time4 = float.Parse(timeStr[4], CultureInfo.InvariantCulture);
 
         string[] goldStr = goldRate.Split(',');
         string gold0 = goldStr[0];

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using DORLAVEL;
@@ -371,5 +372,19 @@ public class LevelTests : ServerTest
         Assert.Empty(GamePlayerInfo.Instance.GetCrownLevelList());
         Assert.Equal("5:500", Rate(10, true));
         Assert.Equal(new[] { 1 }, GamePlayerInfo.Instance.GetCrownLevelList());
+    }
+
+    [Fact]
+    public void FractionalTimeRatesGradeAlikeUnderACommaLocale()
+    {
+        SuccessUI results = Results(36);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            results.RateCal("25,35.5,45,55,65", "500,400,300,200,100");
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
+        Assert.Equal("300", results.resultGold);
     }
 }
