@@ -27,6 +27,14 @@ public class PropertyBarUI : MonoBehaviour
         text.text = property.ToString();
     }
 
+    private void OnDestroy()
+    {
+        if (property != null)
+        {
+            property.OnChange -= OnChange;
+        }
+    }
+
     /// <summary>
     /// 1f is boxed as a float, so this only works on float stats.
     /// </summary>
