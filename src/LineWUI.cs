@@ -47,6 +47,7 @@ public class LineWUI : MonoBehaviour
     private int animState; // 0显示 1 滑入中 2滑入后常驻
     
     private DORLAVEL.vhPoolGo poolGO;
+    private Sequence seq;
 
 
     /// <summary>
@@ -109,6 +110,7 @@ public class LineWUI : MonoBehaviour
     public void ReturnGO()
     {
         SingletonBehaviour<Updater>.Instance.onUpdate -= OnUpdater;
+        seq.Kill();
         if (poolGO == null)
         {
             // The pool component is fetched lazily and must sit on the same object.
@@ -234,7 +236,7 @@ public class LineWUI : MonoBehaviour
 
         var tween2 = DOTween.To(() => new Vector2(0, lineHorizontal.sizeDelta.y), x => lineHorizontal.sizeDelta = x, new Vector2(horizontalLenth, lineHorizontal.sizeDelta.y), apperTime * (horizontalLenth / (slopLenth + horizontalLenth)));
 
-        Sequence seq = DOTween.Sequence();
+        seq = DOTween.Sequence();
         seq.SetUpdate(true);
 
         if (dir)
