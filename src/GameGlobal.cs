@@ -380,7 +380,7 @@ public class GameGlobal
         CharacterInfo characterInfo = new CharacterInfo();
         foreach (char c in message.ToCharArray())
         {
-            font.GetCharacterInfo(c, out characterInfo, text.fontSize);
+            font.GetCharacterInfo(c, out characterInfo, text.fontSize, text.fontStyle);
             totalLength += characterInfo.advance;
         }
         return totalLength;
