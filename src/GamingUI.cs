@@ -701,7 +701,7 @@ public class GamingUI : MonoBehaviour
         ComboNum.text = (GameGlobal.PlayerPerfectNum + 1).ToString();
         // The combo counters are shown only on the first perfect in a chain.
         ComboNum.gameObject.SetActive(GameGlobal.PlayerPerfectNum == 0);
-        ComboNum_Glow.text = (GameGlobal.PlayerPerfectNum).ToString();
+        ComboNum_Glow.text = (GameGlobal.PlayerPerfectNum + 1).ToString();
         ComboNum_Glow.gameObject.SetActive(GameGlobal.PlayerPerfectNum == 0);
         perfectAni.Play("perfect_add");
         AddEffectObj.gameObject.SetActive(true);

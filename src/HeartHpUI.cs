@@ -75,6 +75,8 @@ public class HeartHpUI : MonoBehaviour
             Animation ad = ItemRoot.GetChild(index + 1).GetComponent<Animation>();
             ItemRoot.GetChild(index + 1).GetComponent<Animation>().enabled = true;
             ad.enabled = true;
+            // The heart blinking so far goes back to its own speed first.
+            if (aniState) aniState.speed = oldSpeed;
             aniState = ad["heart_Blink"];
             oldSpeed = aniState.speed;
             aniState.speed = aniState.speed * speedCoefficient;
@@ -96,6 +98,7 @@ public class HeartHpUI : MonoBehaviour
         else
         {
             am.enabled = true;
+            if (aniState) aniState.speed = oldSpeed;
             aniState = am["heart_Blink"];
             oldSpeed = aniState.speed;
             aniState.speed = aniState.speed * speedCoefficient;

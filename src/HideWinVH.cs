@@ -11,6 +11,7 @@ public class HideWinVH : MonoBehaviour
         if (btn == null)
         {
             Debug.LogError("btn 没有值 , gameobjectName="+gameObject.name);
+            return;
         }
 
         btn.onClick.AddListener(HideWin);
