@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using DORLAVEL;
@@ -218,6 +219,15 @@ public class LevelTests : ServerTest
         Assert.Equal(new[] { GamingUI.Instance.transform }, UI2D.Instance.pageRoot.Cast<Transform>().Where(t => t));
     }
 
+    [Fact]
+    public void AGoldRewardBeyondTheIntRangeCountsUpAndUnlocksTheClaim()
+    {
+        SuccessUI results = Results(30, "500,3000000000,300,200,100");
+        EngineLoop.Run(6);
+        Assert.Equal("30.00 亿", results.RewardNumText.text);
+        Assert.True(results.GetBtn.interactable);
+    }
+
     /// <summary>A pull of the shipped stick straight up and its release.</summary>
     static void Pull()
     {
@@ -362,5 +372,19 @@ public class LevelTests : ServerTest
         Assert.Empty(GamePlayerInfo.Instance.GetCrownLevelList());
         Assert.Equal("5:500", Rate(10, true));
         Assert.Equal(new[] { 1 }, GamePlayerInfo.Instance.GetCrownLevelList());
+    }
+
+    [Fact]
+    public void FractionalTimeRatesGradeAlikeUnderACommaLocale()
+    {
+        SuccessUI results = Results(36);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            results.RateCal("25,35.5,45,55,65", "500,400,300,200,100");
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
+        Assert.Equal("300", results.resultGold);
     }
 }
