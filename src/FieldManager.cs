@@ -167,25 +167,30 @@ public class FieldManager : SingletonBehaviour<FieldManager>{
     #endregion
     #region 服务器通知变化
     /// <summary>
-    /// Skill and affect messages are handled inside the per-item callback, so they run once for
-    /// every item and only after that item exists.
+    /// Skill and affect messages are handled once, after the last item exists (at once when the
+    /// message has no items).
     /// </summary>
     public void ResponseItemChange(UnitInfo msg, Action<GSU> createComplete) {
+        int waiting = msg.items.Count;
         Action<GSU> callBack = (gsu) => {
-            _ResponseSkillMsg(msg);
-            _ResponseAffMsg(msg);
+            if (--waiting == 0) {
+                _ResponseSkillMsg(msg);
+                _ResponseAffMsg(msg);
+            }
             createComplete(gsu); 
         };
 
         _ResponseItemMsg(msg, callBack);
+        if (msg.items.Count == 0) {
+            _ResponseSkillMsg(msg);
+            _ResponseAffMsg(msg);
+        }
     }
 
     void _ResponseItemMsg(UnitInfo msg ,Action<GSU> createComplete) {
         for (int i = 0; i < msg.items.Count; i++) {
             UnitState state = msg.items[i];
-            // Items are looked up in the unit list, not the GSU list, so a non-unit GSU gets
-            // created again.
-            GSU gsu = GetUnit(state.unitID);
+            GSU gsu = GetGSU(state.unitID);
             //加入物体的创建逻辑，和后续
             if (gsu == null) {
                 CreateItem(state, state.pName, createComplete);

@@ -81,6 +81,45 @@ public class GS2Tests : WorldTest
     }
 
     [Fact]
+    public void AFieldChangeHandlesItsAffectsOnceAfterItsItems()
+    {
+        Unit unit = Create(new UnitConfigData());
+        var raised = new List<AffectBase>();
+        BattleEventCenter.OnNewOrUpdateAffectEvent = raised.Add;
+        try
+        {
+            var change = new UnitInfo();
+            change.affs.Add(new AffectData { affectID = OnlyIDSystem.Instance.GetMaxID(), ownerUnitID = unit.unitID, cdName = new AttrVHAffectCD() });
+            FieldManager.Instance.ResponseItemChange(change, g => { });
+            Assert.Single(raised);
+
+            raised.Clear();
+            change.affs[0].affectID = OnlyIDSystem.Instance.GetMaxID();
+            change.items.Add(new UnitState { unitID = OnlyIDSystem.Instance.GetMaxID(), pName = new UnitConfigData() });
+            change.items.Add(new UnitState { unitID = OnlyIDSystem.Instance.GetMaxID(), pName = new UnitConfigData() });
+            var made = new List<GSU>();
+            FieldManager.Instance.ResponseItemChange(change, made.Add);
+            Assert.Equal(2, made.Count);
+            Assert.Single(raised);
+        }
+        finally { BattleEventCenter.OnNewOrUpdateAffectEvent = null; }
+    }
+
+    [Fact]
+    public void AFieldChangeForAnObjectAlreadyOnTheFieldHandsItBack()
+    {
+        GSU stone = new GameObject("Stone").AddComponent<GSU>();
+        stone.unitID = OnlyIDSystem.Instance.GetMaxID();
+        stone.InitialConfigData(new UnitConfigData());
+        var change = new UnitInfo();
+        change.items.Add(new UnitState { unitID = stone.unitID, pName = new UnitConfigData() });
+        var made = new List<GSU>();
+        FieldManager.Instance.ResponseItemChange(change, made.Add);
+        Assert.Equal(new[] { stone }, made);
+        Assert.Equal(new[] { stone }, FieldManager.Instance.gsus);
+    }
+
+    [Fact]
     public void TeamRulesAndCollideFilters()
     {
         Assert.False(FieldManager.CanAttack(5, 5));
