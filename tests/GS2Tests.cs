@@ -142,6 +142,20 @@ public class GS2Tests : WorldTest
     }
 
     [Fact]
+    public void LineFiltersAnswerForALineWithoutElements()
+    {
+        Unit line = Create(new UnitConfigData()), wall = Create(new UnitConfigData());
+        Assert.False(CollideFilter.CanReflectLine(line, wall));
+        Assert.False(CollideFilter.CanThroughLine(line, wall));
+        var metal = new MetalAffectCD();
+        Handle(line, metal);
+        Assert.False(CollideFilter.CanReflectLine(line, wall));
+        Assert.False(CollideFilter.CanThroughLine(line, wall));
+        metal.metalInfo.eles.Add(new ElementInfo(ElementType.Laser, 1));
+        Assert.True(CollideFilter.CanReflectLine(line, wall));
+    }
+
+    [Fact]
     public void FindUnitByCircleCountsTheUnitsEdgeOnTheGround()
     {
         Unit circle = Create(new UnitConfigData()), box = Create(new UnitConfigData()), other = Create(new UnitConfigData(), 7), bare = Create(new UnitConfigData());

@@ -76,9 +76,9 @@ namespace GS2 {
             var lineElement = MetalAffect.GetMetalInfo(line);
             var wallElement = MetalAffect.GetMetalInfo(wall);
 
-            if (lineElement.eles[0].ele == ElementType.Laser)
+            if (lineElement != null && lineElement.eles.Count > 0)
             {
-                if(lineElement!=null)
+                if (lineElement.eles[0].ele == ElementType.Laser)
                     return true;
             }
             return false;
@@ -90,9 +90,9 @@ namespace GS2 {
             var lineElement = MetalAffect.GetMetalInfo(line);
             var wallElement = MetalAffect.GetMetalInfo(wall);
 
-            if (lineElement.eles[0].ele == ElementType.Electricity)
+            if (lineElement != null && lineElement.eles.Count > 0)
             {
-                if (lineElement != null)
+                if (lineElement.eles[0].ele == ElementType.Electricity)
                     return false;
             }
             return false;
