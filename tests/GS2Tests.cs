@@ -156,6 +156,24 @@ public class GS2Tests : WorldTest
     }
 
     [Fact]
+    public void ARepeatDistanceAffectRepeatsOnceItsUnitMovesFarEnough()
+    {
+        Unit unit = Create(new UnitConfigData());
+        Handle(unit, new AffectConfigData { typeName = "RepeatDistanceAffect" });
+        var repeats = new List<RepeatDistanceAffect>();
+        unit.transform.position = Vector3.right * 4;
+        EngineLoop.Frames(1);
+        unit.GetAffect(repeats, false);
+        Assert.Single(repeats);
+
+        unit.transform.position = Vector3.right * 6;
+        EngineLoop.Frames(1);
+        repeats.Clear();
+        unit.GetAffect(repeats, false);
+        Assert.Equal(2, repeats.Count);
+    }
+
+    [Fact]
     public void FindUnitByCircleCountsTheUnitsEdgeOnTheGround()
     {
         Unit circle = Create(new UnitConfigData()), box = Create(new UnitConfigData()), other = Create(new UnitConfigData(), 7), bare = Create(new UnitConfigData());

@@ -41,6 +41,10 @@ namespace GS2 {
                 resp.skillID = 0;
                 resp.pos = data.pos;
                 resp.affect.Add(data);
+                for (int i = 0; i < resp.affect.Count; i++)
+                {
+                    GS2System.HandleAffect(resp.affect[i]);
+                }
             }
         }
         public override void ReturnGo()
