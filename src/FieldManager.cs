@@ -116,6 +116,7 @@ public class FieldManager : SingletonBehaviour<FieldManager>{
         Action<GameObject> CreateBack = (go) => {
             if (go == null) {
                 Debug.LogError("不能处理的 item 类型" + bData.typeName);
+                return;
             }
             go.transform.position = state.pos;
             go.transform.rotation = Quaternion.Euler(state.dir);
@@ -236,9 +237,9 @@ public class FieldManager : SingletonBehaviour<FieldManager>{
         tmpHandleCD = null;
 
         tmpHandleCD = msg.cdName;
-        if (tmpHandleCD == null) {
+        if (!(tmpHandleCD is AffectConfigData)) {
             Debug.LogError("指定 affct 找不到配置数据：" + msg.cdName);
-
+            return null;
         }
         tmpHanldeMsgCD = tmpHandleCD as AffectConfigData;
 
