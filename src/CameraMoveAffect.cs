@@ -18,6 +18,7 @@ public class CameraMoveAffect : AffectBase
         if (cd == null)
         {
              Debug.LogError(" configData 类型不对");
+             return;
         }
         this.cameraFov = cd.cameraFov;
     }
