@@ -70,7 +70,7 @@ public class ItemPoolManager : MonoBehaviour {
 
     /// <summary>
     /// The pool is registered before the prefab loads, so later requests for the same name borrow
-    /// from it instead of creating a second pool.
+    /// from it instead of creating a second pool; a failed load removes it again.
     /// </summary>
     void CreatePool(string name, Action<GameObject> GetAction) {
         GameObject go = GameObject.Instantiate(poolDemo);
@@ -81,6 +81,8 @@ public class ItemPoolManager : MonoBehaviour {
         Action< GameObject> instan = (goo) => {
             if (goo == null) {
                 Debug.Log("加载资源失败:" + name);
+                pools.Remove(name);
+                Destroy(go);
                 return;
             }
             GameObject myDemo = GameObject.Instantiate(goo);
