@@ -112,7 +112,6 @@ public class AttackRotateWallAffect : AffectBase
 		{
 			return;
 		}
-		lastTime = Time.time;
 
 		if (obj.gameObject.layer == LayerMask.NameToLayer("Floor"))
 		{
@@ -124,6 +123,7 @@ public class AttackRotateWallAffect : AffectBase
 		{
 			return;
 		}
+		lastTime = Time.time;
 
 		Rigidbody rigidbody = ctrl.GetTarget().gameObject.GetComponent<Rigidbody>();
 
