@@ -32,8 +32,8 @@ public class CameraMoveAffect : AffectBase
 
         // OnUpdate is attached to the target's UpdateAction.
         target.UpdateAction += OnUpdate;
-        // The main camera's field of view is set to 13 as soon as the affect starts.
-        GS2Runner.Instance.MainCamera.fieldOfView = 13f;
+        // The main camera's field of view is set to the configured cameraFov as soon as the affect starts.
+        GS2Runner.Instance.MainCamera.fieldOfView = cameraFov;
     }
 
     void OnUpdate()
