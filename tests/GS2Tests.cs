@@ -81,6 +81,45 @@ public class GS2Tests : WorldTest
     }
 
     [Fact]
+    public void AFieldChangeHandlesItsAffectsOnceAfterItsItems()
+    {
+        Unit unit = Create(new UnitConfigData());
+        var raised = new List<AffectBase>();
+        BattleEventCenter.OnNewOrUpdateAffectEvent = raised.Add;
+        try
+        {
+            var change = new UnitInfo();
+            change.affs.Add(new AffectData { affectID = OnlyIDSystem.Instance.GetMaxID(), ownerUnitID = unit.unitID, cdName = new AttrVHAffectCD() });
+            FieldManager.Instance.ResponseItemChange(change, g => { });
+            Assert.Single(raised);
+
+            raised.Clear();
+            change.affs[0].affectID = OnlyIDSystem.Instance.GetMaxID();
+            change.items.Add(new UnitState { unitID = OnlyIDSystem.Instance.GetMaxID(), pName = new UnitConfigData() });
+            change.items.Add(new UnitState { unitID = OnlyIDSystem.Instance.GetMaxID(), pName = new UnitConfigData() });
+            var made = new List<GSU>();
+            FieldManager.Instance.ResponseItemChange(change, made.Add);
+            Assert.Equal(2, made.Count);
+            Assert.Single(raised);
+        }
+        finally { BattleEventCenter.OnNewOrUpdateAffectEvent = null; }
+    }
+
+    [Fact]
+    public void AFieldChangeForAnObjectAlreadyOnTheFieldHandsItBack()
+    {
+        GSU stone = new GameObject("Stone").AddComponent<GSU>();
+        stone.unitID = OnlyIDSystem.Instance.GetMaxID();
+        stone.InitialConfigData(new UnitConfigData());
+        var change = new UnitInfo();
+        change.items.Add(new UnitState { unitID = stone.unitID, pName = new UnitConfigData() });
+        var made = new List<GSU>();
+        FieldManager.Instance.ResponseItemChange(change, made.Add);
+        Assert.Equal(new[] { stone }, made);
+        Assert.Equal(new[] { stone }, FieldManager.Instance.gsus);
+    }
+
+    [Fact]
     public void TeamRulesAndCollideFilters()
     {
         Assert.False(FieldManager.CanAttack(5, 5));
@@ -100,6 +139,38 @@ public class GS2Tests : WorldTest
         Assert.True(CollideFilter.CanCollideFilter(CollideFilter.bulletCollideFilter, a, b));
         Assert.False(CollideFilter.CanCollideFilter(CollideFilter.allCollideFilter, a, null));
         Assert.False(CollideFilter.CanCollideFilter("Unknown", a, c));
+    }
+
+    [Fact]
+    public void LineFiltersAnswerForALineWithoutElements()
+    {
+        Unit line = Create(new UnitConfigData()), wall = Create(new UnitConfigData());
+        Assert.False(CollideFilter.CanReflectLine(line, wall));
+        Assert.False(CollideFilter.CanThroughLine(line, wall));
+        var metal = new MetalAffectCD();
+        Handle(line, metal);
+        Assert.False(CollideFilter.CanReflectLine(line, wall));
+        Assert.False(CollideFilter.CanThroughLine(line, wall));
+        metal.metalInfo.eles.Add(new ElementInfo(ElementType.Laser, 1));
+        Assert.True(CollideFilter.CanReflectLine(line, wall));
+    }
+
+    [Fact]
+    public void ARepeatDistanceAffectRepeatsOnceItsUnitMovesFarEnough()
+    {
+        Unit unit = Create(new UnitConfigData());
+        Handle(unit, new AffectConfigData { typeName = "RepeatDistanceAffect" });
+        var repeats = new List<RepeatDistanceAffect>();
+        unit.transform.position = Vector3.right * 4;
+        EngineLoop.Frames(1);
+        unit.GetAffect(repeats, false);
+        Assert.Single(repeats);
+
+        unit.transform.position = Vector3.right * 6;
+        EngineLoop.Frames(1);
+        repeats.Clear();
+        unit.GetAffect(repeats, false);
+        Assert.Equal(2, repeats.Count);
     }
 
     [Fact]
