@@ -267,7 +267,10 @@ public class ListFrame : MonoBehaviour
                 }
 
                 // Needs at least listFrames.Length entries; extra entries are not shown. The
-                // player's item and data are set only when an entry's rank equals myRank.
+                // player's item and data are set only when a shown entry's rank equals myRank, and
+                // stay null otherwise.
+                myListFrameItem = null;
+                myListFrameRankData = null;
                 for (var i = 0; i < listFrames.Length; i++)
                 {
                     listFrames[i].UpItemData(myRank, listFrameRankDatas[i]);
@@ -287,11 +290,15 @@ public class ListFrame : MonoBehaviour
     }
 
     /// <summary>
-    /// Needs an earlier successful response that contained the player's rank. Until then both
-    /// fields are null.
+    /// Renames the player's shown entry; does nothing while the last successful response showed no
+    /// entry with the player's rank.
     /// </summary>
     public void UpName(string name)
     {
+        if (myListFrameItem == null)
+        {
+            return;
+        }
         myListFrameRankData.nickName = name;
         myListFrameItem.UpItemData(myListFrameRankData.rank, myListFrameRankData);
     }
@@ -299,7 +306,7 @@ public class ListFrame : MonoBehaviour
     /// <summary>
     /// A lower number than the stored rank counts as an improvement: it is stored and the ranking
     /// effect replays. Otherwise a pending SuccessTimeChange flag is consumed and the other effect
-    /// plays.
+    /// plays, once a response shows the player's entry.
     /// </summary>
     public void PlayEffect(int level, int myRank)
     {
@@ -312,7 +319,7 @@ public class ListFrame : MonoBehaviour
         }
         else
         {
-            if (GamePlayerInfo.Instance.SuccessTimeChange == 1)
+            if (GamePlayerInfo.Instance.SuccessTimeChange == 1 && myListFrameItem != null)
             {
                 GamePlayerInfo.Instance.SuccessTimeChange = 0;
                 // Placed 2 units above the player's item, which the loop in ListFarmeBack must

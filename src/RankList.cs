@@ -80,15 +80,15 @@ public class RankList : MonoBehaviour
                     verticalLoopListRenderer.SetDataProvider(listFrameRankDatas);
                 }
 
-                // Assumes rank r sits at index r - 1 and that the list reaches myRank.
-                if (myRank != -1)
+                // Assumes rank r sits at index r - 1.
+                if (myRank != -1 && listFrameRankDatas != null && myRank <= listFrameRankDatas.Count)
                 {
                     myRankUI.Show(myRank, listFrameRankDatas[myRank - 1], SelectMyRank);
                 }
                 else
                 {
-                    // An unranked player still gets a row with their own nickname, rank -1 and
-                    // 99.99 seconds.
+                    // An unranked player, or one whose rank the list does not reach, still gets a
+                    // row with their own nickname, their rank (-1 if unranked) and 99.99 seconds.
                     var t3 = new GameHttps.ListFrameRankData();
                     t3.rank = myRank;
                     t3.nickName = GameGlobal.nickName;

@@ -148,4 +148,53 @@ public class PlayerDataTests : ServerTest
         Assert.True(window != null);
         Assert.Equal(GameServerStub.GameServer.NoSessionErr, Text(window, "UIShopMsgHint/Text"));
     }
+
+    /// <summary>The player ranks 4th on level 2 and has opened the full list, which the game caches.</summary>
+    static ListFrame FourthWithTheFullListCached()
+    {
+        PostTime("device-b", 2, 10);
+        PostTime("device-c", 2, 20);
+        PostTime("device-d", 2, 30);
+        PostTime("device-a", 2, 40);
+        var lf = SidePanel();
+        Assert.Equal("4", Text(lf, "List/2/Rank"));
+        GameGlobal.isUpName = true;
+        Press(OpenRankList(lf), "RankBg/Button");
+        return lf;
+    }
+
+    /// <summary>With the session gone the side panel replays the cached full list: ranks 1 to 3, without the player.</summary>
+    static void ReplayTheCachedFullList(ListFrame lf)
+    {
+        SetGlobal("token", "stale");
+        Press(SelectLevelUI.Instance, "Level2");
+        EngineLoop.Frames(2);
+        Assert.Equal(new[] { "1", "2", "3" }, new[] { 0, 1, 2 }.Select(i => Text(lf, $"List/{i}/Rank")));
+    }
+
+    [Fact]
+    public void ANewBestTimeEffectWaitsWhileThePanelLeavesThePlayerOut()
+    {
+        var lf = FourthWithTheFullListCached();
+        GamePlayerInfo.Instance.SuccessTimeChange = 1;
+        ReplayTheCachedFullList(lf);
+
+        Assert.Equal(1, GamePlayerInfo.Instance.SuccessTimeChange);
+    }
+
+    [Fact]
+    public void ARenameLeavesTheSidePanelRowsAloneWhileTheyLeaveThePlayerOut()
+    {
+        var lf = FourthWithTheFullListCached();
+        ReplayTheCachedFullList(lf);
+        Login("device-a");
+        string third = Text(lf, "List/2/Name");
+        GameGlobal.isUpName = false;
+        Press(lf, "Button");
+        Rename(GameObject.Find("UpNameData(Clone)").GetComponent<UpNameData>(), "Ada");
+
+        Assert.Equal("Ada", Global("nickName"));
+        Assert.Equal(third, Text(lf, "List/2/Name"));
+        Assert.Equal("3", Text(lf, "List/2/Rank"));
+    }
 }
