@@ -48,19 +48,20 @@ public class UpNameData : MonoBehaviour
 
     private void UpDataName()
     {
-        // Empty input keeps the current nickname from the placeholder; the global is updated
-        // before the server replies.
+        // Empty input keeps the current nickname from the placeholder; the global takes the name
+        // only once the server accepts it.
+        string nickName;
         if (inputField.text != "")
         {
-            GameGlobal.nickName = inputField.text;
+            nickName = inputField.text;
         }
         else
         {
-            GameGlobal.nickName = Placeholder.text;
+            nickName = Placeholder.text;
         }
         UpUserNameData upUserNameData = new UpUserNameData();
         upUserNameData.token = GameGlobal.token;
-        upUserNameData.message.Add("nickName", GameGlobal.nickName);
+        upUserNameData.message.Add("nickName", nickName);
         Https.Instance.HttpsPost(upUserNameData, UpDataNameBack);
         
     }
@@ -76,6 +77,7 @@ public class UpNameData : MonoBehaviour
             return;
         }
         GameGlobal.isUpName = true;
+        GameGlobal.nickName = Convert.ToString(data.message["nickName"]);
 
         // The name label is refreshed only if a callback was passed to Initial.
         if (action != null)

@@ -137,9 +137,10 @@ public class PlayerDataTests : ServerTest
     }
 
     [Fact]
-    public void ARenameTheServerRefusesShowsItsErrorAndKeepsTheWindow()
+    public void ARenameTheServerRefusesShowsItsErrorAndKeepsTheWindowAndTheName()
     {
         Launch(2.5f);
+        string name = (string)Global("nickName");
         Press(SelectLevelUI.Instance.LF, "Button");
         UpNameData window = GameObject.Find("UpNameData(Clone)").GetComponent<UpNameData>();
         SetGlobal("token", "stale");
@@ -147,6 +148,7 @@ public class PlayerDataTests : ServerTest
 
         Assert.True(window != null);
         Assert.Equal(GameServerStub.GameServer.NoSessionErr, Text(window, "UIShopMsgHint/Text"));
+        Assert.Equal(name, Global("nickName"));
     }
 
     /// <summary>The player ranks 4th on level 2 and has opened the full list, which the game caches.</summary>
