@@ -3,6 +3,7 @@ using UnityEngine;
 using DG.Tweening;
 using System;
 using Sirenix.Utilities;
+using System.Globalization;
 
 /// <summary>
 /// Keeps the merge board's slots (PlaceList) and pieces (ItemList) and writes their layout into
@@ -189,7 +190,7 @@ public class SlotDataMgr : MonoBehaviour
             string[] strPosArray = posArray[i].Split(',');
             // Copied into a local so that each load callback keeps its own position and not the
             // loop's last one.
-            var ssss = new Vector3(float.Parse(strPosArray[0]), float.Parse(strPosArray[1]), 0);
+            var ssss = new Vector3(float.Parse(strPosArray[0], CultureInfo.InvariantCulture), float.Parse(strPosArray[1], CultureInfo.InvariantCulture), 0);
 
             int level = int.Parse(levelArray[i]);
             PlayerEffectType type = (PlayerEffectType)int.Parse(typeArray[i]);
@@ -231,7 +232,7 @@ public class SlotDataMgr : MonoBehaviour
                     RectTransform rect = temp.transform as RectTransform;
                     // The position is set as an anchoredPosition on the RectTransform, in UI
                     // anchor space.
-                    rect.anchoredPosition = new Vector3(float.Parse(strPosArray[0]), float.Parse(strPosArray[1]), 0);
+                    rect.anchoredPosition = new Vector3(float.Parse(strPosArray[0], CultureInfo.InvariantCulture), float.Parse(strPosArray[1], CultureInfo.InvariantCulture), 0);
 
                     PlaceList.Add(temp.transform);
                 });
@@ -260,7 +261,7 @@ public class SlotDataMgr : MonoBehaviour
                     GameObject temp = GameObject.Instantiate(obj);
                     temp.transform.SetParent(PlaceTrans);
                     temp.transform.localScale = new Vector3(1f, 1f, 1f);
-                    temp.transform.localPosition = new Vector3(float.Parse(strPosArray[0]), float.Parse(strPosArray[1]), 0);
+                    temp.transform.localPosition = new Vector3(float.Parse(strPosArray[0], CultureInfo.InvariantCulture), float.Parse(strPosArray[1], CultureInfo.InvariantCulture), 0);
                     PlaceList.Add(temp.transform);
                 });
             }
@@ -279,7 +280,7 @@ public class SlotDataMgr : MonoBehaviour
 
         for (int i = 0; i < PlaceList.Count; i++)
         {
-            string temp = "" + PlaceList[i].transform.localPosition.x + "," + PlaceList[i].transform.localPosition.y + "";
+            string temp = "" + PlaceList[i].transform.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + PlaceList[i].transform.localPosition.y.ToString(CultureInfo.InvariantCulture) + "";
             if (i != PlaceList.Count - 1)
             {
                 var tempp = temp + "#";
@@ -328,7 +329,7 @@ public class SlotDataMgr : MonoBehaviour
 
         for (int i = 0; i < ItemList.Count; i++)
         {
-            string temp = "" + ItemList[i].transform.position.x + "," + ItemList[i].transform.position.y + "";
+            string temp = "" + ItemList[i].transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + ItemList[i].transform.position.y.ToString(CultureInfo.InvariantCulture) + "";
             if (i != ItemList.Count - 1)
             {
                 var tempp = temp + "#";
@@ -422,7 +423,7 @@ public class SlotDataMgr : MonoBehaviour
                     temp.transform.SetParent(PlaceTrans);
 
                     RectTransform rect = temp.transform as RectTransform;
-                    rect.anchoredPosition = new Vector3(float.Parse(strPosArray[0]), float.Parse(strPosArray[1]), 0);
+                    rect.anchoredPosition = new Vector3(float.Parse(strPosArray[0], CultureInfo.InvariantCulture), float.Parse(strPosArray[1], CultureInfo.InvariantCulture), 0);
 
 
                     PlaceList.Add(temp.transform);
@@ -472,7 +473,7 @@ public class SlotDataMgr : MonoBehaviour
                     temp.transform.SetParent(PlaceTrans);
 
                     RectTransform rect = temp.transform as RectTransform;
-                    rect.anchoredPosition = new Vector3(float.Parse(strPosArray[0]), float.Parse(strPosArray[1]), 0);
+                    rect.anchoredPosition = new Vector3(float.Parse(strPosArray[0], CultureInfo.InvariantCulture), float.Parse(strPosArray[1], CultureInfo.InvariantCulture), 0);
 
                     PlaceList.Add(temp.transform);
                     if (PlaceList.Count == newCount)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using DORLAVEL;
@@ -176,5 +177,34 @@ public class MergeTests : WorldTest
         EngineLoop.Frames(2);
         Assert.Equal(5, places.Cast<Transform>().Count(t => t != null));
         Assert.Equal(new[] { Slot(0), Slot(2) }, Pieces.Select(p => p.transform.position));
+    }
+
+    /// <summary>A device screen other than the board's own size scales the menu's canvas.</summary>
+    static void ScaleCanvas(float scale) => MainUI.Instance.transform.localScale = new Vector3(scale, scale, 1);
+
+    [Fact]
+    public void PiecesOnAScaledCanvasReadBackUnderACommaDecimalLocale()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            OpenBoard();
+            ScaleCanvas(2 / 3f);
+            SlotDataMgr.Instance.FindPlaceAndAddItemByLevel(1, 1);
+            SlotDataMgr.Instance.FindPlaceAndAddItemByLevel(1, 1);
+            EngineLoop.Frames(1);
+            Drag(Pieces[0], Slot(1));
+            Vector3 kept = Pieces.Single().transform.position;
+
+            EngineLoop.Reset();
+            Player.RegisterScenes();
+            OpenBoard();
+            Assert.Equal(kept, Pieces.Single().transform.position);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
