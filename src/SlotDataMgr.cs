@@ -421,6 +421,7 @@ public class SlotDataMgr : MonoBehaviour
                 {
                     GameObject temp = GameObject.Instantiate(obj);
                     temp.transform.SetParent(PlaceTrans);
+                    temp.transform.localScale = new Vector3(1f, 1f, 1f);
 
                     RectTransform rect = temp.transform as RectTransform;
                     rect.anchoredPosition = new Vector3(float.Parse(strPosArray[0], CultureInfo.InvariantCulture), float.Parse(strPosArray[1], CultureInfo.InvariantCulture), 0);
@@ -471,6 +472,7 @@ public class SlotDataMgr : MonoBehaviour
                 {
                     GameObject temp = GameObject.Instantiate(obj);
                     temp.transform.SetParent(PlaceTrans);
+                    temp.transform.localScale = new Vector3(1f, 1f, 1f);
 
                     RectTransform rect = temp.transform as RectTransform;
                     rect.anchoredPosition = new Vector3(float.Parse(strPosArray[0], CultureInfo.InvariantCulture), float.Parse(strPosArray[1], CultureInfo.InvariantCulture), 0);

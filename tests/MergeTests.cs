@@ -183,6 +183,17 @@ public class MergeTests : WorldTest
     static void ScaleCanvas(float scale) => MainUI.Instance.transform.localScale = new Vector3(scale, scale, 1);
 
     [Fact]
+    public void SlotsOfANewLayoutUnderAScaledCanvasKeepTheirSize()
+    {
+        OpenBoard();
+        ScaleCanvas(0.5f);
+        SlotDataMgr.Instance.AddNewSlot();
+        Assert.All(SlotDataMgr.Instance.PlaceList, p => Assert.Equal(Vector3.one, p.localScale));
+        SlotDataMgr.Instance.CreateNewSlotByNum(5);
+        Assert.All(SlotDataMgr.Instance.PlaceList, p => Assert.Equal(Vector3.one, p.localScale));
+    }
+
+    [Fact]
     public void PiecesOnAScaledCanvasReadBackUnderACommaDecimalLocale()
     {
         CultureInfo culture = CultureInfo.CurrentCulture;
