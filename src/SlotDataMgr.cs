@@ -412,6 +412,7 @@ public class SlotDataMgr : MonoBehaviour
         PlaceList.Clear();
         string strPosList = MergeSlotDataManagerCsv.instance.GetPosListByNum(slotNum);
         string[] PositionArray = strPosList.Split('#');
+        int placeNum = Array.FindAll(PositionArray, p => p.Split(',')[0] != "0").Length;
         foreach (string s in PositionArray)
         {
             string[] strPosArray = s.Split(',');
@@ -428,10 +429,9 @@ public class SlotDataMgr : MonoBehaviour
 
 
                     PlaceList.Add(temp.transform);
-                    // Pieces are repositioned only once the last expected slot has loaded. If the
-                    // table skips entries with x "0", the count never reaches slotNum and the
-                    // pieces are not repositioned.
-                    if (PlaceList.Count == slotNum)
+                    // Pieces are repositioned once the last slot has loaded; entries with x "0"
+                    // make no slot and are not counted.
+                    if (PlaceList.Count == placeNum)
                     {
                         vp_Timer.In(0.01f, ChangeItemPosBySlotIndex);
                     }
@@ -463,6 +463,7 @@ public class SlotDataMgr : MonoBehaviour
 
         string strPosList = MergeSlotDataManagerCsv.instance.GetPosListByNum(newCount);
         string[] PositionArray = strPosList.Split('#');
+        int placeNum = Array.FindAll(PositionArray, p => p.Split(',')[0] != "0").Length;
         foreach (string s in PositionArray)
         {
             string[] strPosArray = s.Split(',');
@@ -478,7 +479,7 @@ public class SlotDataMgr : MonoBehaviour
                     rect.anchoredPosition = new Vector3(float.Parse(strPosArray[0], CultureInfo.InvariantCulture), float.Parse(strPosArray[1], CultureInfo.InvariantCulture), 0);
 
                     PlaceList.Add(temp.transform);
-                    if (PlaceList.Count == newCount)
+                    if (PlaceList.Count == placeNum)
                     {
                         vp_Timer.In(0.01f, ChangeItemPosBySlotIndex);
                     }
