@@ -697,7 +697,7 @@ public class SlotDataMgr : MonoBehaviour
             temp.transform.position = tempV3;
             if (isNeedAnimation)
             {
-                vp_Timer.In(0.05f, DoAnimation);
+                vp_Timer.In(0.05f, () => { tempObj = temp; tempV3 = v3; DoAnimation(); });
             }
         });
     }
