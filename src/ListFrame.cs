@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
@@ -156,11 +157,11 @@ public class ListFrame : MonoBehaviour
                     // level; ID 0 reads row 1 of the level table.
                     if (GameGlobal.CurrentLevelID == 0)
                     {
-                        t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[1].RankedTime);
+                        t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[1].RankedTime, CultureInfo.InvariantCulture);
                     }
                     else
                     {
-                        t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].RankedTime);
+                        t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].RankedTime, CultureInfo.InvariantCulture);
                     }
                     // Random.Range with ints excludes the upper bound, so names run from
                     // player_1000 to player_9998.
@@ -171,11 +172,11 @@ public class ListFrame : MonoBehaviour
                     t2.rank = 2;
                     if (GameGlobal.CurrentLevelID == 0)
                     {
-                        t2.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[1].RankedTime);
+                        t2.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[1].RankedTime, CultureInfo.InvariantCulture);
                     }
                     else
                     {
-                        t2.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].RankedTime);
+                        t2.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].RankedTime, CultureInfo.InvariantCulture);
                     }
                     t2.nickName = "player_" + UnityEngine.Random.Range(1000, 9999);
                     listFrameRankDatas.Add(t2);
@@ -199,11 +200,11 @@ public class ListFrame : MonoBehaviour
 
                         if (GameGlobal.CurrentLevelID == 0)
                         {
-                            t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[1].RankedTime);
+                            t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[1].RankedTime, CultureInfo.InvariantCulture);
                         }
                         else
                         {
-                            t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].RankedTime);
+                            t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].RankedTime, CultureInfo.InvariantCulture);
                         }
                         t.nickName = "player_" + UnityEngine.Random.Range(1000, 9999);
                         listFrameRankDatas.Add(t);
@@ -213,11 +214,11 @@ public class ListFrame : MonoBehaviour
                         t2.nickName = "player_" + UnityEngine.Random.Range(1000, 9999);
                         if (GameGlobal.CurrentLevelID == 0)
                         {
-                            t2.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[1].RankedTime);
+                            t2.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[1].RankedTime, CultureInfo.InvariantCulture);
                         }
                         else
                         {
-                            t2.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].RankedTime);
+                            t2.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].RankedTime, CultureInfo.InvariantCulture);
                         }
                         listFrameRankDatas.Add(t2);
                     }
@@ -228,11 +229,11 @@ public class ListFrame : MonoBehaviour
 
                         if (GameGlobal.CurrentLevelID == 0)
                         {
-                            t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[1].RankedTime);
+                            t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[1].RankedTime, CultureInfo.InvariantCulture);
                         }
                         else
                         {
-                            t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].RankedTime);
+                            t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID].RankedTime, CultureInfo.InvariantCulture);
                         }
                         t.nickName = "player_" + UnityEngine.Random.Range(1000, 9999);
                         listFrameRankDatas.Add(t);
@@ -260,7 +261,7 @@ public class ListFrame : MonoBehaviour
                     {
                         var t = new GameHttps.ListFrameRankData();
                         t.rank = 3;
-                        t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID == 0 ? 1 : GameGlobal.CurrentLevelID].RankedTime);
+                        t.time = double.Parse(LevelDataManagerCsv.instance.GetLevelDataList()[GameGlobal.CurrentLevelID == 0 ? 1 : GameGlobal.CurrentLevelID].RankedTime, CultureInfo.InvariantCulture);
                         t.nickName = "player_" + UnityEngine.Random.Range(1000, 9999);
                         listFrameRankDatas.Add(t);
                     }

@@ -64,12 +64,13 @@ public class TablesTests : WorldTest
     }
 
     [Fact]
-    public void UnderACommaLocaleThePartTableKeepsItsDecimals()
+    public void UnderACommaLocaleThePartAndRateTablesKeepTheirDecimals()
     {
         GamePlayerInfo.Instance.EffectWidth = 2;
         InGerman(() => Launch(1.1f));
         Unit player = FieldManager.Instance.units.First(u => u.unitPName == GS2Tests.PlayerPName);
         Assert.Equal(0.98f, player.actor.transform.GetChild(4).localScale.z);
+        Assert.Equal(1.25f, ModelManager.Instance.getModel<rateModel>("rate", 2).rate);
     }
 
     [Fact]

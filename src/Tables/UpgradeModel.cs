@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace Tables
 {
 	public class UpgradeModel : BaseModel
@@ -10,12 +12,11 @@ namespace Tables
 			level = int.Parse(tabledata[orderid++]);
 			type = int.Parse(tabledata[orderid++]);
 			maxHp = int.Parse(tabledata[orderid++]);
-			// float.Parse follows the current culture, so a decimal point may fail to parse on
-			// locales that use commas.
-			recoveryInterval = float.Parse(tabledata[orderid++]);
-			width = float.Parse(tabledata[orderid++]);
-			speed = float.Parse(tabledata[orderid++]);
-			length = float.Parse(tabledata[orderid++]);
+			// Decimals are read with a '.' separator, whatever the culture.
+			recoveryInterval = float.Parse(tabledata[orderid++], CultureInfo.InvariantCulture);
+			width = float.Parse(tabledata[orderid++], CultureInfo.InvariantCulture);
+			speed = float.Parse(tabledata[orderid++], CultureInfo.InvariantCulture);
+			length = float.Parse(tabledata[orderid++], CultureInfo.InvariantCulture);
 			// upgradeCost is stored as raw text.
 			upgradeCost = tabledata[orderid++];
     	}
