@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using DORLAVEL;
@@ -378,13 +377,7 @@ public class LevelTests : ServerTest
     public void FractionalTimeRatesGradeAlikeUnderACommaLocale()
     {
         SuccessUI results = Results(36);
-        CultureInfo culture = CultureInfo.CurrentCulture;
-        try
-        {
-            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-            results.RateCal("25,35.5,45,55,65", "500,400,300,200,100");
-        }
-        finally { CultureInfo.CurrentCulture = culture; }
+        InGerman(() => results.RateCal("25,35.5,45,55,65", "500,400,300,200,100"));
         Assert.Equal("300", results.resultGold);
     }
 }

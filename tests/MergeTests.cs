@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using DORLAVEL;
@@ -196,9 +195,7 @@ public class MergeTests : WorldTest
     [Fact]
     public void PiecesOnAScaledCanvasReadBackUnderACommaDecimalLocale()
     {
-        CultureInfo culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
+        InGerman(() =>
         {
             OpenBoard();
             ScaleCanvas(2 / 3f);
@@ -212,10 +209,6 @@ public class MergeTests : WorldTest
             Player.RegisterScenes();
             OpenBoard();
             Assert.Equal(kept, Pieces.Single().transform.position);
-        }
-        finally
-        {
-            CultureInfo.CurrentCulture = culture;
-        }
+        });
     }
 }

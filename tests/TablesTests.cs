@@ -1,5 +1,3 @@
-using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Numerics;
@@ -38,13 +36,6 @@ public class TablesTests : WorldTest
             Assert.Equal(value, units.Str2Big(text));
         }
         Assert.Equal("9999", units.Big2Str(9999));
-    }
-
-    static void InGerman(Action run)
-    {
-        CultureInfo was = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try { run(); } finally { CultureInfo.CurrentCulture = was; }
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -86,6 +87,14 @@ public abstract class WorldTest : IDisposable
         LevelResManager.inst = null;
         EngineLoop.LoadFirstScene("Game");
         EngineLoop.Run(seconds);
+    }
+
+    /// <summary>Runs the given code under a locale whose decimal separator is a comma.</summary>
+    protected static void InGerman(Action run)
+    {
+        CultureInfo was = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { run(); } finally { CultureInfo.CurrentCulture = was; }
     }
 
     /// <summary>The component on the object at the path below the named root object.</summary>
