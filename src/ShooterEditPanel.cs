@@ -22,7 +22,7 @@ public class ShooterEditPanel : MonoBehaviour
 	public Toggle ShowCDListPanel;
 	public Toggle ShowScenePanel;
 	public Toggle ShowSceneMgrPanel;
-	UnitConfigData pistalCD;
+	UnitConfigData curCD;
 	/// <summary>
 	/// Assigned in Start, so GetUIRoot only works after this panel has started.
 	/// </summary>
@@ -32,7 +32,7 @@ public class ShooterEditPanel : MonoBehaviour
 	{
 		get
 		{
-			return pistalCD;
+			return curCD;
 		}
 	}
 	void Start()
@@ -119,7 +119,7 @@ public class ShooterEditPanel : MonoBehaviour
 		}
 		else
 		{
-			pistalCD = cd as UnitConfigData;
+			curCD = cd as UnitConfigData;
 
 			CreateUnit(cd, Vector3.zero);
 		}
@@ -130,9 +130,9 @@ public class ShooterEditPanel : MonoBehaviour
 	/// </summary>
 	void RefreshTitle()
 	{
-		if (pistalCD != null)
+		if (curCD != null)
 		{
-			titleText.text = pistalCD.uName;
+			titleText.text = curCD.uName;
 		}
 		else
 		{
