@@ -22,7 +22,7 @@ namespace Battlehub.RTEditor
     public class ListVHEditor : Battlehub.RTEditor.IListEditor
     {
 
-        private GameObject m_editorPrefab2;
+        private GameObject m_editorPrefab;
         private Type m_elementType;
         private IEditorsMap m_editorsMap;
         private System.Collections.IEnumerator m_coExpand;
@@ -140,10 +140,10 @@ namespace Battlehub.RTEditor
                 {
                     // A disabled editor in the map leaves the prefab null even when a CDPanel
                     // prefab was found, so the editor destroys itself.
-                    m_editorPrefab2 = editor;
+                    m_editorPrefab = editor;
                 }
 
-                if (m_editorPrefab2 == null)
+                if (m_editorPrefab == null)
                 {
                     Debug.LogWarning("Editor for " + memberInfo.Name + " not found");
                     Destroy(gameObject);
@@ -214,7 +214,7 @@ namespace Battlehub.RTEditor
 
             for (int i = 0; i < value.Count; i++)
             {
-                GameObject panelObj = Instantiate<GameObject>(m_editorPrefab2);
+                GameObject panelObj = Instantiate<GameObject>(m_editorPrefab);
 
                 PropertyEditor comp = panelObj.GetComponent<PropertyEditor>();
 
