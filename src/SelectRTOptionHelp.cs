@@ -82,24 +82,24 @@ public class SelectRTOptionHelp
     List<SelectRTOption> tempList = new List<SelectRTOption>();
     Type baseType = typeof(BaseConfigData);
     // Only concrete BaseConfigData subclasses from this assembly, sorted by type name.
-    Type[] allError = Assembly.GetExecutingAssembly().GetTypes()
+    Type[] cdTypes = Assembly.GetExecutingAssembly().GetTypes()
     .Where(x => baseType.IsAssignableFrom(x) && !x.IsAbstract)
     .OrderBy(x => x.Name).ToArray();
-    allError = GetFieldOption_filter(allError);
-    for (int i = 0; i < allError.Length; i++)
+    cdTypes = GetFieldOption_filter(cdTypes);
+    for (int i = 0; i < cdTypes.Length; i++)
     {
-      object cd = GetCDValue(allError[i]);
+      object cd = GetCDValue(cdTypes[i]);
       if (cd != null)
       {
         tempList.Add(new SelectRTOption
         {
           value = cd,
-          text = allError[i].Name,
+          text = cdTypes[i].Name,
           sprite = null
         });
       }
       else
-        Debug.Log(allError[i].Name + "创建对象失败");
+        Debug.Log(cdTypes[i].Name + "创建对象失败");
     }
     return tempList;
   }
