@@ -23,8 +23,7 @@ namespace GS2 {
                     actor.Initial(actorPivot, Vector3.zero);
                     bulletShootPivot = actor.GetBulletShotPivot();
                 };
-                string path = pName;
-                ItemPoolManager.Instance.GetItem(path, goAction);
+                ItemPoolManager.Instance.GetItem(pName, goAction);
             }
         }
 
