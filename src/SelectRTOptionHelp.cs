@@ -21,7 +21,6 @@ public class SelectRTOptionHelp
   public static List<SelectRTOption> GetAllUnitPName()
   {
 
-    var sp = GS2Runner.GetAssetLibFullPath();
     List<SelectRTOption> list = new List<SelectRTOption>();
     var noneOption = new SelectRTOption()
     {
