@@ -24,10 +24,10 @@ namespace Battlehub.RTEditor
             {
                 base.ReadFromImpl(obj);
                 GameViewCamera uo = (GameViewCamera)obj;
-                // Goes through PersistentRect's explicit conversion, so the saved form stays
+                // Goes through PersistentRect's conversion, so the saved form stays
                 // independent of UnityEngine.Rect.
-                Rect = (PersistentRect)uo.Rect;
-                Depth = (Int32)uo.Depth;
+                Rect = uo.Rect;
+                Depth = uo.Depth;
 
             }
 
@@ -37,7 +37,7 @@ namespace Battlehub.RTEditor
                 // that.
                 obj = base.WriteToImpl(obj);
                 GameViewCamera uo = (GameViewCamera)obj;
-                uo.Rect = (UnityEngine.Rect)Rect;
+                uo.Rect = Rect;
                 uo.Depth = Depth;
 
                 return uo;
