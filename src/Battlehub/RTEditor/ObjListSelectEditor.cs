@@ -60,12 +60,12 @@ namespace Battlehub.RTEditor
         {
             if (value != null)
             {
-                var vv = value.ToString();
+                var displayName = value.ToString();
 
-                // The converted display name replaces vv in place through the ref parameter; the
-                // raw value is shown if the call leaves it unchanged.
-                GS2EditorIOC.CDPName2UName(vv, ref vv);
-                text.text = vv;
+                // The converted display name replaces displayName in place through the ref
+                // parameter; the raw value is shown if the call leaves it unchanged.
+                GS2EditorIOC.CDPName2UName(displayName, ref displayName);
+                text.text = displayName;
                
             }
         }
@@ -73,10 +73,10 @@ namespace Battlehub.RTEditor
         {
             //选择窗口非自动打开 需要通过 参数1 输入函数名称
 
-            var ans = (MemberInfo as FieldInfo).GetCustomAttribute(typeof(CDPanelAttribute));
+            var panelAttr = (MemberInfo as FieldInfo).GetCustomAttribute(typeof(CDPanelAttribute));
             // The method name comes from the field's CDPanelAttribute resPath; this throws if the
             // member is not a field or has no such attribute.
-            var getElesFuncName = (string)ans.GetType().GetField("resPath").GetValue(ans);
+            var getElesFuncName = (string)panelAttr.GetType().GetField("resPath").GetValue(panelAttr);
 
             Debug.Log(" 添加被选值，使用参数" + getElesFuncName);
 
@@ -545,8 +545,8 @@ namespace Battlehub.RTEditor
 
         private void OnBtnClick()
         {
-            var ans = (MemberInfo as FieldInfo).GetCustomAttribute(typeof(CDPanelAttribute));
-            var getElesFuncName = (string)ans.GetType().GetField("resPath").GetValue(ans);
+            var panelAttr = (MemberInfo as FieldInfo).GetCustomAttribute(typeof(CDPanelAttribute));
+            var getElesFuncName = (string)panelAttr.GetType().GetField("resPath").GetValue(panelAttr);
 
             // With no resPath, a new instance of the list's first generic argument is added (the
             // default value for a value type).
