@@ -42,8 +42,6 @@ public class AttackRotateSpringAffect : AffectBase
 			return;
 		}
 
-		Rigidbody rigidbody = ctrl.GetTarget().gameObject.GetComponent<Rigidbody>();
-
 		// Push points from the contact point to the player's center, at speed 4 easing to zero
 		// over 0.12 s.
 		var pos = (obj.gameObject.transform.position - obj.contacts[0].point);

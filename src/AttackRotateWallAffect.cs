@@ -67,8 +67,7 @@ public class AttackRotateWallAffect : AffectBase
 			}
 		}
 		this.playerUnit = playerUnit;
-		var ava = playerUnit.GetAffect<AttrVHAffect>();
-		this.ava = ava;
+		ava = playerUnit.GetAffect<AttrVHAffect>();
 	}
 
     /// <summary>
@@ -124,8 +123,6 @@ public class AttackRotateWallAffect : AffectBase
 			return;
 		}
 		lastTime = Time.time;
-
-		Rigidbody rigidbody = ctrl.GetTarget().gameObject.GetComponent<Rigidbody>();
 
 		var pos = (obj.gameObject.transform.position - obj.contacts[0].point);
 		//被冲击弹飞
@@ -188,9 +185,9 @@ public class AttackRotateWallAffect : AffectBase
 			return;
 		}
 		// Spawns the Compose prefab 1 unit above the contact point and destroys it after 0.3 s.
-		Action<GameObject> act = (ooo) =>
+		Action<GameObject> act = (prefab) =>
 		{
-			GameObject go = GameObject.Instantiate(ooo);
+			GameObject go = GameObject.Instantiate(prefab);
 			go.transform.position = new Vector3(obj.contacts[0].point.x, (obj.contacts[0].point.y + 1.0f), obj.contacts[0].point.z);
 			Destroy(go, 0.3f);
 		};

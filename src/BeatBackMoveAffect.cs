@@ -32,7 +32,6 @@ public class BeatBackMoveAffect : AffectBase,IMoverBuff
             target.ReturnGOAff(this);
              return; 
         }
-        var iniSpeed = mover.speedMover;
         // The push is added on top of the mover's own speed, not set in place of it.
         mover.speedMover += GetOffSpeed();
         
@@ -57,10 +56,10 @@ public class BeatBackMoveAffect : AffectBase,IMoverBuff
 
         // Any affect of this type the target already holds is returned first, so two pushes do not
         // add together.
-        var music = target.GetAffet(this.GetType());
-        if (music != null)
+        var aff = target.GetAffet(this.GetType());
+        if (aff != null)
         {
-             target.ReturnGOAff(music);
+             target.ReturnGOAff(aff);
         }
 
         
