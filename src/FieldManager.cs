@@ -79,8 +79,8 @@ public class FieldManager : SingletonBehaviour<FieldManager>{
     /// <summary>
     /// Returns 0 when no GSU has that id, so 0 must not be used as a real group id.
     /// </summary>
-    public int FindGroupID(int wonderID) {
-        GSU gsu = SingletonBehaviour<FieldManager>.Instance.GetGSU(wonderID);
+    public int FindGroupID(int unitID) {
+        GSU gsu = SingletonBehaviour<FieldManager>.Instance.GetGSU(unitID);
         int groupID =0;
         if (gsu != null) { groupID = gsu.groupID; }
         return groupID;
@@ -103,9 +103,7 @@ public class FieldManager : SingletonBehaviour<FieldManager>{
 
 
     //根据info创建单位。
-    public void CreateItem(UnitState state, BaseConfigData pName, Action<GSU> callback) {
-        BaseConfigData bData = pName;
-
+    public void CreateItem(UnitState state, BaseConfigData bData, Action<GSU> callback) {
         // The local player's own unit is recognised by config name and its id recorded as the
         // local unit id.
         if (bData.pName.Equals(SingleBase<GlobalInfo>.Instance.MyselfName)) {
@@ -143,9 +141,9 @@ public class FieldManager : SingletonBehaviour<FieldManager>{
         return null;
     }
 
-    public Unit GetNearstWarpProtal<type>() {
+    public Unit GetUnitWithComponent<T>() {
         for (int i = 0; i < units.Count; i++) {
-            if (units[i].GetComponent<type>()!=null) {
+            if (units[i].GetComponent<T>()!=null) {
                 return units[i];
             }
         }
@@ -291,20 +289,20 @@ public class FieldManager : SingletonBehaviour<FieldManager>{
         pos = new Vector3(pos.x, 0, pos.z);
         for (int i = 0; i < gsus.Count; i++) {
             if (gsus[i] is Unit) {
-                ActorSize as2 = gsus[i].GetActorSize();
+                ActorSize size = gsus[i].GetActorSize();
                 if (CanCollect == null || CanCollect(gsus[i])) {
-                    if (as2 != null) {
-                        if (as2.isCircle) {
+                    if (size != null) {
+                        if (size.isCircle) {
                             Vector3 pos1 = gsus[i].transform.position;
                             pos1 = new Vector3(pos1.x, 0, pos1.z); 
-                            if ((pos1 - pos).magnitude - as2.radius < radius) {
+                            if ((pos1 - pos).magnitude - size.radius < radius) {
                                 res.Add(gsus[i]);
                             }
                         } else {
-                            if (!as2.isCircle) {
+                            if (!size.isCircle) {
                                 Vector3 pos1 = gsus[i].transform.position;
                                 pos1 = new Vector3(pos1.x, 0, pos1.z);
-                                if ((pos1 - pos).magnitude - as2.boxRadius() < radius) {
+                                if ((pos1 - pos).magnitude - size.boxRadius() < radius) {
                                     res.Add(gsus[i]);
                                 }
                             } else {
