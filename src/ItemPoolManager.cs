@@ -47,9 +47,9 @@ public class ItemPoolManager : MonoBehaviour {
     void Initial() {
        Instance = this;
         for (int i = 0; i < transform.childCount; i++) {
-            vhPool go = transform.GetChild(i).GetComponent<vhPool>();
-            if (go != null) {
-                pools.Add(go.gameObject.name, go);
+            vhPool pool = transform.GetChild(i).GetComponent<vhPool>();
+            if (pool != null) {
+                pools.Add(pool.gameObject.name, pool);
             }
         }
     }
