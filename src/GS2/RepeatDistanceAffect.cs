@@ -9,7 +9,7 @@ namespace GS2 {
     public class RepeatDistanceAffect:AffectBase
     {
         protected float distance;
-        protected BaseConfigData affectPName;
+        protected BaseConfigData affectCData;
         protected Vector3 startPos;
         protected Vector3 lastPos;
         public void Play()
@@ -22,7 +22,7 @@ namespace GS2 {
             if ((target.transform.position - lastPos).magnitude > distance)
             {
                 lastPos = target.transform.position;
-                var temp = affectPName as AffectConfigData;
+                var cd = affectCData as AffectConfigData;
                 AffectData data = new AffectData
                 {
 
@@ -30,13 +30,13 @@ namespace GS2 {
                     ownerUnitID = target.unitID,
                     lancherID = target.unitID,
                     level = SingleBase<OnlyIDSystem>.Instance.GetMaxID(),
-                    cdName = temp,
+                    cdName = cd,
                     affectTimes = null,
                     pos = target.transform.position,
                     dir = target.transform.rotation.eulerAngles
 
                 };
-                Debug.Log("间隔距离召唤" + temp.pName);
+                Debug.Log("间隔距离召唤" + cd.pName);
                 response_150102 resp = new response_150102();
                 resp.skillID = 0;
                 resp.pos = data.pos;
@@ -59,7 +59,7 @@ namespace GS2 {
             Debug.Log("开始 间隔一定距离的 重复affect");
             target.UpdateAction += Play;
             startPos = lastPos = target.transform.position;
-            affectPName = msg.cdName; 
+            affectCData = msg.cdName; 
             distance = 5f;// 应该由可参数配置的
 
         }
