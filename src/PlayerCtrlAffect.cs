@@ -11,11 +11,11 @@ public class PlayerCtrlAffect : AffectBase
     [SerializeField]
     public float playerY;
 
-    Vector3 oldV3;
+    Vector3 cameraOffset;
     Transform cameraTrans;
     Vector3 startPos;//初始目标物体位置
     /// <summary>
-    /// Placeholder far from any real end position so the arrival check fails until Test copies in
+    /// Placeholder far from any real end position so the arrival check fails until PlaceOnLevel copies in
     /// the level's end point.
     /// </summary>
     Vector3 endPos = new Vector3(99f, 99f, 99f);
@@ -57,18 +57,18 @@ public class PlayerCtrlAffect : AffectBase
         target.UpdateAction += OnUpdate;
 
         // Fixed camera offset from the player: 43.5 above and 12 behind.
-        oldV3 = new Vector3(0, 43.5f, -12);
+        cameraOffset = new Vector3(0, 43.5f, -12);
         cameraTrans = GameObject.Find("Main Camera").transform;
         // Placement runs shortly after Initial instead of at once, so the level data is read a
         // short delay later.
-        vp_Timer.In(0.01f, Test);
+        vp_Timer.In(0.01f, PlaceOnLevel);
         rigi = target.gameObject.GetComponent<Rigidbody>();
 
     }
 
     private void OnUpdate()
     {
-        cameraTrans.position = target.transform.position + oldV3;
+        cameraTrans.position = target.transform.position + cameraOffset;
         if (rigi)
         {
             // Forces y to 0 every frame so physics cannot lift or sink the body off the ground
@@ -123,7 +123,6 @@ public class PlayerCtrlAffect : AffectBase
             }
             Instantiate(obj);
         });
-        var endObj = GameObject.Find("CubeBar(Clone)");
     }
 
     private void Update()
@@ -146,7 +145,7 @@ public class PlayerCtrlAffect : AffectBase
         }
     }
 
-    private void Test()
+    private void PlaceOnLevel()
     {
         // A nonzero saved death position means the player resumes where they died, facing the
         // saved angles; otherwise they start at the level start.
