@@ -10,10 +10,10 @@ public class PlayerModelCtrl : MonoBehaviour
 {
     private void Start()
     {
-        Transform a = GameObject.Find("role001_light").transform;
-        for (int i = 0; i < a.childCount; i++)
+        Transform lights = GameObject.Find("role001_light").transform;
+        for (int i = 0; i < lights.childCount; i++)
         {
-            a.GetChild(i).gameObject.SetActive(false);
+            lights.GetChild(i).gameObject.SetActive(false);
         }
     }
 
@@ -73,10 +73,10 @@ public class PlayerModelCtrl : MonoBehaviour
 
     public void HideTwoLight ()
     {
-        Transform a = GameObject.Find("role001_light").transform;
-        for (int i = 0; i < a.childCount; i++)
+        Transform lights = GameObject.Find("role001_light").transform;
+        for (int i = 0; i < lights.childCount; i++)
         {
-            a.GetChild(i).gameObject.SetActive(false);
+            lights.GetChild(i).gameObject.SetActive(false);
         }
         transform.GetChild(5).gameObject.SetActive(false);
     }
@@ -87,10 +87,10 @@ public class PlayerModelCtrl : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        Transform a = GameObject.Find("role001_light").transform;
-        for (int i = 0; i < a.childCount; i++)
+        Transform lights = GameObject.Find("role001_light").transform;
+        for (int i = 0; i < lights.childCount; i++)
         {
-            a.GetChild(i).gameObject.SetActive(false);
+            lights.GetChild(i).gameObject.SetActive(false);
         }
         if (GamePlayerInfo.Instance.EffectSwitch == 0)
         {
@@ -103,20 +103,20 @@ public class PlayerModelCtrl : MonoBehaviour
     /// </summary>
     private void OnDisable()
     {
-        Transform a = GameObject.Find("role001_light").transform;
+        Transform lights = GameObject.Find("role001_light").transform;
         if (GamePlayerInfo.Instance.EffectSwitch == 0)
         {
             transform.GetChild(5).gameObject.SetActive(false);
-            for (int i = 0; i < a.childCount; i++)
+            for (int i = 0; i < lights.childCount; i++)
             {
-                a.GetChild(i).gameObject.SetActive(false);
+                lights.GetChild(i).gameObject.SetActive(false);
             }
         }
         else
         {
-            for (int i = 0; i < a.childCount; i++)
+            for (int i = 0; i < lights.childCount; i++)
             {
-                a.GetChild(i).gameObject.SetActive(true);
+                lights.GetChild(i).gameObject.SetActive(true);
             }
         }
 
