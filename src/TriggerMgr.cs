@@ -71,10 +71,10 @@ public class TriggerMgr
         {
             // Count - 1 is the index of the last reel once all have reported; its item's num is
             // taken as the multiplier.
-            var items = resultlisDic[resultlisDic.Count - 1];
-            Debug.Log("得到:" + items.num + "倍奖励");
-            beishu = items.num;
-            triggerWin.triggerResultShow.ShowResult(items.num);
+            var item = resultlisDic[resultlisDic.Count - 1];
+            Debug.Log("得到:" + item.num + "倍奖励");
+            beishu = item.num;
+            triggerWin.triggerResultShow.ShowResult(item.num);
             triggerWin.PlayeEndAni();
             // The result stays on screen for four seconds before HideUI passes the multiplier
             // back.

@@ -55,8 +55,8 @@ public class TriggerWin : MonoBehaviour
             slotTriggers[i].accelerat = accelerat;
             slotTriggers[i].angleSpeed = angleSpeed;
             slotTriggers[i].minSpeed = minSpeed;
-            slotTriggers[i].OnCut += OnSlorTriigerCut;
-            slotTriggers[i].OnResults += OnSlorTriigerResults;
+            slotTriggers[i].OnCut += OnSlotTriggerCut;
+            slotTriggers[i].OnResults += OnSlotTriggerResults;
             // The last reel never stops on its own timer; it can only be stopped through the
             // rewarded ad.
             if (i == slotNum - 1)
@@ -66,7 +66,7 @@ public class TriggerWin : MonoBehaviour
         }
     }
 
-    public void OnSlorTriigerResults(int index)
+    public void OnSlotTriggerResults(int index)
     {
         // Last reel finished: sound 3 plays; others play sound 5. Spin sound 2 and sound 4 are
         // paused either way.
@@ -84,7 +84,7 @@ public class TriggerWin : MonoBehaviour
         }
     }
 
-    public void OnSlorTriigerCut(int index)
+    public void OnSlotTriggerCut(int index)
     {
         // When the second-to-last reel starts slowing, the next press goes to the ad-gated reel,
         // so the button art changes.
