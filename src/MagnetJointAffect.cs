@@ -32,12 +32,12 @@ public class MagnetJointAffect : AffectBase {
         targetUnitID = (int)msg.nums[0];
         jointName = msg.strs[0];
         //目标
-        UnitBKJoint bj = SingletonBehaviour<FieldManager>.Instance.GetUnit(targetUnitID).GetJoint(jointName);
+        UnitBKJoint targetJoint = SingletonBehaviour<FieldManager>.Instance.GetUnit(targetUnitID).GetJoint(jointName);
 
         //自己这一边  附着在 target 身上
         UnitBKJoint selfJoint = target.GetJoint(msg.strs[1]);
 
-        JointConnection.ConnectJoint(bj, selfJoint, false); 
+        JointConnection.ConnectJoint(targetJoint, selfJoint, false); 
 
         // The affect is returned as soon as the joint is made, so it does not stay on the unit.
         target.ReturnGOAff(this);

@@ -20,8 +20,8 @@ public class SunItemCData {
     public ParentConnectCData jointInfo;
 
 
-    public SunItemCData(string sunCDName, int parentUnitID, string parentJintName, string selfJointName) {
+    public SunItemCData(string sunCDName, int parentUnitID, string parentJointName, string selfJointName) {
         this.sunCDName = sunCDName;
-        jointInfo = new ParentConnectCData(parentUnitID, parentJintName, selfJointName);
+        jointInfo = new ParentConnectCData(parentUnitID, parentJointName, selfJointName);
     }
 }
