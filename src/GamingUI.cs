@@ -11,12 +11,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using BigInteger = System.Numerics.BigInteger;
-using DarkTonic.MasterAudio;
-using DG.Tweening;
 using UnityEngine.Playables;
 using UnityEngine.UI.Extensions;
 using UnityEngine.Advertisements;
-using Tables;
 
 /// <summary>
 /// Overlay for one level run. Only one instance lives at a time, reachable through Instance; a
