@@ -422,7 +422,7 @@ public class GamingUI : MonoBehaviour
     /// </summary>
     public void ReSetData()
     {
-        // Removes the track cube that Test may spawn, so restarts do not pile up copies.
+        // Removes the track cube that StartRun may spawn, so restarts do not pile up copies.
         GameObject cube = GameObject.Find("Cube(Clone)");
         if (cube)
         {
@@ -445,7 +445,7 @@ public class GamingUI : MonoBehaviour
         {
             tColor.Kill();
         }
-        // Returns the bar to its starting gold colour; Test tweens it toward red over a seconds.
+        // Returns the bar to its starting gold colour; StartRun tweens it toward red over a seconds.
         ProgressBar.color = new Color(1f, 0.8156f, 0.149f);
         GamePlayerInfo.Instance.PlayerAngleSpeed = 0;
         SSSLight.gameObject.SetActive(false);
@@ -562,13 +562,13 @@ public class GamingUI : MonoBehaviour
         Time.timeScale = 1;
         StartCoroutine(IgnoreTimeScaleAnimation.Play(ani, "beforeStart", true));
         // A shake with zero strength moves nothing. It only serves as a two-second unscaled timer
-        // whose completion runs Test.
+        // whose completion runs StartRun.
         Tweener t = transform.DOShakePosition(2, Vector3.zero, 10, 90, false, true);
         t.SetUpdate(true);
-        t.OnComplete(Test);
+        t.OnComplete(StartRun);
     }
 
-    private void Test()
+    private void StartRun()
     {
         ShowPerfectAni();
         LevelResManager.instance.AddPlayerBuff();
