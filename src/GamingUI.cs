@@ -182,8 +182,7 @@ public class GamingUI : MonoBehaviour
         // Drains the rating bar from full at zero time to empty when timeSpend reaches a; past
         // that the fill goes below zero and the image clamps it. If a is zero the division gives
         // infinity or NaN.
-        float deltaTime = timeSpend / a;
-        ProgressBar.fillAmount = 1 - deltaTime;
+        ProgressBar.fillAmount = 1 - timeSpend / a;
     }
 
     private void ChangeRateState(float time1, float time2)
@@ -399,8 +398,7 @@ public class GamingUI : MonoBehaviour
             curHp = 0;
         }
 
-        float num = ((float)curHp / (float)totalHp);
-        HpImg.fillAmount = num;
+        HpImg.fillAmount = (float)curHp / totalHp;
         HpText.text = curHp + "/" + totalHp;
     }
 
@@ -811,8 +809,7 @@ public class GamingUI : MonoBehaviour
             FullHpAdBtn.gameObject.SetActive(false);
         }
 
-        float num = ((float)curHp / (float)totalHp);
-        HpImg.fillAmount = num;
+        HpImg.fillAmount = (float)curHp / totalHp;
         HpText.text = curHp + "/" + totalHp;
 
         // leftTime keeps dropping until it is below zero; the combo counts as active only while it
@@ -820,8 +817,7 @@ public class GamingUI : MonoBehaviour
         if (leftTime >= 0)
         {
             leftTime -= Time.deltaTime;
-            float timeScale = leftTime / PerfectDuration;
-            PerfectProgressBarImg.fillAmount = timeScale;
+            PerfectProgressBarImg.fillAmount = leftTime / PerfectDuration;
         }
 
         if (leftTime > 0)
