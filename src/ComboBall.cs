@@ -30,7 +30,7 @@ public class ComboBall : MonoBehaviour
         // 更新自己小球个数的 NUI
         GamingUI.Instance.RefreshEliminateNum();
 
-        GameObject effect = Instantiate(GS2Runner.LoadRes<GameObject>("AssetLib/BBBArt/Effect/xijun005_effect.prefab")) as GameObject;
+        GameObject effect = Instantiate(GS2Runner.LoadRes<GameObject>("AssetLib/BBBArt/Effect/xijun005_effect.prefab"));
 
         effect.transform.position = transform.position;
         Destroy(effect, 1);
