@@ -298,7 +298,7 @@ public class SuccessUI : MonoBehaviour
         ClearTimeText.text = "00:00:00";
         // Example: f = 50 s gives a step of 2 s. If f is 0 the loop never runs and the text stays
         // at zero.
-        float addTime = (float)(f / 25.0f);
+        float addTime = f / 25.0f;
         float tmp = 0;
         while (tmp < f)
         {
