@@ -17,9 +17,9 @@ public class LevelDataManagerCsv : ManagerCsv
     }
     private Dictionary<int, LevelDataCsv> LevelDataList;
 
-    public List<LevelDataCsv> TestLevel1List  = new  List<LevelDataCsv>();
-    public List<LevelDataCsv> TestLevel2List = new List<LevelDataCsv>();
-    public List<LevelDataCsv> TestLevel3List = new List<LevelDataCsv>(); 
+    public List<LevelDataCsv> Chapter1LevelList  = new  List<LevelDataCsv>();
+    public List<LevelDataCsv> Chapter2LevelList = new List<LevelDataCsv>();
+    public List<LevelDataCsv> Chapter3LevelList = new List<LevelDataCsv>(); 
 
     public LevelDataManagerCsv()
     {
@@ -81,13 +81,13 @@ public class LevelDataManagerCsv : ManagerCsv
             switch (item.Value.Chapter)
             {
                 case 1:
-                    TestLevel1List.Add(item.Value);
+                    Chapter1LevelList.Add(item.Value);
                     break;
                 case 2:
-                    TestLevel2List.Add(item.Value);
+                    Chapter2LevelList.Add(item.Value);
                     break;
                 case 3:
-                    TestLevel3List.Add(item.Value);
+                    Chapter3LevelList.Add(item.Value);
                     break;
             }
         }

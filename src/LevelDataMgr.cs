@@ -171,13 +171,13 @@ public class LevelDataMgr
         switch (chapterNum)
         {
             case 1:
-                temp = LevelDataManagerCsv.instance.TestLevel1List;
+                temp = LevelDataManagerCsv.instance.Chapter1LevelList;
                 break;
             case 2:
-                temp = LevelDataManagerCsv.instance.TestLevel2List;
+                temp = LevelDataManagerCsv.instance.Chapter2LevelList;
                 break;
             case 3:
-                temp = LevelDataManagerCsv.instance.TestLevel3List;
+                temp = LevelDataManagerCsv.instance.Chapter3LevelList;
                 break;
             default:
                 break;

@@ -140,13 +140,13 @@ public class SuccessUI : MonoBehaviour
         if (GameGlobal.isOpenNewLevel)
         {
             // A new level that is first in its chapter (OrderId 1) also moves the current level to
-            // that chapter's first test level before the menu loads.
+            // that chapter's first level before the menu loads.
             if (LevelDataManagerCsv.instance.GetLevelDataList()[GamePlayerInfo.Instance.PlayerMaxCanPlayLevel].OrderId == 1)
             {
                 switch (LevelDataManagerCsv.instance.GetLevelDataList()[GamePlayerInfo.Instance.PlayerMaxCanPlayLevel].Chapter)
                 {
                     case 2:
-                        GameGlobal.CurrentLevelID = LevelDataManagerCsv.instance.TestLevel2List[0].ID;
+                        GameGlobal.CurrentLevelID = LevelDataManagerCsv.instance.Chapter2LevelList[0].ID;
                         LevelDataMgr.instance.ChangeCurrentLevelCsvDataByIndex(0);
                         GS2Runner.LoadPrefab("MainUI", obj =>
                         {
@@ -158,7 +158,7 @@ public class SuccessUI : MonoBehaviour
                         });
                         break;
                     case 3:
-                        GameGlobal.CurrentLevelID = LevelDataManagerCsv.instance.TestLevel3List[0].ID;
+                        GameGlobal.CurrentLevelID = LevelDataManagerCsv.instance.Chapter3LevelList[0].ID;
                         LevelDataMgr.instance.ChangeCurrentLevelCsvDataByIndex(0);
                         GS2Runner.LoadPrefab("MainUI", obj =>
                         {
