@@ -24,18 +24,18 @@ public class BBInput
     public static void RegisterPlayerJoy()
     {
         Debug.Log("初始化 角色 按键系统");
-        System.Action<GameObject> goo_pre = (goo) =>
+        System.Action<GameObject> onJoystickLoaded = (prefab) =>
         {
-            var go = GameObject.Instantiate(goo);
+            var go = GameObject.Instantiate(prefab);
             go.transform.SetParent(UI2D.Instance.game3DRoot, false);
-            VariableJoystick goo_js = go.GetComponent<VariableJoystick>();
+            VariableJoystick joystick = go.GetComponent<VariableJoystick>();
             JoystickHorizontalAdapter HorizontalAdapter =
-                new JoystickHorizontalAdapter(goo_js, JoyKeyNames.HorizontalJoy);
+                new JoystickHorizontalAdapter(joystick, JoyKeyNames.HorizontalJoy);
             InputMgr.SetMap(HorizontalAdapter.Name, HorizontalAdapter);
-            JoystickVerticalAdapter VerticalAdapter = new JoystickVerticalAdapter(goo_js, JoyKeyNames.VerticalJoy);
+            JoystickVerticalAdapter VerticalAdapter = new JoystickVerticalAdapter(joystick, JoyKeyNames.VerticalJoy);
             InputMgr.SetMap(VerticalAdapter.Name, VerticalAdapter);
         };
         // The joystick exists and its adapters are mapped only once the prefab has loaded.
-        GS2Runner.LoadPrefab("VariableJoystickAss", goo_pre);
+        GS2Runner.LoadPrefab("VariableJoystickAss", onJoystickLoaded);
     }
 }
