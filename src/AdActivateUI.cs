@@ -86,18 +86,18 @@ public class AdActivateUI : MonoBehaviour
     /// </summary>
     private void ActiveWallHp()
     {
-        var playerUnit = new GS2.Unit();
+        var playerWall = new GS2.Unit();
         foreach(var item in SingletonBehaviour<FieldManager>.Instance.units)
         {
             if(item.unitPName == "3255bde4-b2f4-4113-b5dd-01bf50dc1587")//12UnitRotateWall
             {
-                playerUnit = item;
+                playerWall = item;
                 break;
             }
         }
-        var ava = playerUnit.GetAffect<AttackRotateWallAffect>();
-        ava.InitAttrVHAffect();
-        ava.InvincibleByTime(1);
+        var wallAffect = playerWall.GetAffect<AttackRotateWallAffect>();
+        wallAffect.InitAttrVHAffect();
+        wallAffect.InvincibleByTime(1);
     }
 
 	private void OnReturn()
