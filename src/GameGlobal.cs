@@ -185,18 +185,16 @@ public class GameGlobal
     {
         List<Vector3> arr = new List<Vector3>();
         ///得到控制点，垂直Y方向顶部的一个点
-        Vector3 st_ps = start_pos;
-        Vector3 end_ps = end_pos;
         // The control point takes the start's x and the end's y, so the curve leaves the start
         // heading along y and bends toward the end.
-        Vector3 v_ps = new Vector3(st_ps.x, end_ps.y, st_ps.z);
+        Vector3 v_ps = new Vector3(start_pos.x, end_pos.y, start_pos.z);
 
         // t never reaches 1, so end_pos itself is not in the array. The float steps give about 100
         // points.
         for (float t = 0f; t < 1; t += 0.01f)
         {
             ///计算的贝塞尔曲线轨迹点，添加到数组中
-            Vector3 point = Bezier(st_ps, v_ps, end_ps, t);
+            Vector3 point = Bezier(start_pos, v_ps, end_pos, t);
             arr.Add(point);
         }
 
@@ -277,10 +275,9 @@ public class GameGlobal
         }
         else
         {
-            string str = strIn;
-            for (int i = 0; i < str.Length; i++)
+            for (int i = 0; i < strIn.Length; i++)
             {
-                if (!char.IsNumber(str[i]))
+                if (!char.IsNumber(strIn[i]))
                 {
                     isInteger = false;
                     break;
