@@ -191,7 +191,6 @@ public class LevelDataMgr
     {
         CurrentLevelCsvData = LevelDataManagerCsv.instance.GetLevelDataList()[GamePlayerInfo.Instance.PlayerMaxCanPlayLevel];
         GameGlobal.CurrentLevelID = CurrentLevelCsvData.ID;
-        string levelDataName = CurrentLevelCsvData.LevelDataName;
-        SetCurrentLevelDataByLevelName(levelDataName);
+        SetCurrentLevelDataByLevelName(CurrentLevelCsvData.LevelDataName);
     }
 }
