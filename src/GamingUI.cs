@@ -11,12 +11,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using BigInteger = System.Numerics.BigInteger;
-using DarkTonic.MasterAudio;
-using DG.Tweening;
 using UnityEngine.Playables;
 using UnityEngine.UI.Extensions;
 using UnityEngine.Advertisements;
-using Tables;
 
 /// <summary>
 /// Overlay for one level run. Only one instance lives at a time, reachable through Instance; a
@@ -185,8 +182,7 @@ public class GamingUI : MonoBehaviour
         // Drains the rating bar from full at zero time to empty when timeSpend reaches a; past
         // that the fill goes below zero and the image clamps it. If a is zero the division gives
         // infinity or NaN.
-        float deltaTime = timeSpend / a;
-        ProgressBar.fillAmount = 1 - deltaTime;
+        ProgressBar.fillAmount = 1 - timeSpend / a;
     }
 
     private void ChangeRateState(float time1, float time2)
@@ -402,8 +398,7 @@ public class GamingUI : MonoBehaviour
             curHp = 0;
         }
 
-        float num = ((float)curHp / (float)totalHp);
-        HpImg.fillAmount = num;
+        HpImg.fillAmount = (float)curHp / totalHp;
         HpText.text = curHp + "/" + totalHp;
     }
 
@@ -425,7 +420,7 @@ public class GamingUI : MonoBehaviour
     /// </summary>
     public void ReSetData()
     {
-        // Removes the track cube that Test may spawn, so restarts do not pile up copies.
+        // Removes the track cube that StartRun may spawn, so restarts do not pile up copies.
         GameObject cube = GameObject.Find("Cube(Clone)");
         if (cube)
         {
@@ -448,7 +443,7 @@ public class GamingUI : MonoBehaviour
         {
             tColor.Kill();
         }
-        // Returns the bar to its starting gold colour; Test tweens it toward red over a seconds.
+        // Returns the bar to its starting gold colour; StartRun tweens it toward red over a seconds.
         ProgressBar.color = new Color(1f, 0.8156f, 0.149f);
         GamePlayerInfo.Instance.PlayerAngleSpeed = 0;
         SSSLight.gameObject.SetActive(false);
@@ -565,13 +560,13 @@ public class GamingUI : MonoBehaviour
         Time.timeScale = 1;
         StartCoroutine(IgnoreTimeScaleAnimation.Play(ani, "beforeStart", true));
         // A shake with zero strength moves nothing. It only serves as a two-second unscaled timer
-        // whose completion runs Test.
+        // whose completion runs StartRun.
         Tweener t = transform.DOShakePosition(2, Vector3.zero, 10, 90, false, true);
         t.SetUpdate(true);
-        t.OnComplete(Test);
+        t.OnComplete(StartRun);
     }
 
-    private void Test()
+    private void StartRun()
     {
         ShowPerfectAni();
         LevelResManager.instance.AddPlayerBuff();
@@ -814,8 +809,7 @@ public class GamingUI : MonoBehaviour
             FullHpAdBtn.gameObject.SetActive(false);
         }
 
-        float num = ((float)curHp / (float)totalHp);
-        HpImg.fillAmount = num;
+        HpImg.fillAmount = (float)curHp / totalHp;
         HpText.text = curHp + "/" + totalHp;
 
         // leftTime keeps dropping until it is below zero; the combo counts as active only while it
@@ -823,8 +817,7 @@ public class GamingUI : MonoBehaviour
         if (leftTime >= 0)
         {
             leftTime -= Time.deltaTime;
-            float timeScale = leftTime / PerfectDuration;
-            PerfectProgressBarImg.fillAmount = timeScale;
+            PerfectProgressBarImg.fillAmount = leftTime / PerfectDuration;
         }
 
         if (leftTime > 0)
