@@ -60,7 +60,7 @@ public class ListFrame : MonoBehaviour
         // near = 1 asks for the nearby ranks; RankList sends the same request without this key for
         // the full list.
         listFrameData.message.Add("near", 1);
-        SingletonBehaviour<GameHttps.Https>.Instance.HttpsPost(listFrameData, ListFarmeBack);
+        GameHttps.Https.Instance.HttpsPost(listFrameData, ListFarmeBack);
         // Shows the timeout text after 5 seconds unless a response with errCode 0 cancels it.
         // Error responses leave it running.
         vp_Timer.In(5, NoMessageTimeout);

@@ -50,7 +50,7 @@ public class RankList : MonoBehaviour
         listFrameData.token = GameGlobal.token;
         // There is no near key, unlike the side panel, so this asks for the whole list.
         listFrameData.message.Add("levelId", levelID);
-        SingletonBehaviour<GameHttps.Https>.Instance.HttpsPost(listFrameData, GetRankListBack);
+        GameHttps.Https.Instance.HttpsPost(listFrameData, GetRankListBack);
     }
 
     private void GetRankListBack(string obj)
