@@ -22,12 +22,12 @@ public class ListFrameItem : MonoBehaviour
     /// prints as minutes'seconds'hundredths with hours dropped, so 125.5 and 3725.5 both give
     /// 02'05'50.
     /// </summary>
-    public void UpItemData(int myrank, GameHttps.ListFrameRankData tmp)
+    public void UpItemData(int myrank, GameHttps.ListFrameRankData rankData)
     {
         Color col = new Color(1f, 0.83137255f, 0.20392157f);
         Color col2 = new Color(0.7372549f, 1f, 0.9372549f);
 
-        if (myrank == tmp.rank)
+        if (myrank == rankData.rank)
         {
             rank.color = col;
             name.color = col;
@@ -47,10 +47,10 @@ public class ListFrameItem : MonoBehaviour
             rank.color = col2;
             name.color = col2;
             time.color = col2;
-            rank.text = tmp.rank.ToString();
+            rank.text = rankData.rank.ToString();
         }
 
-        double allSeconds = tmp.time;
+        double allSeconds = rankData.time;
 
         //获取小时数
         int hour = (int)allSeconds / 3600;
@@ -61,7 +61,7 @@ public class ListFrameItem : MonoBehaviour
         //获取毫秒数
         int millisecond = (int)((allSeconds - (int)allSeconds) * 1000);
 
-        name.text = tmp.nickName;
+        name.text = rankData.nickName;
         time.text = string.Format("{0:D2}'{1:D2}'{2:D2}", minute, second, millisecond / 10);
     }
 }

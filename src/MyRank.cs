@@ -38,19 +38,19 @@ public class MyRank : MonoBehaviour
         myranktmp = myRank;
         onAction = OnBack;
 
-        int tmp;
+        int badgeIndex;
         if (myRank <= 3 && myRank != -1)
         {
-            tmp = myRank - 1;
+            badgeIndex = myRank - 1;
         }
         else
         {
-            tmp = 3;
+            badgeIndex = 3;
         }
 
         for (var i = 0; i < gos.Length; i++)
         {
-            if (i == tmp)
+            if (i == badgeIndex)
             {
                 gos[i].SetActive(true);
             }

@@ -24,19 +24,19 @@ public class RankListItem : VerticalLoopListItem
         var data = (GameHttps.ListFrameRankData)mData;
         base.OnRenderer();
 
-        int tmp;
+        int badgeIndex;
         if (data.rank <= 3 && data.rank > 0)
         {
-            tmp = data.rank - 1;
+            badgeIndex = data.rank - 1;
         }
         else
         {
-            tmp = 3;
+            badgeIndex = 3;
         }
 
         for (var i = 0; i < gos.Length; i++)
         {
-            if (i == tmp)
+            if (i == badgeIndex)
             {
                 gos[i].SetActive(true);
             }
