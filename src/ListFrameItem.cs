@@ -7,13 +7,13 @@ using UnityEngine.UI;
 public class ListFrameItem : MonoBehaviour
 {
     private Text rank;
-    private Text name;
+    private Text nameText;
     private Text time;
 
     private void Awake()
     {
         rank = transform.Find("Rank").GetComponent<Text>();
-        name = transform.Find("Name").GetComponent<Text>();
+        nameText = transform.Find("Name").GetComponent<Text>();
         time = transform.Find("Time").GetComponent<Text>();
     }
 
@@ -30,7 +30,7 @@ public class ListFrameItem : MonoBehaviour
         if (myrank == rankData.rank)
         {
             rank.color = col;
-            name.color = col;
+            nameText.color = col;
             time.color = col;
 
             if (myrank == -1)
@@ -45,7 +45,7 @@ public class ListFrameItem : MonoBehaviour
         else
         {
             rank.color = col2;
-            name.color = col2;
+            nameText.color = col2;
             time.color = col2;
             rank.text = rankData.rank.ToString();
         }
@@ -61,7 +61,7 @@ public class ListFrameItem : MonoBehaviour
         //获取毫秒数
         int millisecond = (int)((allSeconds - (int)allSeconds) * 1000);
 
-        name.text = rankData.nickName;
+        nameText.text = rankData.nickName;
         time.text = string.Format("{0:D2}'{1:D2}'{2:D2}", minute, second, millisecond / 10);
     }
 }
