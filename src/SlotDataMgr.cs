@@ -30,8 +30,8 @@ public class SlotDataMgr : MonoBehaviour
         if (instance)
             return instance;
 
-        var postman = new GameObject("PingPongPlace", typeof(SlotDataMgr));
-        return postman.GetComponent<SlotDataMgr>();
+        var go = new GameObject("PingPongPlace", typeof(SlotDataMgr));
+        return go.GetComponent<SlotDataMgr>();
     }
 
 
@@ -73,7 +73,7 @@ public class SlotDataMgr : MonoBehaviour
 
     }
 
-   private void ChearListData()
+   private void ClearListData()
    {
        if(PlaceList != null)
        {
@@ -93,7 +93,7 @@ public class SlotDataMgr : MonoBehaviour
     public void Init()
     {
         //清空
-        ChearListData();
+        ClearListData();
 
         PlaceTrans = GameObject.Find("CircleBirdPlaceRoot").transform;
         //给placelist赋值
@@ -190,7 +190,7 @@ public class SlotDataMgr : MonoBehaviour
             string[] strPosArray = posArray[i].Split(',');
             // Copied into a local so that each load callback keeps its own position and not the
             // loop's last one.
-            var ssss = new Vector3(float.Parse(strPosArray[0], CultureInfo.InvariantCulture), float.Parse(strPosArray[1], CultureInfo.InvariantCulture), 0);
+            var itemPos = new Vector3(float.Parse(strPosArray[0], CultureInfo.InvariantCulture), float.Parse(strPosArray[1], CultureInfo.InvariantCulture), 0);
 
             int level = int.Parse(levelArray[i]);
             PlayerEffectType type = (PlayerEffectType)int.Parse(typeArray[i]);
@@ -203,8 +203,8 @@ public class SlotDataMgr : MonoBehaviour
                 tempObj = temp;
                 ItemList.Add(temp.transform);
                 temp.transform.SetParent(ItemTrans, false);
-                temp.GetComponent<Item>().SetOriginalPos(ssss);
-                temp.transform.position = ssss;
+                temp.GetComponent<Item>().SetOriginalPos(itemPos);
+                temp.transform.position = itemPos;
             });
         }
     }
@@ -274,7 +274,7 @@ public class SlotDataMgr : MonoBehaviour
     /// <summary>
     /// 保存槽位置
     /// </summary>
-    public void SaveSlotPostlist()
+    public void SaveSlotPosList()
     {
         string posList = "";
 
@@ -440,7 +440,7 @@ public class SlotDataMgr : MonoBehaviour
         }
 
         //3.储存孔
-        Instance.SaveSlotPostlist();
+        Instance.SaveSlotPosList();
     }
 
     //用于升级
@@ -489,7 +489,7 @@ public class SlotDataMgr : MonoBehaviour
         }
         
         //3.储存孔
-        Instance.SaveSlotPostlist();
+        Instance.SaveSlotPosList();
     }
 
 
