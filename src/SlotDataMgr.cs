@@ -283,8 +283,7 @@ public class SlotDataMgr : MonoBehaviour
             string temp = "" + PlaceList[i].transform.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + PlaceList[i].transform.localPosition.y.ToString(CultureInfo.InvariantCulture) + "";
             if (i != PlaceList.Count - 1)
             {
-                var tempp = temp + "#";
-                posList += tempp;
+                posList += temp + "#";
             }
 
             else
@@ -301,22 +300,21 @@ public class SlotDataMgr : MonoBehaviour
     /// </summary>
     public void SaveItemLevelList()
     {
-        string level = "";
+        string levelList = "";
 
         for (int i = 0; i < ItemList.Count; i++)
         {
             var tempLevel = ItemList[i].transform.GetComponent<Item>().level;
             if (i != ItemList.Count - 1)
             {
-                string temp = tempLevel + "#";
-                level += temp;
+                levelList += tempLevel + "#";
             }
             else
             {
-                level += tempLevel;
+                levelList += tempLevel;
             }
         }
-        GamePlayerInfo.Instance.MergeItemLevelList = level;
+        GamePlayerInfo.Instance.MergeItemLevelList = levelList;
     }
 
 
@@ -332,8 +330,7 @@ public class SlotDataMgr : MonoBehaviour
             string temp = "" + ItemList[i].transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + ItemList[i].transform.position.y.ToString(CultureInfo.InvariantCulture) + "";
             if (i != ItemList.Count - 1)
             {
-                var tempp = temp + "#";
-                posList += tempp;
+                posList += temp + "#";
             }
             else
             {
@@ -348,21 +345,20 @@ public class SlotDataMgr : MonoBehaviour
     /// </summary>
     public void SaveItemTypeList()
     {
-        string eye = "";
+        string typeList = "";
         for (int i = 0; i < ItemList.Count; i++)
         {
             int type = (int)ItemList[i].transform.GetComponent<Item>()._effectType;
             if (i != ItemList.Count - 1)
             {
-                string temp = type + "#";
-                eye += temp;
+                typeList += type + "#";
             }
             else
             {
-                eye += type;
+                typeList += type;
             }
         }
-        GamePlayerInfo.Instance.MergeItemTypeList = eye;
+        GamePlayerInfo.Instance.MergeItemTypeList = typeList;
     }
 
 
