@@ -42,16 +42,14 @@ public class Item : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
         string spriteName = "";
         // The path uses an empty sprite name, so it always resolves to the same file.
         Texture2D texture = GS2Runner.LoadRes<Texture2D>("AssetLib/Art/Texture/" + spriteName + ".png");
-        Sprite cur_sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100);
-        IconImg.sprite = cur_sprite;
+        IconImg.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100);
     }
     void SetText()
     {
         levelText.text = level.ToString();
         string spriteName = "";
         Texture2D texture = GS2Runner.LoadRes<Texture2D>("AssetLib/Art/Texture/" + spriteName + ".png");
-        Sprite cur_sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100);
-        IconImg.sprite = cur_sprite;
+        IconImg.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100);
     }
     void UpdateCoinNum()
     {
@@ -95,8 +93,8 @@ public class Item : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
         levelText.text = level.ToString();
         GS2Runner.LoadPrefab("MergeEffectUI", (GameObject obj) =>
         {
-            GameObject materialNum = GameObject.Instantiate(obj);
-            materialNum.GetComponent<MergeEffectUI>().SetData(IconImg.sprite, this.transform.position);
+            GameObject mergeEffect = GameObject.Instantiate(obj);
+            mergeEffect.GetComponent<MergeEffectUI>().SetData(IconImg.sprite, this.transform.position);
         });
         SetText();
         SaveItemData();
