@@ -196,7 +196,7 @@ public class GamePlayerInfo : MonoBehaviour
     //根据每种类型获取购买的次数
 
     /// <returns>0代表没有满足条件的类型</returns>
-    public int TryTryTryID()
+    public int GetLeastBoughtItemID()
     {
         List<int> lists = new List<int>();
         lists.Add(1);
@@ -406,7 +406,7 @@ public class GamePlayerInfo : MonoBehaviour
     {
         // Shares the "Player.ListFrame" key with GetAllLevelRank, so home and full leaderboard
         // caches overwrite each other for the same level.
-        return PlayerPrefs.GetString("Player.ListFrame" + level, listFarmetmp);
+        return PlayerPrefs.GetString("Player.ListFrame" + level, defaultRankListJson);
     }
     public void SetHomeLevelRank(int level, string str)
     {
@@ -415,7 +415,7 @@ public class GamePlayerInfo : MonoBehaviour
     //排行榜
     public string GetAllLevelRank(int level)
     {
-        return PlayerPrefs.GetString("Player.ListFrame" + level, listFarmetmp);
+        return PlayerPrefs.GetString("Player.ListFrame" + level, defaultRankListJson);
     }
     public void SetAllLevelRank(int level, string str)
     {
@@ -425,7 +425,7 @@ public class GamePlayerInfo : MonoBehaviour
     /// Fallback leaderboard JSON returned when nothing is cached for a level, so callers always get
     /// parseable data.
     /// </summary>
-    private string listFarmetmp = "{\"cmd\":10062,\"errCode\":0,\"message\":{\"levelId\":1,\"ranks\":[{\"accId\":7,\"rank\":1,\"time\":11.02,\"nickName\":\"player_10001\"},{\"accId\":8,\"rank\":2,\"time\":11.02,\"nickName\":\"player_10002\"}],\"myRank\":-1},\"token\":\"00000000-0000-0000-0000-000000000000\"}";
+    private string defaultRankListJson = "{\"cmd\":10062,\"errCode\":0,\"message\":{\"levelId\":1,\"ranks\":[{\"accId\":7,\"rank\":1,\"time\":11.02,\"nickName\":\"player_10001\"},{\"accId\":8,\"rank\":2,\"time\":11.02,\"nickName\":\"player_10002\"}],\"myRank\":-1},\"token\":\"00000000-0000-0000-0000-000000000000\"}";
     public int PlayerMaxCanPlayLevel
     {
         get => PlayerPrefs.GetInt("Player.PlayerMaxCanPlayLevel", 1);
