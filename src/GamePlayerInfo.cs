@@ -130,7 +130,7 @@ public class GamePlayerInfo : MonoBehaviour
         // Rebuilds exactly 30 entries, so id must be in 1..30 and the stored list must hold at
         // least 30 items.
         var arr = Instance.ShopBuyNumList.Split(',');
-        arr[id - 1] = (num).ToString();
+        arr[id - 1] = num.ToString();
         string tmp = "";
         for (int i = 0; i < 30; i++)
         {
@@ -145,7 +145,7 @@ public class GamePlayerInfo : MonoBehaviour
                 tmp += arr[i];
             }
         }
-        ShopBuyNumList = (tmp);
+        ShopBuyNumList = tmp;
 
     }
 
