@@ -136,7 +136,7 @@ public class BigIntegerUnitCsv : ManagerCsv, IEnumerable<BigIntegerUnitCsvData>
 
         int unitCount = str.Length - 1 - numberIndex;
 
-        decimal newInt = decimal.Parse(str.Substring(0, str.Length - unitCount), CultureInfo.InvariantCulture);
+        decimal number = decimal.Parse(str.Substring(0, str.Length - unitCount), CultureInfo.InvariantCulture);
         string unitName = str.Substring(str.Length - unitCount);
 
         int unitIndex = GetIndexByUnitName(unitName);
@@ -153,8 +153,8 @@ public class BigIntegerUnitCsv : ManagerCsv, IEnumerable<BigIntegerUnitCsvData>
         // The number is scaled by 10^7 to carry fraction digits through integer math. With a unit
         // product of 100000000, 11.222 becomes 1122200000.
         long k = 10000000;
-        System.Numerics.BigInteger preccc = (System.Numerics.BigInteger)(newInt * k);
-        return (new System.Numerics.BigInteger(1) * preccc * liang) / k;
+        System.Numerics.BigInteger scaled = (System.Numerics.BigInteger)(number * k);
+        return (new System.Numerics.BigInteger(1) * scaled * liang) / k;
     }
 
     /// <summary>
@@ -191,11 +191,11 @@ public class BigIntegerUnitCsv : ManagerCsv, IEnumerable<BigIntegerUnitCsvData>
         }
         else
         {
-            System.Numerics.BigInteger nnn = big % dataList[index].num;
+            System.Numerics.BigInteger fraction = big % dataList[index].num;
             // Two fraction digits: the remainder divided by one hundredth of num. A remainder of
             // 2500 with num 10000 gives 25, 500 gives 05.
-            nnn = nnn / (dataList[index].num / 100);
-            return next + "." + nnn.ToString("D2") + " " + dataList[index - 1].unitName;
+            fraction = fraction / (dataList[index].num / 100);
+            return next + "." + fraction.ToString("D2") + " " + dataList[index - 1].unitName;
         }
     }
 
