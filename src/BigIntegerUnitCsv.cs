@@ -110,7 +110,7 @@ public class BigIntegerUnitCsv : ManagerCsv, IEnumerable<BigIntegerUnitCsvData>
         {
             if (index < dataList.Count)
             {
-                num *= (System.Numerics.BigInteger)dataList[i].num;
+                num *= dataList[i].num;
             }
         }
         return num;
@@ -154,7 +154,7 @@ public class BigIntegerUnitCsv : ManagerCsv, IEnumerable<BigIntegerUnitCsvData>
         // product of 100000000, 11.222 becomes 1122200000.
         long k = 10000000;
         System.Numerics.BigInteger scaled = (System.Numerics.BigInteger)(number * k);
-        return (new System.Numerics.BigInteger(1) * scaled * liang) / k;
+        return (scaled * liang) / k;
     }
 
     /// <summary>
