@@ -28,14 +28,14 @@ public class PropertyCsvMgr: ManagerCsv{
     } 
 
 
-    Dictionary<int, PropertyConfigCsv> ShopDataList;
+    Dictionary<int, PropertyConfigCsv> PropertyDataList;
     public override void Init(byte[] file, string source_encoding)
     {
         // Once a table has loaded, later calls are ignored.
         if (inited) return;
-        int loopNumber = 0;
+        int valueIndex = 0;
         MemoryStream stream = new MemoryStream(file);
-        ShopDataList = new Dictionary<int, PropertyConfigCsv>();
+        PropertyDataList = new Dictionary<int, PropertyConfigCsv>();
         using (CsvReader reader = new CsvReader(stream, Encoding.GetEncoding(source_encoding)))
         {
             foreach (string[] items in reader.RowEnumerator)
@@ -48,9 +48,9 @@ public class PropertyCsvMgr: ManagerCsv{
                     skipNumber--;
                 else
                 {
-                    PropertyConfigCsv data = new PropertyConfigCsv(items, loopNumber);
+                    PropertyConfigCsv data = new PropertyConfigCsv(items, valueIndex);
                     // Rows sharing an id overwrite each other, so the last one wins.
-                    ShopDataList[data.id] = data;
+                    PropertyDataList[data.id] = data;
                 }
             }
         }
@@ -61,7 +61,7 @@ public class PropertyCsvMgr: ManagerCsv{
     /// Linear scan. Returns the first row with that name, or null when none matches.
     /// </summary>
     public PropertyConfigCsv GetProperty(string propertyName) {
-        foreach (var v in ShopDataList.Values)
+        foreach (var v in PropertyDataList.Values)
         {
             if (v.propertyName == propertyName)
                 return v;
@@ -71,7 +71,7 @@ public class PropertyCsvMgr: ManagerCsv{
     public override string ToString()
     {
         string txt = "";
-        foreach (var v in ShopDataList.Values)
+        foreach (var v in PropertyDataList.Values)
         {
             txt +="\n"+ v.ToString();
         }
