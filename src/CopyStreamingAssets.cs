@@ -86,10 +86,8 @@ public class CopyStreamingAssets
     //获取www下的路径
     public static string getStreamingPath_for_www()
     {
-        string filePath = "";
         // A plain folder path (editor, desktop, iOS) needs the file scheme; Android's jar:file:// path already has one.
-        filePath = (Application.streamingAssetsPath.Contains("://") ? "" : "file://") + Application.streamingAssetsPath + "/";
-        return filePath;
+        return (Application.streamingAssetsPath.Contains("://") ? "" : "file://") + Application.streamingAssetsPath + "/";
     }
 
     //获取/data/data/files路径
