@@ -12,7 +12,7 @@ using UnityEngine;
 public class ItemVHCsv : ManagerCsv, IEnumerable<ItemVHCsvData>
 {
     private static ItemVHCsv inst;
-    public static ItemVHCsv instance => inst ?? ((inst = new ItemVHCsv()));
+    public static ItemVHCsv instance => inst ?? (inst = new ItemVHCsv());
 
     public ItemVHCsv()
     {
