@@ -60,7 +60,7 @@ public class LevelDataMgr
     }
     public BBBLevelData ReadLevelData(string dataName)
     {
-        string aLevelJson = TxtWriteAndRead.ReadTxtFirst(dataName);
+        string aLevelJson = TxtWriteAndRead.ReadTxtByResources(dataName);
         BBBLevelData mLevelData = JsonConvert.DeserializeObject<BBBLevelData>(aLevelJson);
         return mLevelData;
     }

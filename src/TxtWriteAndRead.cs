@@ -50,30 +50,30 @@ public class TxtWriteAndRead
     /// Loads by resource path without an extension; a missing asset makes m_Txt null and the access
     /// throws.
     /// </summary>
-    public static string ReadTxtFirst(string fileName)
+    public static string ReadTxtByResources(string fileName)
     {
         m_Txt = Resources.Load<TextAsset>("GameData/" + fileName);
         return m_Txt.text;
     }
 
-    public static void ReadTxtSecond()
+    public static void ReadTxtByAllLines()
     {
         File.ReadAllLines(Application.dataPath + "/Json/MyTxtByFileInfo.txt");
     }
 
-    public static void ReadTxtThird()
+    public static void ReadTxtByAllText()
     {
         File.ReadAllText(Application.dataPath + "/Json/MyTxtByFileInfo.txt", Encoding.UTF8);
     }
 
-    public static void ReadTxtForth()
+    public static void ReadTxtByStreamReader()
     {
         StreamReader reader = new StreamReader(Application.dataPath + "/Json/MyTxtByFileInfo.txt");
         reader.ReadToEnd();
         reader.Close();
     }
 
-    public static void ReadTxtFifth()
+    public static void ReadTxtByFileStream()
     {
         FileStream fs = new FileStream(Application.dataPath + "/Json/MyTxtByFileInfo.txt", FileMode.Open, FileAccess.Read);
         byte[] bytes = new byte[fs.Length];
