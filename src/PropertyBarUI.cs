@@ -46,14 +46,6 @@ public class PropertyBarUI : MonoBehaviour
     public void TestAdd1AB() {
         var changeValue = BigInteger.Parse("10");
          int randomIndex = UnityEngine.Random.Range(0, 5);
-        BigInteger[] replacedParams = new BigInteger[6] {
-            BigInteger.Parse("100000000"),
-            BigInteger.Parse("100000000000000"),
-            BigInteger.Parse("1000000000000"),
-            BigInteger.Parse("10000000000"),
-            BigInteger.Parse("100000000000"),
-            BigInteger.Parse("1000000000000000")
-        };
         // Passes a BigInteger, so this only works on BigInteger stats.
         PropertySystem.Instance.ChangeProperty(propertyName, changeValue);
 
