@@ -17,8 +17,8 @@ public class TipCCItem : MonoBehaviour
     public float time3 = 0.5f;
     public Text content;
     private DateTime time;
-    private Tweener show;
-    private Tweener show2;
+    private Tweener showScale;
+    private Tweener showMove;
     private Tweener hide;
     private Sequence seq;
 
@@ -42,15 +42,15 @@ public class TipCCItem : MonoBehaviour
         // Needs a CanvasGroup on this object.
         var group = GetComponent<CanvasGroup>();
         transform.localScale = iniScal;
-        show = DOTween.To(() => transform.localScale, x => transform.localScale = x, Vector3.one, time1);
+        showScale = DOTween.To(() => transform.localScale, x => transform.localScale = x, Vector3.one, time1);
         transform.localPosition = iniPos;
-        show2 = DOTween.To(() => transform.localPosition, x => transform.localPosition = x, transform.localPosition + UpDic, time1);
+        showMove = DOTween.To(() => transform.localPosition, x => transform.localPosition = x, transform.localPosition + UpDic, time1);
         group.alpha = 1;
         hide = DOTween.To(() => group.alpha, x => group.alpha = x, 0, time3).OnComplete(StartHide);
         seq = DOTween.Sequence();
         // Scale and rise both start at 0 and last time1; then it waits time2 and fades over time3.
         // With the defaults that is 0.7 + 1 + 0.5 = 2.2 s.
-        seq.Append(show).Insert(0,show2).AppendInterval(time2).Append(hide).Play();
+        seq.Append(showScale).Insert(0,showMove).AppendInterval(time2).Append(hide).Play();
     }
 
     private void StartHide()
