@@ -13,27 +13,27 @@ public static class WinVHPrefabPathHelp
     public const string winVHPrefabPathFileAssetPath = "Assets/Utility/UIVH/CollectWinVHPrefabPath/Resources/WinVHPrefabInfo.asset";
     public                                     const string winVhPrefabPathFileResourcesName = "WinVHPrefabInfo";
 
-    private static CollectWinVHPrefab _path;
+    private static CollectWinVHPrefab _pathInfo;
     /// <summary>
     /// The asset loads on first access. If the load fails, the field stays null and every later
     /// access tries the load again.
     /// </summary>
-    private static CollectWinVHPrefab  path {
+    private static CollectWinVHPrefab  pathInfo {
         get
         {
-            if (_path == null)
+            if (_pathInfo == null)
             {
                 PreLoadWinVHPrefabPath();
             }
-            return _path;
+            return _pathInfo;
         }
     }
 
     public static void PreLoadWinVHPrefabPath()
     {
         // The asset is looked up by its Resources name, not by the full asset path above.
-        _path = Resources.Load<CollectWinVHPrefab>(winVhPrefabPathFileResourcesName);
-        if (_path == null)
+        _pathInfo = Resources.Load<CollectWinVHPrefab>(winVhPrefabPathFileResourcesName);
+        if (_pathInfo == null)
         {
             Debug.LogError($" 找不到 WinVH 预制的 路径信息文件");
         }
@@ -42,9 +42,9 @@ public static class WinVHPrefabPathHelp
 
     public static bool HaveWinVHPrefabPath(WinVHName name)
     {
-        for (int i = 0; i < path.paths.Count; i++)
+        for (int i = 0; i < pathInfo.paths.Count; i++)
         {
-            if (path.paths[i].winVHName == name)
+            if (pathInfo.paths[i].winVHName == name)
             {
                 return true;
             }
@@ -58,11 +58,11 @@ public static class WinVHPrefabPathHelp
     /// </summary>
     public static string GetWinVHPrefabPath(WinVHName name)
     {
-        for (int i = 0; i < path.paths.Count; i++)
+        for (int i = 0; i < pathInfo.paths.Count; i++)
         {
-            if (path.paths[i].winVHName == name)
+            if (pathInfo.paths[i].winVHName == name)
             {
-                return path.paths[i].path;
+                return pathInfo.paths[i].path;
             }
         }
         return  "";
