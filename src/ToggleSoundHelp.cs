@@ -5,14 +5,14 @@ using UnityEngine.UI;
 [RequireComponent(typeof(AudioSource))]
 public class ToggleSoundHelp : MonoBehaviour
 {
-    private Toggle btn;
+    private Toggle toggle;
     private AudioSource audio;
 
     private void Awake()
     {
-        btn = GetComponent<Toggle>();
+        toggle = GetComponent<Toggle>();
         audio = GetComponent<AudioSource>();
-        btn.onValueChanged.AddListener(PlaySound);
+        toggle.onValueChanged.AddListener(PlaySound);
     }
 
     private void PlaySound(bool isTrue)
