@@ -32,7 +32,7 @@ public class SceneWinRegister : MonoBehaviour {
         if (!m_editor.IsOpened) return;
         RegisterGameCDWin();
         RegisterSceneCD();
-        RegisterGameToolsWin();
+        RegisterSceneToolsWin();
         RegisterGameTransWin();
         RegisterCDInfoWin();
     }
@@ -81,10 +81,10 @@ public class SceneWinRegister : MonoBehaviour {
     }
 
     /// <summary>
-    /// Registered and opened under SceneToolsWin even though the method and menu entry say
+    /// Registered and opened under SceneToolsWin even though the menu entry and its show method say
     /// GameTools.
     /// </summary>
-    void RegisterGameToolsWin() {
+    void RegisterSceneToolsWin() {
         IOC.Resolve<IWindowManager>()
            .RegisterWindow(new CustomWindowDescriptor {
                 IsDialog = false,
