@@ -31,10 +31,10 @@ public class SelectRTOptionHelp
     list.Add(noneOption);
     foreach (var dt in ConfigDataManager.Instance.cds.Values)
     {
-      var op = new SelectRTOption();
       // Only a UnitConfigData adds an option, with its pName and name.
       if (dt is UnitConfigData)
       {
+        var op = new SelectRTOption();
         list.Add(op);
         op.value = dt.pName;
         op.text = dt.uName;
